@@ -1,0 +1,8 @@
+namespace UI {
+    /// <summary>
+    /// View model only; the loading screen exposes no user commands.
+    /// </summary>
+    public interface ILoadingScreenModel {
+        LoadingScreenViewModel ViewModel { get; set; }
+    }
+}

@@ -1,0 +1,5 @@
+namespace UI {
+    public interface IPreloaderModel {
+        PreloaderViewModel ViewModel { get; set; }
+    }
+}

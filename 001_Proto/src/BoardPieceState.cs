@@ -73,7 +73,20 @@ namespace Proto
       CONVERTOR = 5,
             
             [global::ProtoBuf.ProtoEnum(Name=@"CONNECTOR", Value=6)]
-      CONNECTOR = 6
+      CONNECTOR = 6,
+            
+            [global::ProtoBuf.ProtoEnum(Name=@"LOCK", Value=7)]
+      LOCK = 7,
+      // Other spellings the client uses for the same values; they have no wire names of their own.
+      None = NONE,
+      NONE_SPECIAL = NONE,
+      Column = COLUMN_DESTROY,
+      Angle = ANGLE_DESTROY,
+      Type = TYPE_DESTROY,
+      Neighbour = NEIGHBOUR_DESTROY,
+      Converter = CONVERTOR,
+      Wildcard = CONNECTOR,
+      Lock = LOCK
     }
   
   }

@@ -52,6 +52,15 @@ namespace Proto
             [ProtoEnum(Name = @"RING", Value = 11)] RING = 11,
             [ProtoEnum(Name = @"NECKLACE", Value = 12)] NECKLACE = 12,
             [ProtoEnum(Name = @"STAFF", Value = 13)] STAFF = 13,
+            // Other spellings the client uses for the same values; they have no wire names of their own.
+            MeleeWeapon = BLADE_1H,
+            MeleeWeapon2H = BLADE_2H,
+            RangedWeapon = AXE_1H,
+            RangedWeapon2H = AXE_2H,
+            MeleeOffHand = SHIELD,
+            RangedOffHand = HAMMER_1H,
+            SpellWeapon = STAFF,
+            SpellOffHand = SCEPTRE
         }
 
         private IExtension extensionObject;

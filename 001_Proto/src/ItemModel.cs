@@ -222,6 +222,12 @@ namespace Proto
             [ProtoEnum(Name = @"SUBSTANCE", Value = 2)] SUBSTANCE = 2,
             [ProtoEnum(Name = @"KEY", Value = 3)] KEY = 3,
             [ProtoEnum(Name = @"POTION", Value = 4)] POTION = 4,
+            // Other spellings the client uses for the same values; they have no wire names of their own.
+            Equipment = EQUIPMENT,
+            Skill = SKILL,
+            Substance = SUBSTANCE,
+            Key = KEY,
+            Potion = POTION
         }
 
         private IExtension extensionObject;

@@ -80,6 +80,18 @@ namespace Proto
             [ProtoEnum(Name = @"RARE", Value = 3)] RARE = 3,
             [ProtoEnum(Name = @"EXOTIC", Value = 4)] EXOTIC = 4,
             [ProtoEnum(Name = @"LEGENDARY", Value = 5)] LEGENDARY = 5,
+            // Other spellings the client uses for the same values; they have no wire names of their own.
+            Model = NONE,
+            Common = COMMON,
+            Uncommon = UNCOMMON,
+            Rare = RARE,
+            Exotic = EXOTIC,
+            Legendary = LEGENDARY,
+            One = COMMON,
+            Two = UNCOMMON,
+            Three = RARE,
+            Four = EXOTIC,
+            Five = LEGENDARY
         }
 
         private IExtension extensionObject;

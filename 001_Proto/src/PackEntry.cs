@@ -36,7 +36,10 @@ namespace Proto
             [global::ProtoBuf.ProtoEnum(Name = @"SUBENTRY", Value = 3)]
             SUBENTRY = 3,
             [global::ProtoBuf.ProtoEnum(Name = @"SHIELD", Value = 4)]
-            SHIELD = 4
+            SHIELD = 4,
+            // Other spellings the client uses for the same values; they have no wire names of their own.
+            Currency = CURRENCY,
+            Win = CURRENCY
         }
 
         [global::ProtoBuf.ProtoContract(Name = @"Type")]
@@ -48,7 +51,9 @@ namespace Proto
             [global::ProtoBuf.ProtoEnum(Name = @"GUARANTEED", Value = 0)]
             GUARANTEED = 0,
             [global::ProtoBuf.ProtoEnum(Name = @"WEIGHTED", Value = 1)]
-            WEIGHTED = 1
+            WEIGHTED = 1,
+            // Other spellings the client uses for the same values; they have no wire names of their own.
+            Currency = GUARANTEED
         }
 
         /// <summary>

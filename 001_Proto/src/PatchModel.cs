@@ -27,7 +27,12 @@ namespace Proto
       [ProtoEnum(Name=@"WEB", Value=2)]
       WEB = 2,
       [ProtoEnum(Name=@"STANDALONE", Value=3)]
-      STANDALONE = 3
+      STANDALONE = 3,
+      // Other spellings the client uses for the same values; they have no wire names of their own.
+      Android = ANDROID,
+      Ios = IOS,
+      Standalone = STANDALONE,
+      Web = WEB
     }
 
     /// <summary>

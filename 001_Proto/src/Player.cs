@@ -783,7 +783,9 @@ namespace Proto
       NORMAL = 0,
             
       [global::ProtoBuf.ProtoEnum(Name=@"HARD", Value=1)]
-      HARD = 1
+      HARD = 1,
+      // Other spellings the client uses for the same values; they have no wire names of their own.
+      Hard = HARD
     }
   
     /// <summary>
@@ -801,7 +803,10 @@ namespace Proto
       EXPIRED = 1,
             
       [global::ProtoBuf.ProtoEnum(Name=@"COMPLETED", Value=2)]
-      COMPLETED = 2
+      COMPLETED = 2,
+      // Other spellings the client uses for the same values; they have no wire names of their own.
+      Expired = EXPIRED,
+      Completed = COMPLETED
     }
   
   }

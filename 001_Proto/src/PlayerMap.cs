@@ -353,7 +353,12 @@ namespace Proto
 			[global::ProtoBuf.ProtoEnum(Name=@"WIN", Value=2)]
 			WIN = 2,
 			[global::ProtoBuf.ProtoEnum(Name=@"LOSE", Value=3)]
-			LOSE = 3
+			LOSE = 3,
+			// Other spellings the client uses for the same values; they have no wire names of their own.
+			Victory = WIN,
+			WIN_CASTLE_DESTROYED = WIN,
+			WIN_MOST_COINS_SALVAGED = PERFECT,
+			LOSE_PERFECT_DEFENSE = LOSE
 		}
 		
 		/// <summary>
@@ -491,7 +496,11 @@ namespace Proto
 			[global::ProtoBuf.ProtoEnum(Name=@"READY", Value=3)]
 			READY = 3,
 			[global::ProtoBuf.ProtoEnum(Name=@"MISSED", Value=4)]
-			MISSED = 4
+			MISSED = 4,
+			// Other spellings the client uses for the same values; they have no wire names of their own.
+			Claimable = READY,
+			Missed = MISSED,
+			REDEEMED = CLAIMED
 		}
 		
 		/// <summary>

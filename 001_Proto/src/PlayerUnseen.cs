@@ -74,7 +74,20 @@ namespace Proto
       ARENA_RESULT = 7,
             
       [global::ProtoBuf.ProtoEnum(Name=@"CAMPAIGN", Value=8)]
-      CAMPAIGN = 8
+      CAMPAIGN = 8,
+      // Other spellings the client uses for the same values; they have no wire names of their own.
+      Item = ITEM,
+      MapLocation = MAP_LOCATION,
+      MAP = MAP_LOCATION,
+      LOCATION = MAP_LOCATION,
+      Product = PRODUCT,
+      Ally = ALLY,
+      Achievement = ACHIEVEMENT,
+      Message = MESSAGE,
+      LoginReward = LOGIN_REWARD,
+      Arena = ARENA_RESULT,
+      Campaign = CAMPAIGN,
+      PARTY_BOSS = CAMPAIGN
     }
   
   }

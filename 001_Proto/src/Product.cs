@@ -28,7 +28,14 @@ namespace Proto
             [global::ProtoBuf.ProtoEnum(Name = @"ITEMS", Value = 2)]
             ITEMS = 2,
             [global::ProtoBuf.ProtoEnum(Name = @"PACKAGES", Value = 3)]
-            PACKAGES = 3
+            PACKAGES = 3,
+            // Other spellings the client uses for the same values; they have no wire names of their own.
+            CURRENCY = BANK,
+            Emeralds = BANK,
+            Ingots = GACHA,
+            Item = ITEMS,
+            PACKAGE = PACKAGES,
+            Package = PACKAGES
         }
 
         [global::ProtoBuf.ProtoContract(Name = @"SpenderType")]
@@ -55,7 +62,9 @@ namespace Proto
             [global::ProtoBuf.ProtoEnum(Name = @"CURRENCY", Value = 0)]
             CURRENCY = 0,
             [global::ProtoBuf.ProtoEnum(Name = @"PACK", Value = 1)]
-            PACK = 1
+            PACK = 1,
+            // Other spellings the client uses for the same values; they have no wire names of their own.
+            Currency = CURRENCY
         }
 
         /// <summary>

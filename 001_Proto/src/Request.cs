@@ -269,7 +269,12 @@ namespace Proto {
       TAG = 4,
 
       [global::ProtoBuf.ProtoEnum(Name=@"COLLECT_LOOT", Value=5)]
-      COLLECT_LOOT = 5
+      COLLECT_LOOT = 5,
+      // Other spellings the client uses for the same values; they have no wire names of their own.
+      Skill = USE_SKILL,
+      Match = MATCH,
+      Potion = CONSUME_ITEM,
+      Tag = TAG
     }
   
   }
@@ -346,7 +351,10 @@ namespace Proto {
       PLAYER = 0,
             
       [global::ProtoBuf.ProtoEnum(Name=@"CASCADE", Value=1)]
-      CASCADE = 1
+      CASCADE = 1,
+      // Other spellings the client uses for the same values; they have no wire names of their own.
+      Auto = CASCADE,
+      AI = PLAYER
     }
   
   }

@@ -157,7 +157,10 @@ namespace Proto {
       ITEM = 1,
             
       [global::ProtoBuf.ProtoEnum(Name=@"SHIELD", Value=2)]
-      SHIELD = 2
+      SHIELD = 2,
+      // Other spellings the client uses for the same values; they have no wire names of their own.
+      Currency = CURRENCY,
+      Item = ITEM
     }
   
   }

@@ -25,7 +25,27 @@ namespace Proto
             [global::ProtoBuf.ProtoEnum(Name = @"SPELL", Value = 1)]
             SPELL = 1,
             [global::ProtoBuf.ProtoEnum(Name = @"POTION", Value = 2)]
-            POTION = 2
+            POTION = 2,
+            
+            [global::ProtoBuf.ProtoEnum(Name = @"NONE", Value = 3)]
+            NONE = 3,
+            // Other spellings the client uses for the same values; they have no wire names of their own.
+            Melee = MELEE,
+            ST_MELEE = MELEE,
+            TYPE_BATTLE = MELEE,
+            Attack = MELEE,
+            Normal = MELEE,
+            Active = MELEE,
+            Spell = SPELL,
+            ST_SPELL = SPELL,
+            TYPE_CASTING = SPELL,
+            Magic = SPELL,
+            Special = SPELL,
+            Power = SPELL,
+            Potion = POTION,
+            TYPE_POTION = POTION,
+            Passive = POTION,
+            Embroglio = POTION
         }
 
         /// <summary>
@@ -161,7 +181,10 @@ namespace Proto
             [global::ProtoBuf.ProtoEnum(Name = @"OPPONENT", Value = 1)]
             OPPONENT = 1,
             [global::ProtoBuf.ProtoEnum(Name = @"ORIGIN", Value = 2)]
-            ORIGIN = 2
+            ORIGIN = 2,
+            // Other spellings the client uses for the same values; they have no wire names of their own.
+            Opponent = OPPONENT,
+            Origin = ORIGIN
         }
 
         [global::ProtoBuf.ProtoContract(Name = @"Type")]
@@ -170,7 +193,12 @@ namespace Proto
             [global::ProtoBuf.ProtoEnum(Name = @"TIMED", Value = 0)]
             TIMED = 0,
             [global::ProtoBuf.ProtoEnum(Name = @"PROJECTILE", Value = 1)]
-            PROJECTILE = 1
+            PROJECTILE = 1,
+            // Other spellings the client uses for the same values; they have no wire names of their own.
+            Timed = TIMED,
+            TYPE_TIMED = TIMED,
+            Projectile = PROJECTILE,
+            TYPE_PROJECTILE = PROJECTILE
         }
 
         /// <summary>
@@ -355,7 +383,23 @@ namespace Proto
             [global::ProtoBuf.ProtoEnum(Name = @"OPPONENT_NEXT_SPELL_PARTNER", Value = 11)]
             OPPONENT_NEXT_SPELL_PARTNER = 11,
             [global::ProtoBuf.ProtoEnum(Name = @"OPPONENT_NEXT_SPELL_PARTY", Value = 12)]
-            OPPONENT_NEXT_SPELL_PARTY = 12
+            OPPONENT_NEXT_SPELL_PARTY = 12,
+            // Other spellings the client uses for the same values; they have no wire names of their own.
+            Immediate = IMMEDIATE,
+            AtHit = SELF_NEXT_MELEE,
+            Self = SELF_NEXT_MELEE,
+            ON_STRONG = SELF_NEXT_MELEE,
+            ACTIVATION_BATTLE = SELF_NEXT_MELEE,
+            ACTIVATION_MELEE_SENDER = SELF_NEXT_MELEE,
+            Partner = SELF_NEXT_MELEE_PARTNER,
+            ACTIVATION_MELEE_RECEIVER = SELF_NEXT_MELEE_PARTNER,
+            Both = SELF_NEXT_MELEE_PARTY,
+            ACTIVATION_MELEE_SECTOR = SELF_NEXT_MELEE_PARTY,
+            AtCritical = SELF_NEXT_SPELL,
+            ACTIVATION_CASTING = SELF_NEXT_SPELL,
+            ACTIVATION_SPELL_SENDER = SELF_NEXT_SPELL,
+            ACTIVATION_SPELL_RECEIVER = SELF_NEXT_SPELL_PARTNER,
+            ACTIVATION_SPELL_SECTOR = SELF_NEXT_SPELL_PARTY
         }
 
         /// <summary>
@@ -376,7 +420,16 @@ namespace Proto
             [global::ProtoBuf.ProtoEnum(Name = @"OPPONENT_PARTNER", Value = 4)]
             OPPONENT_PARTNER = 4,
             [global::ProtoBuf.ProtoEnum(Name = @"OPPONENT_PARTY", Value = 5)]
-            OPPONENT_PARTY = 5
+            OPPONENT_PARTY = 5,
+            // Other spellings the client uses for the same values; they have no wire names of their own.
+            Self = SELF,
+            SelfPartner = SELF_PARTNER,
+            SelfRoster = SELF_PARTY,
+            Opponent = OPPONENT,
+            OpponentPartner = OPPONENT_PARTNER,
+            OpponentRoster = OPPONENT_PARTY,
+            OpponentFull = OPPONENT_PARTY,
+            OpponentRandom = OPPONENT_PARTNER
         }
 
         [global::ProtoBuf.ProtoContract(Name = @"Type")]
@@ -389,7 +442,12 @@ namespace Proto
             [global::ProtoBuf.ProtoEnum(Name = @"STATUS", Value = 2)]
             STATUS = 2,
             [global::ProtoBuf.ProtoEnum(Name = @"QTE", Value = 3)]
-            QTE = 3
+            QTE = 3,
+            // Other spellings the client uses for the same values; they have no wire names of their own.
+            Instant = INSTANT,
+            Repeated = REPEATED,
+            Status = STATUS,
+            TYPE_QTE = QTE
         }
 
         /// <summary>
@@ -516,7 +574,23 @@ namespace Proto
             [global::ProtoBuf.ProtoEnum(Name = @"REMOVE_DEBUFFS", Value = 6)]
             REMOVE_DEBUFFS = 6,
             [global::ProtoBuf.ProtoEnum(Name = @"REVIVE", Value = 7)]
-            REVIVE = 7
+            REVIVE = 7,
+            // Other spellings the client uses for the same values; they have no wire names of their own.
+            Damage = DAMAGE,
+            TYPE_DAMAGE = DAMAGE,
+            Heal = HEAL,
+            TYPE_HEAL = HEAL,
+            Defense = DEFENSE,
+            TYPE_DEFENSE = DEFENSE,
+            Crit = MELEE_DAMAGE,
+            TYPE_MELEE_DAMAGE = MELEE_DAMAGE,
+            HealPercent = HEAL_PERCENT,
+            TYPE_HEAL_PERCENT = HEAL_PERCENT,
+            DefensePercent = DEFENSE_PERCENT,
+            TYPE_DEFENSE_PERCENT = DEFENSE_PERCENT,
+            RemoveDebuffs = REMOVE_DEBUFFS,
+            TYPE_REMOVE_DEBUFF = REMOVE_DEBUFFS,
+            Revive = REVIVE
         }
 
         private SkillActionInstant.Type _type = SkillActionInstant.Type.DAMAGE;
@@ -569,7 +643,18 @@ namespace Proto
             [global::ProtoBuf.ProtoEnum(Name = @"HEAL_PERCENT", Value = 4)]
             HEAL_PERCENT = 4,
             [global::ProtoBuf.ProtoEnum(Name = @"DEFENSE_PERCENT", Value = 5)]
-            DEFENSE_PERCENT = 5
+            DEFENSE_PERCENT = 5,
+            // Other spellings the client uses for the same values; they have no wire names of their own.
+            Damage = DAMAGE,
+            TYPE_DAMAGE = DAMAGE,
+            Heal = HEAL,
+            TYPE_HEAL = HEAL,
+            DefensePerInterval = DEFENSE,
+            TYPE_DEFENSE = DEFENSE,
+            TYPE_MELEE_DAMAGE = MELEE_DAMAGE,
+            HealPerInterval = HEAL_PERCENT,
+            TYPE_HEAL_PERCENT = HEAL_PERCENT,
+            TYPE_DEFENSE_PERCENT = DEFENSE_PERCENT
         }
 
         private SkillActionRepeated.Type _type = SkillActionRepeated.Type.DAMAGE;
@@ -624,7 +709,14 @@ namespace Proto
             [global::ProtoBuf.ProtoEnum(Name = @"PERCENT", Value = 1)]
             PERCENT = 1,
             [global::ProtoBuf.ProtoEnum(Name = @"REPLACE", Value = 2)]
-            REPLACE = 2
+            REPLACE = 2,
+            // Other spellings the client uses for the same values; they have no wire names of their own.
+            Add = ADD,
+            MODIFIER_ADD = ADD,
+            Multiply = PERCENT,
+            MODIFIER_PERCENT = PERCENT,
+            Absolute = REPLACE,
+            MODIFIER_REPLACE = REPLACE
         }
 
         /// <summary>
@@ -694,7 +786,76 @@ namespace Proto
             [global::ProtoBuf.ProtoEnum(Name = @"SPELL_REFLECT_HEAL_AMOUNT", Value = 29)]
             SPELL_REFLECT_HEAL_AMOUNT = 29,
             [global::ProtoBuf.ProtoEnum(Name = @"SPELL_REFLECT_HEAL_PERCENT", Value = 30)]
-            SPELL_REFLECT_HEAL_PERCENT = 30
+            SPELL_REFLECT_HEAL_PERCENT = 30,
+            // Other spellings the client uses for the same values; they have no wire names of their own.
+            Armor = ARMOR,
+            TYPE_ARMOR = ARMOR,
+            Damage = DAMAGE,
+            TYPE_DAMAGE = DAMAGE,
+            Regeneration = REGENERATION,
+            TYPE_REGENERATION = REGENERATION,
+            Shield = SHIELD,
+            TYPE_SHIELD = SHIELD,
+            Speed = SPEED,
+            TYPE_SPEED = SPEED,
+            Stun = STUN,
+            TYPE_STUN = STUN,
+            FireAffinity = FIRE_AFFINITY,
+            TYPE_FIRE_AFFINITY = FIRE_AFFINITY,
+            WaterAffinity = WATER_AFFINITY,
+            TYPE_WATER_AFFINITY = WATER_AFFINITY,
+            NatureAffinity = NATURE_AFFINITY,
+            TYPE_NATURE_AFFINITY = NATURE_AFFINITY,
+            MetalAffinity = METAL_AFFINITY,
+            TYPE_METAL_AFFINITY = METAL_AFFINITY,
+            LightAffinity = LIGHT_AFFINITY,
+            TYPE_LIGHT_AFFINITY = LIGHT_AFFINITY,
+            MeleeDodgeChance = MELEE_DODGE_CHANCE,
+            TYPE_MELEE_DODGE_CHANCE = MELEE_DODGE_CHANCE,
+            MeleeCriticalChance = MELEE_CRITICAL_CHANCE,
+            TYPE_MELEE_CRIT_CHANCE = MELEE_CRITICAL_CHANCE,
+            MeleeMissChance = MELEE_MISS_CHANCE,
+            TYPE_MELEE_MISS_CHANCE = MELEE_MISS_CHANCE,
+            MeleeCriticalMultiplier = MELEE_CRITICAL_MULTIPLIER,
+            TYPE_MELEE_CRIT_MULTIPLIER = MELEE_CRITICAL_MULTIPLIER,
+            MeleeReflectDamageAmount = MELEE_REFLECT_DAMAGE_AMOUNT,
+            TYPE_MELEE_REFLECT_DAMAGE = MELEE_REFLECT_DAMAGE_AMOUNT,
+            MeleeReflectDamagePercent = MELEE_REFLECT_DAMAGE_PERCENT,
+            TYPE_MELEE_REFLECT_DAMAGE_PERCENT = MELEE_REFLECT_DAMAGE_PERCENT,
+            MeleeRuneMultiplier = MELEE_RUNE_MULTIPLIER,
+            TYPE_MELEE_RUNE_MULTIPLIER = MELEE_RUNE_MULTIPLIER,
+            SpellDodgeChance = SPELL_DODGE_CHANCE,
+            TYPE_SPELL_DODGE_CHANCE = SPELL_DODGE_CHANCE,
+            SpellCriticalChance = SPELL_CRITICAL_CHANCE,
+            TYPE_SPELL_CRIT_CHANCE = SPELL_CRITICAL_CHANCE,
+            SpellMissChance = SPELL_MISS_CHANCE,
+            TYPE_SPELL_MISS_CHANCE = SPELL_MISS_CHANCE,
+            SpellCriticalMultiplier = SPELL_CRITICAL_MULTIPLIER,
+            TYPE_SPELL_CRIT_MULTIPLIER = SPELL_CRITICAL_MULTIPLIER,
+            SpellReflectDamageAmount = SPELL_REFLECT_DAMAGE_AMOUNT,
+            TYPE_SPELL_REFLECT_DAMAGE = SPELL_REFLECT_DAMAGE_AMOUNT,
+            SpellReflectDamagePercent = SPELL_REFLECT_DAMAGE_PERCENT,
+            TYPE_SPELL_REFLECT_DAMAGE_PERCENT = SPELL_REFLECT_DAMAGE_PERCENT,
+            SpellRuneMultiplier = SPELL_RUNE_MULTIPLIER,
+            DefenseRuneMultiplier = DEFENSE_RUNE_MULTIPLIER,
+            TYPE_DEFENSE_RUNE_MULTIPLIER = DEFENSE_RUNE_MULTIPLIER,
+            MeleeReflectHealAmount = MELEE_REFLECT_HEAL_AMOUNT,
+            TYPE_MELEE_REFLECT_HEAL = MELEE_REFLECT_HEAL_AMOUNT,
+            MeleeReflectHealPercent = MELEE_REFLECT_HEAL_PERCENT,
+            TYPE_MELEE_REFLECT_HEAL_PERCENT = MELEE_REFLECT_HEAL_PERCENT,
+            SpellReflectHealAmount = SPELL_REFLECT_HEAL_AMOUNT,
+            TYPE_SPELL_REFLECT_HEAL = SPELL_REFLECT_HEAL_AMOUNT,
+            SpellReflectHealPercent = SPELL_REFLECT_HEAL_PERCENT,
+            TYPE_SPELL_REFLECT_HEAL_PERCENT = SPELL_REFLECT_HEAL_PERCENT,
+            MeleeDamageReflect = MELEE_REFLECT_DAMAGE_AMOUNT,
+            MeleeDamageReflectPercent = MELEE_REFLECT_DAMAGE_PERCENT,
+            SpellDamageReflect = SPELL_REFLECT_DAMAGE_AMOUNT,
+            SpellDamageReflectPercent = SPELL_REFLECT_DAMAGE_PERCENT,
+            MeleeHeal = MELEE_REFLECT_HEAL_AMOUNT,
+            MeleeHealPercent = MELEE_REFLECT_HEAL_PERCENT,
+            SpellHeal = SPELL_REFLECT_HEAL_AMOUNT,
+            SpellHealPercent = SPELL_REFLECT_HEAL_PERCENT,
+            Slow = SPEED
         }
 
         /// <summary>

@@ -158,7 +158,10 @@ namespace Proto
             ALL = 0,
             
             [global::ProtoBuf.ProtoEnum(Name=@"ANY", Value=2)]
-            ANY = 2
+            ANY = 2,
+            // Other spellings the client uses for the same values; they have no wire names of their own.
+            None = ALL,
+            Any = ANY
         }
   
     }

@@ -70,7 +70,14 @@ namespace Proto
             LESS_THAN = 4,
             
             [global::ProtoBuf.ProtoEnum(Name=@"LESS_THAN_OR_EQUAL_TO", Value=5)]
-            LESS_THAN_OR_EQUAL_TO = 5
+            LESS_THAN_OR_EQUAL_TO = 5,
+            // Other spellings the client uses for the same values; they have no wire names of their own.
+            Any = NONE,
+            Equal = EQUAL_TO,
+            GreaterThan = GREATER_THAN,
+            GreaterThanOrEqual = GREATER_THAN_OR_EQUAL_TO,
+            LessThan = LESS_THAN,
+            LessThanOrEqual = LESS_THAN_OR_EQUAL_TO
         }
   
     }

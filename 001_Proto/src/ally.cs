@@ -212,7 +212,11 @@ namespace Proto
       REQUEST = 3,
             
       [global::ProtoBuf.ProtoEnum(Name=@"APPROVED", Value=4)]
-      APPROVED = 4
+      APPROVED = 4,
+      // Other spellings the client uses for the same values; they have no wire names of their own.
+      Suggested = SUGGESTED,
+      Sent = REQUEST,
+      Approved = APPROVED
     }
   
   }

@@ -1,0 +1,6 @@
+// Stands in for NGUI's UIRoot: the marker component at the top of an NGUI hierarchy.
+using UnityEngine;
+
+public class UIRoot : MonoBehaviour
+{
+}

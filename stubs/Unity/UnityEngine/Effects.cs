@@ -1,0 +1,214 @@
+// Stands in for Unity's engine classes ParticleSystem, Animator, AnimatorStateInfo, Collider, SphereCollider,
+// RaycastHit, Gradient and AnimationCurve (UnityEngine): no simulation; they keep their state.
+using System;
+
+namespace UnityEngine
+{
+	public class ParticleSystem : Component
+	{
+		bool m_Playing = true;
+
+		public bool isPlaying { get { return m_Playing; } }
+
+		public void Play() { m_Playing = true; }
+
+		public void Stop() { m_Playing = false; }
+
+		public void Clear() { }
+
+		/// <summary>Alive while playing (no particles outlive Stop here).</summary>
+		public bool IsAlive() { return m_Playing; }
+	}
+
+	/// <summary>
+	/// No state machine: the trigger last set names the current state, which runs from that moment
+	/// (normalizedTime counts state lengths of one second of game time, times speed). No transitions.
+	/// </summary>
+	public class Animator : Behaviour
+	{
+		int m_StateHash;
+		float m_StateStart;
+		float m_Speed = 1f;
+
+		public float speed { get { return m_Speed; } set { m_Speed = value; } }
+
+		public void SetTrigger(string name)
+		{
+			m_StateHash = StringToHash(name);
+			m_StateStart = Time.time;
+		}
+
+		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
+		{
+			return new AnimatorStateInfo(m_StateHash, (Time.time - m_StateStart) * m_Speed);
+		}
+
+		/// <summary>The state being crossfaded to: none here (nameHash 0).</summary>
+		public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(0, 0f); }
+
+		/// <summary>The CRC-32 of the name, as Unity's hash.</summary>
+		public static int StringToHash(string name)
+		{
+			uint crc = 0xFFFFFFFFu;
+			foreach (byte b in System.Text.Encoding.UTF8.GetBytes(name ?? ""))
+			{
+				crc ^= b;
+				for (int k = 0; k < 8; k++) crc = (crc & 1) != 0 ? (crc >> 1) ^ 0xEDB88320u : crc >> 1;
+			}
+			return (int)~crc;
+		}
+	}
+
+	public struct AnimatorStateInfo
+	{
+		readonly int m_NameHash;
+		readonly float m_NormalizedTime;
+
+		internal AnimatorStateInfo(int nameHash, float normalizedTime)
+		{
+			m_NameHash = nameHash;
+			m_NormalizedTime = normalizedTime;
+		}
+
+		public int nameHash { get { return m_NameHash; } }
+		public float normalizedTime { get { return m_NormalizedTime; } }
+
+		public bool IsName(string name) { return Animator.StringToHash(name) == m_NameHash; }
+	}
+
+	public class Collider : Component
+	{
+		bool m_Enabled = true;
+
+		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
+	}
+
+	public class SphereCollider : Collider
+	{
+		Vector3 m_Center;
+		float m_Radius = 0.5f;
+
+		public Vector3 center { get { return m_Center; } set { m_Center = value; } }
+		public float radius { get { return m_Radius; } set { m_Radius = value; } }
+	}
+
+	public struct RaycastHit
+	{
+		internal Collider m_Collider;
+		internal Vector3 m_Point;
+
+		public Collider collider { get { return m_Collider; } }
+		public Vector3 point { get { return m_Point; } }
+	}
+
+	public struct GradientColorKey
+	{
+		public Color color;
+		public float time;
+
+		public GradientColorKey(Color col, float time) { color = col; this.time = time; }
+	}
+
+	public struct GradientAlphaKey
+	{
+		public float alpha;
+		public float time;
+
+		public GradientAlphaKey(float alpha, float time) { this.alpha = alpha; this.time = time; }
+	}
+
+	/// <summary>Colour keys and alpha keys, evaluated linearly between keys (white by default).</summary>
+	public class Gradient
+	{
+		GradientColorKey[] m_ColorKeys = { new GradientColorKey(Color.white, 0f), new GradientColorKey(Color.white, 1f) };
+		GradientAlphaKey[] m_AlphaKeys = { new GradientAlphaKey(1f, 0f), new GradientAlphaKey(1f, 1f) };
+
+		public GradientColorKey[] colorKeys { get { return m_ColorKeys; } set { m_ColorKeys = Sorted(value); } }
+		public GradientAlphaKey[] alphaKeys { get { return m_AlphaKeys; } set { m_AlphaKeys = Sorted(value); } }
+
+		public void SetKeys(GradientColorKey[] colorKeys, GradientAlphaKey[] alphaKeys)
+		{
+			this.colorKeys = colorKeys;
+			this.alphaKeys = alphaKeys;
+		}
+
+		public Color Evaluate(float time)
+		{
+			Color c = Color.white;
+			if (m_ColorKeys.Length > 0)
+			{
+				int i = 0;
+				while (i < m_ColorKeys.Length && m_ColorKeys[i].time < time) i++;
+				if (i == 0) c = m_ColorKeys[0].color;
+				else if (i == m_ColorKeys.Length) c = m_ColorKeys[i - 1].color;
+				else
+				{
+					GradientColorKey a = m_ColorKeys[i - 1], b = m_ColorKeys[i];
+					c = Color.Lerp(a.color, b.color, (time - a.time) / Math.Max(b.time - a.time, 1e-6f));
+				}
+			}
+			float alpha = 1f;
+			if (m_AlphaKeys.Length > 0)
+			{
+				int i = 0;
+				while (i < m_AlphaKeys.Length && m_AlphaKeys[i].time < time) i++;
+				if (i == 0) alpha = m_AlphaKeys[0].alpha;
+				else if (i == m_AlphaKeys.Length) alpha = m_AlphaKeys[i - 1].alpha;
+				else
+				{
+					GradientAlphaKey a = m_AlphaKeys[i - 1], b = m_AlphaKeys[i];
+					alpha = Mathf.Lerp(a.alpha, b.alpha, (time - a.time) / Math.Max(b.time - a.time, 1e-6f));
+				}
+			}
+			c.a = alpha;
+			return c;
+		}
+
+		static GradientColorKey[] Sorted(GradientColorKey[] keys)
+		{
+			GradientColorKey[] copy = (GradientColorKey[])(keys ?? new GradientColorKey[0]).Clone();
+			Array.Sort(copy, (x, y) => x.time.CompareTo(y.time));
+			return copy;
+		}
+
+		static GradientAlphaKey[] Sorted(GradientAlphaKey[] keys)
+		{
+			GradientAlphaKey[] copy = (GradientAlphaKey[])(keys ?? new GradientAlphaKey[0]).Clone();
+			Array.Sort(copy, (x, y) => x.time.CompareTo(y.time));
+			return copy;
+		}
+	}
+
+	public struct Keyframe
+	{
+		public float time;
+		public float value;
+
+		public Keyframe(float time, float value) { this.time = time; this.value = value; }
+	}
+
+	/// <summary>A curve through its keys, evaluated linearly between them and flat outside.</summary>
+	public class AnimationCurve
+	{
+		Keyframe[] m_Keys;
+
+		public AnimationCurve(params Keyframe[] keys)
+		{
+			m_Keys = (Keyframe[])(keys ?? new Keyframe[0]).Clone();
+			Array.Sort(m_Keys, (x, y) => x.time.CompareTo(y.time));
+		}
+
+		public Keyframe[] keys { get { return (Keyframe[])m_Keys.Clone(); } }
+
+		public float Evaluate(float time)
+		{
+			if (m_Keys.Length == 0) return 0f;
+			int i = 0;
+			while (i < m_Keys.Length && m_Keys[i].time < time) i++;
+			if (i == 0) return m_Keys[0].value;
+			if (i == m_Keys.Length) return m_Keys[i - 1].value;
+			Keyframe a = m_Keys[i - 1], b = m_Keys[i];
+			return a.value + (b.value - a.value) * ((time - a.time) / Math.Max(b.time - a.time, 1e-6f));
+		}
+	}
+}

@@ -1,0 +1,45 @@
+// Stands in for Unity's engine maths class Mathf (UnityEngine).
+using System;
+
+namespace UnityEngine
+{
+	public static class Mathf
+	{
+		public const float Infinity = float.PositiveInfinity;
+		public const float Deg2Rad = (float)(Math.PI / 180.0);
+		public const float Rad2Deg = (float)(180.0 / Math.PI);
+
+		public static float Abs(float f) { return Math.Abs(f); }
+		public static int Abs(int value) { return Math.Abs(value); }
+		public static float Min(float a, float b) { return a < b ? a : b; }
+		public static int Min(int a, int b) { return a < b ? a : b; }
+		public static float Max(float a, float b) { return a > b ? a : b; }
+		public static int Max(int a, int b) { return a > b ? a : b; }
+
+		public static float Max(params float[] values)
+		{
+			float m = values.Length > 0 ? values[0] : 0f;
+			foreach (float v in values) if (v > m) m = v;
+			return m;
+		}
+		public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
+		public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
+		public static float Floor(float f) { return (float)Math.Floor(f); }
+
+		public static int FloorToInt(float f) { return (int)Math.Floor(f); }
+		public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
+		/// <summary>Rounds to the nearest integer; halves go to the even one (as Unity).</summary>
+		public static int RoundToInt(float f) { return (int)Math.Round(f, MidpointRounding.ToEven); }
+
+		public static float Clamp(float value, float min, float max) { return value < min ? min : value > max ? max : value; }
+		public static int Clamp(int value, int min, int max) { return value < min ? min : value > max ? max : value; }
+		public static float Clamp01(float value) { return value < 0f ? 0f : value > 1f ? 1f : value; }
+
+		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
+
+		public static bool Approximately(float a, float b)
+		{
+			return Math.Abs(b - a) < Math.Max(1E-06f * Math.Max(Math.Abs(a), Math.Abs(b)), float.Epsilon * 8f);
+		}
+	}
+}

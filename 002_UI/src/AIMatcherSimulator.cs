@@ -99,7 +99,7 @@ public class AIMatcherSimulator : Simulator
             indices.Add(slot.Index);
         }
 
-        command = new MatchCommand(indices, MatchCommand.MatchSource.AI);
+        command = new MatchCommand(indices, Proto.MatchCommand.MatchSource.AI);
         // The same command instance goes to every turns list; completion of that shared instance
         // gates the next match.
         for (int i = 0; i < turnsList.Count; i++)

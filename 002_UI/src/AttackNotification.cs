@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Proto;
 using UnityEngine;
+using Color = UnityEngine.Color;
 
 /// <summary>
 /// Styles an attack pop-up using the colour, font size and text decoration configured for its Type

@@ -3,6 +3,8 @@ using Proto;
 using Skills;
 using UI;
 using UnityEngine;
+using DungeonPlayer = Dungeons.DungeonPlayer;
+using Skill = Proto.Skill;
 
 public class DebugInput : MonoBehaviour {
 	private void ProcessVideoControls() {

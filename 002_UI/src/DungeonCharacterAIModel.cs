@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Proto;
 using Service;
 using Outsmart;
+using Content = Service.Content;
 
 public class DungeonCharacterAIModel
 {

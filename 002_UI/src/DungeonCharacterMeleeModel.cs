@@ -1,5 +1,6 @@
 using Proto;
 using Service;
+using Content = Service.Content;
 
 public class DungeonCharacterMeleeModel
 {

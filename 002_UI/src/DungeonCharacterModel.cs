@@ -1,5 +1,8 @@
 using Service;
 using Proto;
+using Content = Service.Content;
+using Character = Service.Character;
+using Attribute = Proto.Attribute;
 
 public class DungeonCharacterModel
 {

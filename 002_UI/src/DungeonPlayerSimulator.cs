@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using Proto;
 using Service;
+using Player = Service.Player;
+using Content = Service.Content;
 
 /// <summary>
 /// Per-player simulator. It owns characters, the board, the AI and the performance recorder as

@@ -2,6 +2,7 @@ using Dungeons;
 using Proto;
 using Service;
 using UnityEngine;
+using DungeonPlayer = Dungeons.DungeonPlayer;
 
 public class HeadlessBoardManager : MonoBehaviour
 {

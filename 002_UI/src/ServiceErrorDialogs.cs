@@ -4,7 +4,6 @@ using Dungeons;
 using Foundation;
 using JetBrains.Annotations;
 using UnityEngine;
-using EventManager = Events.EventManager;
 
 /// <summary>
 /// Shows the dialog for a failed request. The user's choice decides whether the request is retried

@@ -5,6 +5,7 @@ using System.Text;
 using Proto;
 using Service;
 using LitJson;
+using CharacterItem = Service.CharacterItem;
 
 /// <summary>
 /// Holds one charge container per item id, grouped by element, so board points of an element charge

@@ -1,4 +1,3 @@
-using CytaTec;
 using Proto;
 using UnityEngine;
 

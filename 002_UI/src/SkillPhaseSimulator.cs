@@ -322,7 +322,7 @@ public class SkillPhaseSimulator : Simulator
       SkillActionModel actionModel = Model.Actions[i];
 
       // Start the phase at beginning.
-      if (PercentComplete >= actionModel.Data.startPercent)
+      if (PercentComplete >= (Fixed)actionModel.Data.startPercent)
       {
         actionsStarted[i] = true;
         // Deferred hit actions are released before this action's own effect.

@@ -1,4 +1,3 @@
-using CytaTec;
 using UnityEngine;
 
 

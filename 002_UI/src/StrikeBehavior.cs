@@ -1,8 +1,8 @@
-using CytaTec;
 using UnityEngine;
 using Proto;
 using Avatars;
 using Dungeons;
+using DungeonCharacter = Dungeons.DungeonCharacter;
 
 public class StrikeBehavior : Behavior
 {

@@ -2,10 +2,10 @@ using UnityEngine;
 using System.Collections.Generic;
 using Service;
 using Avatars;
-using Playtime;
 using Proto;
 using Foundation;
 using System;
+using Color = UnityEngine.Color;
 
 namespace Avatars {
 	/// <summary>

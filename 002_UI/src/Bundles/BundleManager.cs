@@ -6,6 +6,7 @@ using Foundation;
 using UnityEngine;
 using Proto;
 using Service;
+using Content = Service.Content;
 
 namespace Bundles
 {

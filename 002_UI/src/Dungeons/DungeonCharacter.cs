@@ -1,11 +1,13 @@
 using System.Collections;
 using System.Collections.Generic;
 using Avatars;
-using LCD.Unity;
 using Proto;
 using Service;
 using Skills;
 using UnityEngine;
+using SkillAction = Skills.SkillAction;
+using Color = UnityEngine.Color;
+using Content = Service.Content;
 
 namespace Dungeons
 {

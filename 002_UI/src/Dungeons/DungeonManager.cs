@@ -8,7 +8,6 @@ using System.Linq;
 
 using Foundation;
 
-using Loot;
 
 using Proto;
 
@@ -19,6 +18,7 @@ using Stories;
 using UI;
 
 using UnityEngine;
+using Character = Proto.Character;
 
 namespace Dungeons {
     /// <summary>

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Core;
-using Common;
 
 namespace Dungeons {
     /// <summary>

@@ -6,6 +6,7 @@ using Assets;
 using Foundation;
 using Service;
 using Proto;
+using DungeonState = Service.DungeonState;
 
 namespace Dungeons {
     /// <summary>

@@ -4,6 +4,7 @@ using Foundation;
 using Skills;
 using Service;
 using Proto;
+using Content = Service.Content;
 
 namespace Dungeons {
     /// <summary>

@@ -6,6 +6,7 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
+using Content = Service.Content;
 
 namespace Maps {
 	/// <summary>

@@ -5,15 +5,15 @@ namespace Service {
 	public class CharacterAttribute  {
 		public CharacterAttribute(Character character, Proto.CharacterAttribute data) {
 			Data = data;
-			Attribute = new Service.Attribute(data.type);
+			Attribute = new global::Service.Attribute(data.type);
 			Character = character;
 		}
 
 		public Proto.CharacterAttribute Data { get; private set; }
 
-		public Service.Attribute Attribute { get; private set; }
+		public global::Service.Attribute Attribute { get; private set; }
 
-		public Service.Character Character { get; private set; }
+		public global::Service.Character Character { get; private set; }
 
 		//
 		// Extensions

@@ -7,14 +7,14 @@ namespace Service {
 		public ItemAttribute(Item item, Proto.ItemAttribute data) {
 			Data = data;
 			Item = item;
-			Attribute = new Service.Attribute(data.attribute);
+			Attribute = new global::Service.Attribute(data.attribute);
 		}
 
 		public Item Item { get; private set; }
 
 		public Proto.ItemAttribute Data { get; private set; }
 
-		public Service.Attribute Attribute { get; private set; }
+		public global::Service.Attribute Attribute { get; private set; }
 
 		//
 		// Extensions

@@ -1,4 +1,3 @@
-using Facebook.Unity;
 using Proto;
 using System;
 using System.Collections.Generic;

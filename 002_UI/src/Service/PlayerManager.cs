@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Foundation;
 using LCD.Bank;
+using Proto;
 using ProtoBuf.Meta;
 using UI;
 using UnityEngine;

@@ -5,9 +5,12 @@ using Proto;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using DungeonCharacter = Dungeons.DungeonCharacter;
 
 namespace Skills
 {
+	using Slot = Proto.Slot;
+
 	/// <summary>
 	/// A character's skills: AI and melee skills are only loaded, while container skills also get a
 	/// slot.

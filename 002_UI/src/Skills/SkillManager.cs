@@ -1,5 +1,4 @@
 using Foundation;
-using Parse;
 using Proto;
 using Service;
 using System.Collections.Generic;

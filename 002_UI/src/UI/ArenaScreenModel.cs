@@ -3,6 +3,7 @@ using Proto;
 using Service;
 using System.Linq;
 using UnityEngine;
+using Player = Service.Player;
 
 namespace UI
 {

@@ -6,6 +6,7 @@ using Foundation;
 using Proto;
 using Service;
 using UnityEngine;
+using Player = Service.Player;
 
 namespace UI
 {

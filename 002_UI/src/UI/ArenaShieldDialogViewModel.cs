@@ -1,6 +1,5 @@
 using UnityEngine;
 using EZData;
-using EZData.Formatting;
 
 namespace UI
 {

@@ -7,6 +7,8 @@ using System.Collections;
 using System.Collections.Generic;
 using UI;
 using UnityEngine;
+using StorySection = Stories.StorySection;
+using Color = Proto.Color;
 
 namespace UI
 {

@@ -6,8 +6,13 @@ using EZData;
 using Service;
 using Proto;
 using Assets;
+using Item = Service.Item;
 
 namespace UI {
+    using Slot = Proto.Slot;
+    using Content = Service.Content;
+    using CharacterItem = Service.CharacterItem;
+
     /// <summary>
     /// Unity adds the view model next to this model. Its Awake creates the Context and sets
     /// ViewModel, so every Context access depends on it.

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using Proto;
 using Service;
 using Color = UnityEngine.Color;
+using Item = Service.Item;
 
 namespace UI {
     public class Colors {

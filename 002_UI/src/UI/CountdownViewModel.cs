@@ -1,5 +1,4 @@
 using UI;
-using UI.Grimoire;
 using UnityEngine;
 
 namespace UI

@@ -1,12 +1,10 @@
 using Foundation;
-using PC.TAS;
 using Proto;
 using Service;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using UI.Language;
 using UnityEngine;
 using Dungeons;
 

@@ -6,9 +6,15 @@ using Service;
 using Skills;
 using Stories;
 using UnityEngine;
+using DungeonPlayer = Dungeons.DungeonPlayer;
+using DungeonCharacter = Dungeons.DungeonCharacter;
 
 namespace UI
 {
+    using Slot = Proto.Slot;
+    using Color = UnityEngine.Color;
+    using DungeonRoom = Dungeons.DungeonRoom;
+
     /// <summary>
     /// Drives the battle screen. It listens to DungeonManager, input and spell events and writes
     /// the results into DungeonContext for binding. Left is the local player and right is the

@@ -1,10 +1,7 @@
 using UnityEngine;
 using EZData;
-using EZGUI;
 using Service;
-using Credentials;
 using Photon;
-using Game;
 
 namespace UI
 {

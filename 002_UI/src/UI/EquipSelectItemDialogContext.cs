@@ -1,5 +1,4 @@
 using EZData;
-using Game;
 using Service;
 using LitJson;
 

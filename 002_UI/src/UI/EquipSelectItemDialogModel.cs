@@ -1,9 +1,6 @@
 using UnityEngine;
 using System;
-using Credentials;
 using EZData;
-using EZGUI;
-using Game;
 using Photon;
 using Service;
 using System.Linq;

@@ -1,7 +1,5 @@
 using UnityEngine;
-using Game;
 using EZData;
-using EZGUI;
 
 namespace UI
 {

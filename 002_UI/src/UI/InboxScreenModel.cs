@@ -5,6 +5,7 @@ using System.Linq;
 using Proto;
 using Service;
 using UnityEngine;
+using Player = Service.Player;
 
 namespace UI
 {

@@ -2,6 +2,7 @@ using System;
 using EZData;
 using Proto;
 using Service;
+using ItemAttribute = Service.ItemAttribute;
 
 namespace UI
 {

@@ -3,6 +3,7 @@ using EZData;
 using Proto;
 using Service;
 using UnityEngine;
+using Item = Service.Item;
 
 namespace UI
 {

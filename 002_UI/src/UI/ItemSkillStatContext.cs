@@ -2,6 +2,7 @@ using LCD;
 using Proto;
 using Service;
 using System;
+using Item = Service.Item;
 
 namespace UI
 {

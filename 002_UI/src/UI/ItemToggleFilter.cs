@@ -2,9 +2,12 @@ using EZData;
 using Proto;
 using Service;
 using UnityEngine;
+using Item = Service.Item;
 
 namespace UI
 {
+	using Slot = Proto.Slot;
+
 	/// <summary>
 	/// Shows items that fit one slot. Equipment and skills must also suit the given character.
 	/// </summary>

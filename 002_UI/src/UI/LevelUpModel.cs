@@ -1,10 +1,12 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Session;
 using Service;
 using Dungeons;
 using Proto;
-using Game.Resources;
+using Player = Service.Player;
+using Character = Service.Character;
+using Attribute = Proto.Attribute;
+using CharacterAttribute = Service.CharacterAttribute;
 
 namespace UI
 {

@@ -12,6 +12,8 @@ using PlayerItem = Proto.PlayerItem;
 
 namespace UI
 {
+    using Slot = Proto.Slot;
+
     /// <summary>
     /// Location enter dialog model.
     /// </summary>

@@ -7,6 +7,9 @@ using UnityEngine;
 
 namespace UI
 {
+    using Slot = Proto.Slot;
+    using Content = Service.Content;
+
     /// <summary>
     /// Binding context for the enter dialog. Each value sits in an EZData Property so bound NGUI
     /// widgets update on SetValue, and every button handler only forwards to Model.

@@ -3,6 +3,7 @@ using Maps;
 using Proto;
 using Service;
 using UnityEngine;
+using Player = Service.Player;
 
 namespace UI
 {

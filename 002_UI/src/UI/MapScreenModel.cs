@@ -5,6 +5,8 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using Player = Service.Player;
+using Color = UnityEngine.Color;
 
 namespace UI
 {

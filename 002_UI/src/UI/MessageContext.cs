@@ -3,6 +3,7 @@ using Service;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Player = Service.Player;
 
 namespace UI
 {

@@ -5,6 +5,7 @@ using System.Linq;
 using Proto;
 using UnityEngine;
 using EZData;
+using Player = Service.Player;
 
 namespace UI
 {

@@ -14,7 +14,7 @@ namespace UI
 		private readonly Property<GameObject> _privateMapProperty = new Property<GameObject>();
 		private DungeonMinimap _minimap;
 
-		public MinimapContext(DungeonModel dungeon)
+		public MinimapContext(Dungeons.DungeonModel dungeon)
 		{
 			this.Initialize(dungeon);
 		}
@@ -45,7 +45,7 @@ namespace UI
 		/// <summary>
 		/// On any failure it logs a warning and returns early, leaving Map unset.
 		/// </summary>
-		private void Initialize(DungeonModel dungeon)
+		private void Initialize(Dungeons.DungeonModel dungeon)
 		{
 			DungeonMinimap minimap = dungeon.Minimap;
 

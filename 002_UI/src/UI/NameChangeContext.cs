@@ -1,6 +1,8 @@
 using EZData;
 using Proto;
 using Service;
+using Player = Service.Player;
+using Character = Service.Character;
 
 namespace UI
 {

@@ -2,6 +2,7 @@ using EZData;
 using Proto;
 using Service;
 using UnityEngine;
+using Color = UnityEngine.Color;
 namespace UI
 {
 	/// <summary>

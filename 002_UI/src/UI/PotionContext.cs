@@ -1,6 +1,5 @@
 using EZData;
 using Dungeons;
-using Session;
 
 namespace UI
 {

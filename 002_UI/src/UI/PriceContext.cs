@@ -6,6 +6,7 @@ namespace UI
     using Proto;
     using Service;
     using UnityEngine;
+    using Color = UnityEngine.Color;
 
     /// <summary>
     /// Bindable view of one price. Cost and Value carry the amount and its display text, and each
@@ -148,7 +149,7 @@ namespace UI
 
         private void LoadKey(int modelId)
         {
-            Service.Content content = ContentManager.Instance.Content;
+            global::Service.Content content = ContentManager.Instance.Content;
             Proto.ItemModel itemModel = content.ItemModels[modelId];
             // The continuation only assigns Icon when the asset resolved. A failed or empty load
             // keeps the previous icon.

@@ -9,6 +9,8 @@ namespace UI
     using System.Linq;
     using Assets;
     using UnityEngine;
+    using Player = Service.Player;
+    using Color = UnityEngine.Color;
 
     /// <summary>
     /// Bindable view of one PlayerProduct for a shop slot. Viewed and Purchased let the owning

@@ -10,6 +10,7 @@ namespace UI
 	using Service;
 	using UI;
 	using UnityEngine;
+	using Item = Service.Item;
 
 	public class RewardsContext : UIRootContext
 	{

@@ -1,10 +1,12 @@
-using Controllers;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Proto;
 using EZData;
 using Skills;
+using Skill = Proto.Skill;
+using SkillAction = Proto.SkillAction;
+using Color = UnityEngine.Color;
 
 namespace UI
 {

@@ -5,6 +5,9 @@ using EZData;
 using Proto;
 using UnityEngine;
 using Service;
+using Item = Service.Item;
+using Player = Service.Player;
+using Content = Service.Content;
 
 namespace UI
 {

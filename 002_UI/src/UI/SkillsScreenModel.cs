@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using Foundation;
 using Service;
 using Proto;
+using Player = Service.Player;
 
 namespace UI
 {

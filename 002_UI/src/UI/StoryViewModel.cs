@@ -1,7 +1,5 @@
-using Game;
 using Stories;
 using UnityEngine;
-using Database;
 
 namespace UI
 {

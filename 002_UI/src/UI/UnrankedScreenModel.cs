@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Foundation;
-using Foundation.Tasks;
 using Maps;
 using Proto;
 using Service;

@@ -4,10 +4,11 @@ using Foundation;
 using Service;
 using Stories;
 using Proto;
-using Logic;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using Item = Service.Item;
+using Player = Service.Player;
 
 namespace UI
 {

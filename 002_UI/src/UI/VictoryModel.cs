@@ -6,6 +6,7 @@ using Stories;
 using Proto;
 using Service;
 using Foundation;
+using Player = Service.Player;
 
 namespace UI
 {

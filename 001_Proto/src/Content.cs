@@ -179,6 +179,16 @@ namespace Proto
       get { return _standardLootPackIds; }
     }
   
+    private readonly global::System.Collections.Generic.List<Platform> _platforms = new global::System.Collections.Generic.List<Platform>();
+    /// <summary>
+    /// The asset bundles of each platform.
+    /// </summary>
+    [global::ProtoBuf.ProtoMember(23, Name=@"platforms", DataFormat = global::ProtoBuf.DataFormat.Default)]
+    public global::System.Collections.Generic.List<Platform> platforms
+    {
+      get { return _platforms; }
+    }
+  
     private global::ProtoBuf.IExtension extensionObject;
     global::ProtoBuf.IExtension global::ProtoBuf.IExtensible.GetExtensionObject(bool createIfMissing)
       { return global::ProtoBuf.Extensible.GetExtensionObject(ref extensionObject, createIfMissing); }

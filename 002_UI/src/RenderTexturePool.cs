@@ -19,7 +19,7 @@ public class RenderTexturePool : Singleton<RenderTexturePool> {
 		}
 	}
 
-	public RenderTexture Get(int width, int height, int depth) {
+	public RenderTexture Get(int width, int height, int depth = 0) {
 		string key = GetKey(width, height, depth);
 		Stack<RenderTexture> list = GetRenderTextureList(key);
 		// An empty bucket creates a new texture. The number of textures created has no cap.

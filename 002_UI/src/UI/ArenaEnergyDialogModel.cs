@@ -8,6 +8,7 @@ using Proto;
 using Service;
 using UnityEngine;
 using Player = Service.Player;
+using PlayerProduct = Service.PlayerProduct;
 
 namespace UI
 {

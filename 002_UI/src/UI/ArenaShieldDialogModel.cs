@@ -7,6 +7,7 @@ using Proto;
 using Service;
 using UnityEngine;
 using Player = Service.Player;
+using PlayerProduct = Service.PlayerProduct;
 
 namespace UI
 {

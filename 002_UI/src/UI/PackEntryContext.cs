@@ -3,6 +3,7 @@ using Proto;
 using Service;
 using UnityEngine;
 using Color = UnityEngine.Color;
+using PlayerPackEntry = Service.PlayerPackEntry;
 namespace UI
 {
 	/// <summary>

@@ -10,6 +10,7 @@ namespace UI
     using Assets;
     using UnityEngine;
     using Player = Service.Player;
+    using PlayerProduct = Service.PlayerProduct;
     using Color = UnityEngine.Color;
 
     /// <summary>

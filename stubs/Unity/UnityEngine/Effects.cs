@@ -1,5 +1,6 @@
-// Stands in for Unity's engine classes ParticleSystem, Animator, AnimatorStateInfo, Collider, SphereCollider,
-// RaycastHit, Gradient and AnimationCurve (UnityEngine): no simulation; they keep their state.
+// Stands in for Unity's engine classes ParticleSystem, Animator, AnimatorStateInfo, RuntimeAnimatorController,
+// Collider, SphereCollider, RaycastHit, Gradient and AnimationCurve (UnityEngine): no simulation; they keep
+// their state.
 using System;
 
 namespace UnityEngine
@@ -20,27 +21,52 @@ namespace UnityEngine
 		public bool IsAlive() { return m_Playing; }
 	}
 
+	/// <summary>An animator controller asset: the states an Animator plays. Holds nothing here.</summary>
+	public class RuntimeAnimatorController : Object
+	{
+	}
+
 	/// <summary>
-	/// No state machine: the trigger last set names the current state, which runs from that moment
-	/// (normalizedTime counts state lengths of one second of game time, times speed). No transitions.
+	/// No state machine: the trigger (or crossfade target) last set names the current state, which
+	/// runs from that moment (normalizedTime counts state lengths of one second of game time, each
+	/// stretch at the speed it ran at). No transitions. Layer weights are kept.
 	/// </summary>
 	public class Animator : Behaviour
 	{
 		int m_StateHash;
-		float m_StateStart;
+		float m_StateTime;
+		float m_SpeedSince;
 		float m_Speed = 1f;
+		readonly System.Collections.Generic.Dictionary<int, float> m_LayerWeights = new System.Collections.Generic.Dictionary<int, float>();
 
-		public float speed { get { return m_Speed; } set { m_Speed = value; } }
+		public float speed
+		{
+			get { return m_Speed; }
+			set
+			{
+				m_StateTime += (Time.time - m_SpeedSince) * m_Speed;
+				m_SpeedSince = Time.time;
+				m_Speed = value;
+			}
+		}
+
+		public RuntimeAnimatorController runtimeAnimatorController { get; set; }
 
 		public void SetTrigger(string name)
 		{
 			m_StateHash = StringToHash(name);
-			m_StateStart = Time.time;
+			m_StateTime = 0f;
+			m_SpeedSince = Time.time;
 		}
+
+		/// <summary>Goes to the state at once (no blend is drawn).</summary>
+		public void CrossFade(string stateName, float transitionDuration) { SetTrigger(stateName); }
+
+		public void SetLayerWeight(int layerIndex, float weight) { m_LayerWeights[layerIndex] = weight; }
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{
-			return new AnimatorStateInfo(m_StateHash, (Time.time - m_StateStart) * m_Speed);
+			return new AnimatorStateInfo(m_StateHash, m_StateTime + (Time.time - m_SpeedSince) * m_Speed);
 		}
 
 		/// <summary>The state being crossfaded to: none here (nameHash 0).</summary>

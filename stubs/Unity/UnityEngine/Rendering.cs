@@ -1,7 +1,7 @@
 // Stands in for Unity's engine rendering classes (UnityEngine): Renderer, MeshRenderer,
 // SkinnedMeshRenderer, SpriteRenderer, LineRenderer, Material, Shader, Texture, Texture2D,
 // RenderTexture, LightmapData, LightmapSettings, StaticBatchingUtility, RenderSettings,
-// QualitySettings, Light. Nothing is drawn: they keep the values they are given.
+// QualitySettings, Light, GL, Graphics. Nothing is drawn: they keep the values they are given.
 using System;
 
 namespace UnityEngine
@@ -36,6 +36,27 @@ namespace UnityEngine
 		}
 
 		public int depth { get { return m_Depth; } set { m_Depth = value; } }
+
+		/// <summary>The texture drawing goes to; null is the screen.</summary>
+		public static RenderTexture active { get; set; }
+	}
+
+	/// <summary>Immediate-mode drawing: nothing is drawn, so there is no state to keep.</summary>
+	public static class GL
+	{
+		public static void PushMatrix() { }
+
+		public static void PopMatrix() { }
+
+		public static void LoadPixelMatrix(float left, float right, float bottom, float top) { }
+
+		public static void Clear(bool clearDepth, bool clearColor, Color backgroundColor) { }
+	}
+
+	public static class Graphics
+	{
+		/// <summary>Draws nothing.</summary>
+		public static void DrawTexture(Rect screenRect, Texture texture, Material mat) { }
 	}
 
 	public class Shader : Object

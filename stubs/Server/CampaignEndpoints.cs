@@ -1,0 +1,398 @@
+// Stand-in for the game's server: the campaign service (campaign//...): entering a dungeon,
+// its victory, defeat, forfeit and revive, campaign reset, the energy poll and story sections.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Proto;
+
+namespace StandInServer
+{
+	internal static class CampaignEndpoints
+	{
+		private static MapLocation Location(Game game, int locationId)
+		{
+			return game.Content.map.regions.SelectMany(r => r.locations).FirstOrDefault(l => l.id == locationId);
+		}
+
+		private static PlayerCampaign Campaign(PlayerState state, int campaignId)
+		{
+			return state.Player.map.campaigns.FirstOrDefault(c => c.campaignId == campaignId)
+				?? state.Player.map.campaigns.FirstOrDefault();
+		}
+
+		public static object Enter(Call c)
+		{
+			return EnterDungeon(c.State, c.Body<PlayerEnterDungeon>());
+		}
+
+		/// <summary>Fills player.dungeon: the dungeon's rooms with a seed, an enemy and the loot
+		/// each holds, the party (and ally) at full health on a fresh board. Costs the location's
+		/// energy; refused when the location is locked or the energy is short.</summary>
+		public static PlayerOrPatch EnterDungeon(PlayerState state, PlayerEnterDungeon request)
+		{
+			Game game = state.Game;
+			Player player = state.Player;
+			MapLocation location = Location(game, request.locationId);
+			if (location == null || location.type != MapLocation.Type.DUNGEON)
+			{
+				throw ApiException.NotFound("No dungeon location " + request.locationId);
+			}
+			Dungeon dungeon = game.Content.dungeons.FirstOrDefault(d => d.id == location.dungeonId);
+			if (dungeon == null)
+			{
+				throw ApiException.NotFound("No dungeon " + location.dungeonId);
+			}
+			PlayerCampaign campaign = Campaign(state, request.campaignId);
+			PlayerMapLocation progress = campaign == null ? null : campaign.mapLocations.FirstOrDefault(l => l.mapLocation == location.id);
+			if (progress == null || !progress.unlocked)
+			{
+				throw ApiException.Permission("Location " + location.id + " is locked");
+			}
+
+			List<string> heroIds = request.characterIds.Count > 0 ? request.characterIds.ToList() : player.partyCharacterIds.ToList();
+			List<Character> heroes = heroIds.Distinct().Select(state.FindCharacter).ToList();
+			if (heroes.Count == 0)
+			{
+				throw ApiException.Invalid("No heroes in the party");
+			}
+			if (state.Balance(Currency.ENERGY) < location.energyCost)
+			{
+				throw ApiException.Invalid("Not enough energy: " + state.Balance(Currency.ENERGY) + " < " + location.energyCost);
+			}
+			state.Spend(Currency.ENERGY, location.energyCost);
+			player.partyCharacterIds.Clear();
+			player.partyCharacterIds.AddRange(heroes.Select(h => h.id));
+
+			int seed = game.Random.Next();
+			Random random = new Random(seed);
+			MapRegion region = game.Content.map.regions.First(r => r.locations.Contains(location));
+			DungeonState dungeonState = new DungeonState
+			{
+				dungeonId = dungeon.id, roomId = dungeon.entry, locationId = location.id, campaignId = campaign.campaignId, lootSeed = seed,
+				xp = (int)Math.Round(25 * dungeon.rooms.Count * Math.Max(1, region.difficulty)),
+				player = new DungeonPlayer { playerId = player.id, party = new CharacterParty(), board = GameRules.Board(random), autoMatchAvailable = true },
+			};
+			foreach (Character hero in heroes)
+			{
+				dungeonState.player.party.members.Add(GameRules.PartyMember(GameRules.Copy(hero)));
+			}
+
+			Ally ally = player.allies.FirstOrDefault(a => a.playerId == request.allyPlayerId && (a.status == Ally.Status.APPROVED || a.status == Ally.Status.SUGGESTED));
+			PlayerState allyState = ally == null ? null : game.Find(ally.playerId);
+			if (allyState != null && allyState.Player.characters.Count > 0)
+			{
+				Character allyHero = GameRules.Copy(allyState.Player.characters[0]);
+				allyHero.type = Character.Type.AVATAR;
+				dungeonState.player.party.members.Add(GameRules.PartyMember(allyHero));
+				dungeonState.player.ally = GameRules.Copy(ally);
+				ally.nextUseTime = GameRules.NowMs() + 3600L * 1000L;
+			}
+
+			foreach (DungeonRoom room in dungeon.rooms)
+			{
+				dungeonState.roomSeeds.Add(new DungeonRoomSeed { roomId = room.id, seed = random.Next() });
+
+				DungeonRoomLoot loot = new DungeonRoomLoot { roomId = room.id };
+				foreach (int packId in room.loot)
+				{
+					loot.loot.AddRange(state.OpenPack(packId));
+				}
+				dungeonState.roomLoot.Add(loot);
+				dungeonState.loot.AddRange(loot.loot.Select(GameRules.Copy));
+
+				string enemyId;
+				Character enemy = game.Data.RoomEnemies.TryGetValue(room.id, out enemyId) ? game.Content.enemies.FirstOrDefault(e => e.id == enemyId) : null;
+				if (enemy != null)
+				{
+					DungeonPlayer enemyPlayer = new DungeonPlayer { playerId = "enemy-" + room.id, party = new CharacterParty() };
+					enemyPlayer.party.members.Add(GameRules.PartyMember(GameRules.Copy(enemy)));
+					dungeonState.enemies.Add(new DungeonRoomEnemy { roomId = room.id, enemy = enemyPlayer });
+				}
+			}
+
+			player.dungeon = dungeonState;
+			state.LastEnter = GameRules.Copy(request);
+			campaign.lastPlayed = GameRules.NowMs();
+			return state.Reply();
+		}
+
+		/// <summary>POST campaign//reenter: the last entry again (energy paid again).</summary>
+		public static object ReEnter(Call c)
+		{
+			PlayerState state = c.State;
+			if (state.LastEnter == null)
+			{
+				throw ApiException.Invalid("No dungeon was entered before");
+			}
+			return EnterDungeon(state, state.LastEnter);
+		}
+
+		private static DungeonState Running(Call c)
+		{
+			DungeonState dungeon = c.State.Player.dungeon;
+			int dungeonId = c.IntArg("dungeonId");
+			if (dungeon == null || dungeon.dungeonId != dungeonId)
+			{
+				throw ApiException.Invalid("Dungeon " + dungeonId + " is not in progress");
+			}
+			return dungeon;
+		}
+
+		/// <summary>Potions the fight used come out of the player's potion slots.</summary>
+		private static void ConsumePotions(PlayerState state, DungeonState dungeon, CompleteDungeonParams parameters)
+		{
+			IEnumerable<SimulationCommand> commands = parameters.rooms.SelectMany(r => r.commands)
+				.Where(command => command.type == SimulationCommand.Type.CONSUME_ITEM && command.consumeItem != null);
+			foreach (SimulationCommand command in commands)
+			{
+				PlayerItem potion = state.Player.equipped.FirstOrDefault(p => p.item.modelId == command.consumeItem.itemModelId && p.item.quantity > 0);
+				if (potion == null)
+				{
+					continue;
+				}
+				potion.item.quantity--;
+				if (potion.item.quantity <= 0)
+				{
+					state.Player.equipped.Remove(potion);
+				}
+				dungeon.consumedItems.Add(command.consumeItem.itemModelId);
+			}
+		}
+
+		private static PlayerDungeonResult Result(PlayerState state, DungeonState dungeon, List<PlayerReward> rewards, int xp, bool allAlive = false, bool timeMet = false)
+		{
+			state.Player.dungeon = null;
+			PlayerDungeonResult result = new PlayerDungeonResult
+			{
+				xp = xp, newLevel = state.Player.level, requiredXp = state.Player.requiredXP, playerOrPatch = state.Reply(),
+				dungeon = new PlayerDungeon { locationId = dungeon.locationId, heroesSurvived = allAlive, timeMet = timeMet },
+			};
+			result.rewards.AddRange(rewards);
+			return result;
+		}
+
+		/// <summary>POST campaign//victory/{dungeonId}?allAlive=b&amp;time=s (CompleteDungeonParams):
+		/// the loot of every room, the dungeon's XP (levels follow the XP table), bonus gold when
+		/// all heroes lived and bonus XP within the time limit; the location is completed and its
+		/// exits unlocked.</summary>
+		public static object Victory(Call c)
+		{
+			PlayerState state = c.State;
+			DungeonState dungeon = Running(c);
+			CompleteDungeonParams parameters = c.Body<CompleteDungeonParams>();
+			bool allAlive = c.QueryBool("allAlive");
+			int time = c.QueryInt("time");
+			MapLocation location = Location(state.Game, dungeon.locationId);
+			bool timeMet = location.timeLimit <= 0 || time <= location.timeLimit;
+
+			ConsumePotions(state, dungeon, parameters);
+			List<PlayerReward> rewards = dungeon.roomLoot.SelectMany(r => r.loot).Select(GameRules.Copy).ToList();
+			state.Grant(rewards);
+
+			int bonusGold = allAlive ? 10 * dungeon.roomLoot.Count : 0;
+			int bonusXp = timeMet ? dungeon.xp / 4 : 0;
+			state.Add(Currency.SOFT, bonusGold);
+			state.AddXp(dungeon.xp + bonusXp);
+
+			CompleteLocation(state, dungeon, location, allAlive, timeMet);
+			foreach (PlayerAchievement achievement in state.Player.achievements.Where(a => !a.complete))
+			{
+				Achievement content = state.Game.Content.achievements.First(a => a.id == achievement.achievementId);
+				if (content.category == "Victory" && ++achievement.currentSteps >= content.requiredSteps)
+				{
+					achievement.complete = true;
+					state.MarkUnseen(PlayerUnseen.Type.ACHIEVEMENT, achievement.achievementId.ToString());
+				}
+			}
+
+			PlayerDungeonResult result = Result(state, dungeon, rewards, dungeon.xp + bonusXp, allAlive, timeMet);
+			result.bonusGold = bonusGold;
+			result.bonusXP = bonusXp;
+			return result;
+		}
+
+		private static void CompleteLocation(PlayerState state, DungeonState dungeon, MapLocation location, bool allAlive, bool timeMet)
+		{
+			Player player = state.Player;
+			PlayerCampaign campaign = Campaign(state, dungeon.campaignId);
+			PlayerMapLocation progress = campaign.mapLocations.First(l => l.mapLocation == location.id);
+			progress.completed = true;
+			progress.score = Math.Max(progress.score, 1 + (allAlive ? 1 : 0) + (timeMet ? 1 : 0));
+			progress.heroesSurvived |= allAlive;
+			progress.timeMet |= timeMet;
+			foreach (PlayerMapLocation other in campaign.mapLocations)
+			{
+				other.isLast = other == progress;
+			}
+			Mirror(player, progress);
+			foreach (PlayerMapLocation other in player.map.locations.Where(l => l.mapLocation != location.id))
+			{
+				other.isLast = false;
+			}
+
+			foreach (int exit in location.exits)
+			{
+				Unlock(state, campaign, exit);
+				MapLocation next = Location(state.Game, exit);
+				if (next != null && next.type == MapLocation.Type.REGION)
+				{
+					MapRegion target = state.Game.Content.map.regions.FirstOrDefault(r => r.id == next.regionId);
+					if (target != null)
+					{
+						Unlock(state, campaign, target.entry);
+					}
+				}
+			}
+
+			campaign.completedDungeons = campaign.mapLocations.Count(l => l.completed);
+			campaign.score = campaign.mapLocations.Sum(l => l.score);
+			campaign.lastPlayed = GameRules.NowMs();
+			if (!campaign.completed && campaign.completedDungeons == campaign.totalDungeons)
+			{
+				campaign.completed = true;
+				campaign.completionRewardStatus = PlayerCampaign.RewardStatus.UNCLAIMED;
+				state.MarkUnseen(PlayerUnseen.Type.CAMPAIGN, campaign.campaignId.ToString());
+			}
+			if (campaign.score >= campaign.maxScore && campaign.maxScoreRewardStatus == PlayerCampaign.RewardStatus.NONE)
+			{
+				campaign.maxScoreRewardStatus = PlayerCampaign.RewardStatus.UNCLAIMED;
+			}
+		}
+
+		private static void Unlock(PlayerState state, PlayerCampaign campaign, int locationId)
+		{
+			Player player = state.Player;
+			PlayerMapLocation progress = campaign.mapLocations.FirstOrDefault(l => l.mapLocation == locationId);
+			PlayerMapLocation mirror = player.map.locations.FirstOrDefault(l => l.mapLocation == locationId);
+			bool wasLocked = (progress ?? mirror) != null && !(progress ?? mirror).unlocked;
+			if (progress != null)
+			{
+				progress.unlocked = true;
+			}
+			if (mirror != null)
+			{
+				mirror.unlocked = true;
+			}
+			if (wasLocked)
+			{
+				state.MarkUnseen(PlayerUnseen.Type.MAP_LOCATION, locationId.ToString());
+			}
+		}
+
+		/// <summary>The player's map location entry follows the campaign's one.</summary>
+		private static void Mirror(Player player, PlayerMapLocation progress)
+		{
+			player.map.locations.RemoveAll(l => l.mapLocation == progress.mapLocation);
+			player.map.locations.Add(GameRules.Copy(progress));
+		}
+
+		/// <summary>POST campaign//defeat/{dungeonId}: the run ends. A retreat (the last room sent
+		/// with retreat) pays RETREAT_HARD_CURRENCY_COST and keeps the loot of the rooms won.</summary>
+		public static object Defeat(Call c)
+		{
+			PlayerState state = c.State;
+			DungeonState dungeon = Running(c);
+			CompleteDungeonParams parameters = c.Body<CompleteDungeonParams>();
+			List<PlayerReward> rewards = new List<PlayerReward>();
+			if (parameters.rooms.Any(r => r.retreat))
+			{
+				state.Spend(Currency.HARD, state.Constant("RETREAT_HARD_CURRENCY_COST", 0));
+				HashSet<int> won = new HashSet<int>(parameters.rooms.Where(r => !r.retreat).Select(r => r.dungeonRoomId));
+				rewards = dungeon.roomLoot.Where(r => won.Contains(r.roomId)).SelectMany(r => r.loot).Select(GameRules.Copy).ToList();
+				state.Grant(rewards);
+			}
+			ConsumePotions(state, dungeon, parameters);
+			return Result(state, dungeon, rewards, 0);
+		}
+
+		/// <summary>POST campaign//forfeit/{dungeonId}: the run ends with nothing.</summary>
+		public static object Forfeit(Call c)
+		{
+			PlayerState state = c.State;
+			DungeonState dungeon = Running(c);
+			ConsumePotions(state, dungeon, c.Body<CompleteDungeonParams>());
+			return Result(state, dungeon, new List<PlayerReward>(), 0);
+		}
+
+		/// <summary>POST campaign//revive: REVIVE_HARD_CURRENCY_COST brings the party back to full.</summary>
+		public static object Revive(Call c)
+		{
+			PlayerState state = c.State;
+			DungeonState dungeon = state.Player.dungeon;
+			if (dungeon == null)
+			{
+				throw ApiException.Invalid("No dungeon in progress");
+			}
+			state.Spend(Currency.HARD, state.Constant("REVIVE_HARD_CURRENCY_COST", 0));
+			foreach (CharacterPartyMember member in dungeon.player.party.members)
+			{
+				member.dungeonCharacter.health = (int)Math.Round(GameRules.AttributeValue(member.character, Proto.Attribute.HIT_POINTS));
+				member.dungeonCharacter.defense = (int)Math.Round(GameRules.AttributeValue(member.character, Proto.Attribute.DEFENSE));
+			}
+			return state.Reply();
+		}
+
+		/// <summary>POST campaign//reset/{campaignId}: the next playthrough starts, locations locked again.</summary>
+		public static object ResetCampaign(Call c)
+		{
+			PlayerState state = c.State;
+			int campaignId = c.IntArg("campaignId");
+			PlayerCampaign campaign = state.Player.map.campaigns.FirstOrDefault(p => p.campaignId == campaignId);
+			if (campaign == null)
+			{
+				throw ApiException.NotFound("No campaign " + campaignId);
+			}
+			state.ResetCampaign(campaignId, campaign.currentPlaythrough + 1);
+			return state.Reply();
+		}
+
+		/// <summary>GET campaign//poll: the player after the energy recharge.</summary>
+		public static object Poll(Call c)
+		{
+			return c.State.Reply();
+		}
+
+		/// <summary>POST campaign//story/{sectionId} (CompleteStorySection): the section is
+		/// completed, its next sections start, and a hero is created when one is sent.</summary>
+		public static object CompleteStorySection(Call c)
+		{
+			PlayerState state = c.State;
+			Player player = state.Player;
+			int sectionId = c.IntArg("sectionId");
+			StorySection section = state.Game.Content.storySections.FirstOrDefault(s => s.id == sectionId);
+			if (section == null)
+			{
+				throw ApiException.NotFound("No story section " + sectionId);
+			}
+			CompleteStorySection request = c.Body<CompleteStorySection>();
+			if (!player.completeSectionIds.Contains(sectionId))
+			{
+				player.completeSectionIds.Add(sectionId);
+			}
+			foreach (int next in section.nextSectionIds.Where(n => !player.storySectionIds.Contains(n)))
+			{
+				player.storySectionIds.Add(next);
+			}
+
+			PlayerCharacterCreate create = request.character;
+			if (create != null)
+			{
+				if (player.characters.Count >= player.characterLimit)
+				{
+					throw ApiException.Invalid("No room for another hero");
+				}
+				string name = string.IsNullOrWhiteSpace(create.name) ? "Hero" : create.name.Trim();
+				Character hero = state.NewHero(create.classId, create.gender, name, create.faceAssetId, create.hairAssetId, create.skinColorId, create.hairColorId);
+				if (player.partyCharacterIds.Count < 3)
+				{
+					player.partyCharacterIds.Add(hero.id);
+				}
+				if (!string.IsNullOrWhiteSpace(create.playerName) && !state.Game.AllPlayers.Any(p => p != state && p.Player.name == create.playerName.Trim()))
+				{
+					player.name = create.playerName.Trim();
+				}
+			}
+			return state.Reply();
+		}
+	}
+}

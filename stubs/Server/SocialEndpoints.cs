@@ -1,0 +1,167 @@
+// Stand-in for the game's server: leagues (league//...), allies and searches (search//...) and
+// the real-money purchase notice (advertising//iap/...). The other players are the server's few
+// stand-in players; there is no Facebook and no billing behind it.
+using System.Collections.Generic;
+using System.Linq;
+using Proto;
+
+namespace StandInServer
+{
+	internal static class SocialEndpoints
+	{
+		private static IEnumerable<PlayerState> Everyone(Call c)
+		{
+			return c.Game.AllPlayers;
+		}
+
+		/// <summary>GET league//leaderboard/{leagueId}: the league's players by ranking points.</summary>
+		public static object Leaderboard(Call c)
+		{
+			int leagueId = c.IntArg("leagueId");
+			if (!c.Game.Content.leagues.Any(l => l.id == leagueId))
+			{
+				throw ApiException.NotFound("No league " + leagueId);
+			}
+			PlayerState me = c.State;
+			List<PlayerState> ranked = Everyone(c).Where(p => p.Player.league != null && p.Player.league.leagueId == leagueId)
+				.OrderByDescending(p => p.Player.rankingPoints).ThenBy(p => p.Player.name).ToList();
+			List<Ally> allies = ranked.Select((p, i) =>
+			{
+				Ally ally = p.ToAlly(Ally.Status.NONE);
+				ally.rank = i + 1;
+				return ally;
+			}).ToList();
+
+			LeagueLeaderboard board = new LeagueLeaderboard { leagueId = leagueId };
+			board.topPlayers.AddRange(allies.Take(10));
+			int mine = ranked.IndexOf(me);
+			if (mine >= 0)
+			{
+				board.me = allies[mine];
+				board.nearPlayers.AddRange(allies.Skip(System.Math.Max(0, mine - 2)).Take(5));
+			}
+			return board;
+		}
+
+		private static object AllyList(Call c, System.Func<Player, int> order)
+		{
+			AllyList list = new AllyList();
+			list.allies.AddRange(Everyone(c).OrderByDescending(p => order(p.Player)).Take(20).Select(p => p.ToAlly(Ally.Status.NONE)));
+			return list;
+		}
+
+		public static object FindTopRated(Call c)
+		{
+			return AllyList(c, p => p.rating);
+		}
+
+		public static object FindTopRanked(Call c)
+		{
+			return AllyList(c, p => p.rankingPoints);
+		}
+
+		/// <summary>POST search//request?ids=a,b: requests sent to those players.</summary>
+		public static object RequestAllies(Call c)
+		{
+			PlayerState state = c.State;
+			foreach (string id in c.QueryList("ids"))
+			{
+				Request(c, state, id);
+			}
+			return state.Reply();
+		}
+
+		private static bool Request(Call c, PlayerState state, string playerId)
+		{
+			PlayerState other = c.Game.Find(playerId);
+			if (other == null || other == state)
+			{
+				return false;
+			}
+			Ally ally = state.Player.allies.FirstOrDefault(a => a.playerId == playerId);
+			if (ally == null)
+			{
+				state.Player.allies.Add(other.ToAlly(Ally.Status.REQUEST));
+			}
+			else if (ally.status != Ally.Status.APPROVED)
+			{
+				ally.status = Ally.Status.REQUEST;
+			}
+			return true;
+		}
+
+		/// <summary>POST search//code/request?code=x: the code is a player id.</summary>
+		public static object RequestAllyWithCode(Call c)
+		{
+			PlayerState state = c.State;
+			bool valid = Request(c, state, c.QueryString("code"));
+			return new RequestAllyWithCodeResult { validCode = valid, playerOrPatch = state.Reply() };
+		}
+
+		private static object SetStatus(Call c, Ally.Status status)
+		{
+			PlayerState state = c.State;
+			foreach (Ally ally in state.Player.allies.Where(a => c.QueryList("ids").Contains(a.playerId)))
+			{
+				ally.status = status;
+			}
+			state.Player.alliesUpdatedTimestamp = GameRules.NowMs();
+			return state.Reply();
+		}
+
+		public static object ApproveAllies(Call c)
+		{
+			return SetStatus(c, Ally.Status.APPROVED);
+		}
+
+		/// <summary>POST search//refuse?ids=a,b: those players leave the ally list.</summary>
+		public static object RefuseAllies(Call c)
+		{
+			PlayerState state = c.State;
+			List<string> ids = c.QueryList("ids");
+			state.Player.allies.RemoveAll(a => ids.Contains(a.playerId));
+			return state.Reply();
+		}
+
+		/// <summary>POST search//gift?ids=a,b: a gift to each approved ally, once a day each; the
+		/// giver earns an ally point per gift.</summary>
+		public static object GiftToAllies(Call c)
+		{
+			PlayerState state = c.State;
+			long now = GameRules.NowMs();
+			List<string> ids = c.QueryList("ids");
+			foreach (Ally ally in state.Player.allies.Where(a => ids.Contains(a.playerId) && a.status == Ally.Status.APPROVED && a.nextGiftTime <= now))
+			{
+				ally.nextGiftTime = now + 24L * 3600L * 1000L;
+				state.Add(Currency.SOCIAL, 1);
+			}
+			return state.Reply();
+		}
+
+		/// <summary>POST search//facebook?token=t: there is no Facebook here; nothing is linked.</summary>
+		public static object UpdateFacebookInfo(Call c)
+		{
+			return c.State.Reply();
+		}
+
+		/// <summary>POST search//invited/facebook?token=t&amp;ids=a,b: the invitations are counted.</summary>
+		public static object InvitedFacebookAllies(Call c)
+		{
+			PlayerState state = c.State;
+			state.Player.inviteCount += c.QueryList("ids").Count;
+			return state.Reply();
+		}
+
+		/// <summary>POST advertising//iap/{playerProductId}: a real-money purchase would be checked
+		/// with the billing service; there is none, so no purchase is ever verified.</summary>
+		public static object PurchasedIap(Call c)
+		{
+			int productId = c.IntArg("playerProductId");
+			if (!c.Game.Content.products.Any(p => p.id == productId))
+			{
+				throw ApiException.NotFound("No product " + productId);
+			}
+			throw ApiException.Permission("No verified purchase of product " + productId);
+		}
+	}
+}

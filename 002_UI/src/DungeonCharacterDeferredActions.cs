@@ -1,7 +1,8 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// Holds every action in Actions and in a per-activation index; Add and Remove keep both in step.
+/// Holds every action in Actions and in an index by what releases it (SkillActionDeferred.Trigger:
+/// next melee or next spell); Add and Remove keep both in step.
 /// </summary>
 public class DungeonCharacterDeferredActions
 {
@@ -19,7 +20,7 @@ public class DungeonCharacterDeferredActions
     {
         this.Actions.Add(action);
 
-        var actions = this.GetActions(action.Activation, true);
+        var actions = this.GetActions(action.Trigger, true);
         actions.Add(action);
     }
 
@@ -27,7 +28,7 @@ public class DungeonCharacterDeferredActions
     {
         this.Actions.Remove(action);
 
-        var actions = this.GetActions(action.Activation);
+        var actions = this.GetActions(action.Trigger);
 
         if (actions != null)
             actions.Remove(action);

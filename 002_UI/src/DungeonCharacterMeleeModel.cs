@@ -23,19 +23,19 @@ public class DungeonCharacterMeleeModel
     {
         // A deferred ON_STRONG spell forces the strong strike whatever the multiplier.
         if (character.DeferredActions.HasAction(Skill.Type.SPELL, SkillAction.Activation.ON_STRONG))
-            return this.StrongMeleeSkillModel.GetSimulator(character, multiplier);
+            return this.StrongMeleeSkillModel.GetSimulator(character, multiplier, (Fixed)1);
 
         // Thresholds are checked strongest first. Example: weak 1, medium 2 and strong 3 with a
         // multiplier of 2.5 give the medium strike. Below weak the result is null, so callers must
         // handle no strike.
         if (multiplier >= this.strongThresold)
-            return this.StrongMeleeSkillModel.GetSimulator(character, multiplier);
+            return this.StrongMeleeSkillModel.GetSimulator(character, multiplier, (Fixed)1);
 
         if (multiplier >= this.mediumThresold)
-            return this.MediumMeleeSkillModel.GetSimulator(character, multiplier);
+            return this.MediumMeleeSkillModel.GetSimulator(character, multiplier, (Fixed)1);
 
         if (multiplier >= this.weakThresold)
-            return this.WeakMeleeSkillModel.GetSimulator(character, multiplier);
+            return this.WeakMeleeSkillModel.GetSimulator(character, multiplier, (Fixed)1);
 
         return null;
     }

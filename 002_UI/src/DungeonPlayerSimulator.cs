@@ -398,7 +398,7 @@ public class DungeonPlayerSimulator : Simulator, IComparable<DungeonPlayerSimula
 
         var partner = ActiveCharacter.Partner;
 
-        var activation = action.Model.Data.activation;
+        var activation = action.Recipients;
         var selfTrigger = activation == Proto.SkillAction.Activation.Self || activation == Proto.SkillAction.Activation.Both;
         var partnerTrigger = partner != null && (activation == Proto.SkillAction.Activation.Partner || activation == Proto.SkillAction.Activation.Both);
 

@@ -1,4 +1,5 @@
 using UnityEngine;
+using QTE = Skills.QTE;
 
 /// <summary>
 /// Takes pop-ups from the object pool and routes each to the left or right controller, according to

@@ -1,4 +1,5 @@
 using UnityEngine;
+using QTE = Skills.QTE;
 
 public class QTEFillNotification : QTENotification {
 

@@ -18,18 +18,12 @@ public class SkillActionQTESimulator : SkillActionSimulator
 		Complete();
 	}
 
-    public override void Awake()
-    {
-        base.Awake();
-
-        // Duration is in seconds and time is in milliseconds, e.g. 1.5 gives 1500. The cast
-        // truncates.
-        endTime = (int)(QTEModel.QTEData.duration * 1000d);
-    }
-
 	public override void Begin(bool ignoreAttackResult = false)
 	{
 		base.Begin();
+        // Duration is in seconds and time is in milliseconds, e.g. 1.5 gives 1500. The cast
+        // truncates. Set here and not in Awake, which runs only on the first Update, after Begin.
+        endTime = (int)(QTEModel.QTEData.duration * 1000d);
         // Zero or negative duration, or an AI-controlled target, skips the prompt and completes at
         // once.
         if(endTime <= 0 || target.Player.AI != null)

@@ -51,6 +51,13 @@ public class TurnsSimulator : Simulator {
 
     public int Tick { get; private set; }
 
+    /// <summary>
+    /// Ticks per second at the current tick duration, e.g. 50 at 20 ms.
+    /// </summary>
+    public int TickRate {
+        get { return tickDuration > 0 ? 1000 / tickDuration : 0; }
+    }
+
     private int turnIndex;
     private int commandIndex;
 

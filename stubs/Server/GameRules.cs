@@ -169,7 +169,7 @@ namespace StandInServer
 			{
 				if (item.slotId >= Ids.SlotSkill1)
 				{
-					state.skillContainers.Add(new SkillContainerState { level = 0 });
+					state.skillContainers.Add(new Proto.SkillContainerState { level = 0 });
 				}
 			}
 			return new CharacterPartyMember { character = character, dungeonCharacter = state };

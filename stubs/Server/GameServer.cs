@@ -38,6 +38,9 @@ namespace StandInServer
 		/// <summary>The content served at GET /content (built at Start, points back at BaseUrl).</summary>
 		public Proto.Content Content { get { return Game == null ? null : Game.Content; } }
 
+		/// <summary>When set, GET /content answers 404, as when the content can't be had.</summary>
+		public bool ContentDown { get; set; }
+
 		internal Game Game { get; private set; }
 
 		private Router _router;

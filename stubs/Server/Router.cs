@@ -258,7 +258,7 @@ namespace StandInServer
 			_server = server;
 
 			Add("POST", "user/login", c => PlayerEndpoints.Login(c));
-			Add("GET", "content", c => new Response { Body = c.Game.ContentBytes });
+			Add("GET", "content", c => _server.ContentDown ? throw ApiException.NotFound("The content is not available") : new Response { Body = c.Game.ContentBytes });
 			Add("POST", "log", c => Response.Empty());
 			Add("PUT", "log", c => Response.Empty());
 

@@ -125,13 +125,14 @@ namespace Game.Tests
 		[Fact]
 		public void ErrorReplySurfacesAsServiceException()
 		{
-			Task<PlayerOrPatch> load = ServiceManager.Instance.Player.Load("no-such-player");
+			// Spell calls handle their own errors, so the failure reaches the caller's task.
+			Task<Proto.Item> load = ServiceManager.Instance.Spell.SpecUnlock(987654);
 			Complete(load);
 
 			Assert.True(load.IsFaulted);
 			ServiceException exception = Assert.IsType<ServiceException>(load.Exception);
 			Assert.Equal(Error.Code.NotFound, exception.Error.code);
-			Assert.Contains("no-such-player", exception.Error.message);
+			Assert.Contains("987654", exception.Error.message);
 			// A reply came, so the client counts as connected and no request is left active.
 			Assert.True(ServiceManager.Instance.Connected);
 			Assert.Equal(0, ServiceManager.Instance.ActiveRequestCount);

@@ -6,6 +6,7 @@ using Service;
 using Skills;
 using UnityEngine;
 using SkillAction = Skills.SkillAction;
+using SkillPhase = Skills.SkillPhase;
 using Color = UnityEngine.Color;
 using Content = Service.Content;
 
@@ -451,6 +452,22 @@ namespace Dungeons
 
 			// Announce the action message.
 			ShowSkillActionNotification(actionSimulator);
+
+			// A QTE waits for the local player's answer.
+			BeginQTE(actionSimulator as SkillActionQTESimulator);
+		}
+
+		/// <summary>
+		/// Only the local (left) player is asked; the skill's QTE answers through a QTECommand.
+		/// </summary>
+		private void BeginQTE(SkillActionQTESimulator qteSimulator)
+		{
+			if (qteSimulator == null || qteSimulator.IsComplete || !Player.IsLeftPlayer) return;
+
+			SkillAction action = AutoSingleton<SkillManager>.Instance.GetAction(qteSimulator.Model);
+			if (action == null) return;
+
+			action.BeginQTE(qteSimulator, Player.Id);
 		}
 
 		/// <summary>

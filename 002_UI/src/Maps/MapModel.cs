@@ -71,7 +71,9 @@ namespace Maps {
 			foreach (var location in Locations.Values) location.Reset();
 
 			if (player.Map != null) {
-				player.Map.campaigns.ForEach(campaign => { if (Campaigns.ContainsKey(campaign.campaignId)) { Campaigns[campaign.campaignId].SetPlayerCampaign(campaign); } });
+				// Every region's campaign of that id gets it (regions may share a campaign), and a
+				// campaign the player has no entry for gets none.
+				Regions.ForEach(region => region.Campaigns.ForEach(campaign => campaign.SetPlayerCampaign(player.Map.campaigns.FirstOrDefault(c => c.campaignId == campaign.Id))));
 				player.Map.locations.ForEach(location => { if (Locations.ContainsKey(location.mapLocation)) { Locations[location.mapLocation].SetPlayerMapLocation(location); } });
 
 				// Runs after the player's campaigns are applied. With no argument, the root picks

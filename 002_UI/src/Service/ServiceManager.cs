@@ -47,6 +47,11 @@ namespace Service
 		private SpellService _spell;
 		private CharacterService _character;
 		private AdvertisingService _advertising;
+		/// <summary>
+		/// The error dialogs of each failed request while the player decides; a retry that fails again
+		/// goes to the same dialogs.
+		/// </summary>
+		private readonly Dictionary<HTTPRequest, object> _errorDialogs = new Dictionary<HTTPRequest, object>();
 
 		public PlayerService Player { get { return _player ?? (_player = new PlayerService(this)); } }
 
@@ -260,6 +265,7 @@ namespace Service
 				ServiceException exception = Read(req, response, out result);
 				if (exception == null)
 				{
+					_errorDialogs.Remove(req);
 					tcs.SetResult(result);
 				}
 				else
@@ -332,11 +338,19 @@ namespace Service
 			Logger.LogWarning("ServiceManager: " + exception.Message);
 			if (options == null || !options.overrideErrorHandling)
 			{
-				// Hook for the default error handling: ServiceErrorDialogs<S> (not built yet: it
-				// needs DialogManager and SceneManager) takes the failure here. The first failure of
-				// a request opens new ServiceErrorDialogs<S>(request, tcs, exception), which retries
-				// through ManualRetryRequest or faults tcs; a failed retry goes to that instance's
-				// AdditionalFailure(exception). Until then the failure goes to the caller.
+				// The default error handling: the first failure of a request opens its
+				// ServiceErrorDialogs, which retries through ManualRetryRequest or faults tcs; a failed
+				// retry goes to the same dialogs' AdditionalFailure.
+				object dialogs;
+				if (_errorDialogs.TryGetValue(request, out dialogs))
+				{
+					((ServiceErrorDialogs<S>)dialogs).AdditionalFailure(exception);
+				}
+				else
+				{
+					_errorDialogs[request] = new ServiceErrorDialogs<S>(request, tcs, exception);
+				}
+				return;
 			}
 			tcs.SetException(exception);
 		}

@@ -74,12 +74,12 @@ namespace Skills
 			{
 				// Battle-only and casting-only deferred actions apply only to skills of the
 				// matching type.
-				if (deferredAction.Model.Data.activation == Proto.SkillAction.Activation.ACTIVATION_BATTLE
+				if (deferredAction.Trigger == Proto.SkillAction.Activation.ACTIVATION_BATTLE
 				    && phase.SkillType != Proto.Skill.Type.TYPE_BATTLE)
 				{
 					continue;
 				}
-				if (deferredAction.Model.Data.activation == Proto.SkillAction.Activation.ACTIVATION_CASTING
+				if (deferredAction.Trigger == Proto.SkillAction.Activation.ACTIVATION_CASTING
 				    && phase.SkillType != Proto.Skill.Type.TYPE_CASTING)
 				{
 					continue;

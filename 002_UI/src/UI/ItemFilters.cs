@@ -90,6 +90,10 @@ public class ItemGroupFilter : IItemFilter
         _filters = new List<IItemFilter>(filters);
     }
 
+    public ItemGroupFilter(params IItemFilter[] filters) : this((IEnumerable<IItemFilter>)filters)
+    {
+    }
+
     public string Name
     {
         get

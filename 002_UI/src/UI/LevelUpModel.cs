@@ -271,9 +271,9 @@ namespace UI
 				return;
 			}
 			
-			string formattedName = Localize.AttributeFormatName(attributeNew, attributeNew.Name);
+			string formattedName = Localize.AttributeFormatName(attributeNew, attributeNew.Name, 0);
 			// For example, 12 to 15 gives an increase of 3, wrapped by "AttributeFormatIncrement".
-			string formattedValue = Localize.AttributeFormatValue(attributeNew, increase);
+			string formattedValue = Localize.AttributeFormatValue(attributeNew, increase, 0);
 			
 			formattedValue = isMax
 				? Localization.Get("AttributeMax")

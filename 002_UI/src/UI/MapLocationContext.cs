@@ -90,6 +90,11 @@ namespace UI
         public Property<bool> IsUnseenProperty { get { return _privateIsUnseenProperty; } }
         public bool IsUnseen { get { return IsUnseenProperty.GetValue(); } set { IsUnseenProperty.SetValue(value); } }
 
+        // The difficulty picked in the info dialog, as a Proto.Player.DifficultyMode index.
+        readonly Property<int> _privateDifficultyModeIndexProperty = new Property<int>();
+        public Property<int> DifficultyModeIndexProperty { get { return _privateDifficultyModeIndexProperty; } }
+        public int DifficultyModeIndex { get { return DifficultyModeIndexProperty.GetValue(); } set { DifficultyModeIndexProperty.SetValue(value); } }
+
         #region Time Limited
         readonly Property<bool> _privateExpiresProperty = new Property<bool>();
         public Property<bool> ExpiresProperty { get { return _privateExpiresProperty; } }

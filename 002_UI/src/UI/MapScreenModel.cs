@@ -256,9 +256,8 @@ namespace UI
 			}
 			if (model.Prefab)
 			{
-				// The as-cast yields null if the prefab is not a GameObject; then no Map is picked
-				// up.
-				GameObject x = UnityEngine.Object.Instantiate(model.Prefab) as GameObject;
+				// The prefab's GameObject is cloned, so the clone's Map is kept for the next swap.
+				GameObject x = UnityEngine.Object.Instantiate(model.Prefab.gameObject) as GameObject;
 				if (x != null)
 				{
 					this._map = x.GetComponent<Maps.Map>();

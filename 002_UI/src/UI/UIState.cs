@@ -28,6 +28,10 @@ namespace UI {
         Victory,
         LevelUp,
         Story,
-        Character
+        Character,
+        /// <summary>
+        /// The previous state before any change: UIViewModel skips the fade-out wait for it.
+        /// </summary>
+        Unset = None
     }
 }

@@ -89,6 +89,13 @@ namespace EZData
 				Add(item);
 		}
 
+		/// <summary>Replaces all items with the one given.</summary>
+		public void Set(T item)
+		{
+			Clear();
+			Add(item);
+		}
+
 		/// <summary>Selects the item at index; an index out of range clears the selection.</summary>
 		public void SelectItem(int index)
 		{

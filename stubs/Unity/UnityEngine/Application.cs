@@ -15,6 +15,15 @@ namespace UnityEngine
 		LinuxPlayer = 13,
 	}
 
+	public enum LogType
+	{
+		Error = 0,
+		Assert = 1,
+		Warning = 2,
+		Log = 3,
+		Exception = 4,
+	}
+
 	public static class Application
 	{
 		internal static int s_LoadedLevel = -1;
@@ -47,6 +56,27 @@ namespace UnityEngine
 		{
 			UnityStubs.HostApp.LastOpenedUrl = url;
 			Console.WriteLine("[OpenURL] " + url);
+		}
+
+		public delegate void LogCallback(string condition, string stackTrace, LogType type);
+
+		static LogCallback s_LogCallback;
+		static bool s_LogHooked;
+
+		/// <summary>Unity 4's log hook: the one handler (a later call replaces it) gets every Debug message, on the thread that logs it.</summary>
+		public static void RegisterLogCallback(LogCallback handler)
+		{
+			if (!s_LogHooked)
+			{
+				s_LogHooked = true;
+				UnityStubs.Logs.Logged += (kind, message) =>
+				{
+					LogCallback callback = s_LogCallback;
+					if (callback != null)
+						callback(message, "", kind == UnityStubs.LogKind.Log ? LogType.Log : kind == UnityStubs.LogKind.Warning ? LogType.Warning : kind == UnityStubs.LogKind.Error ? LogType.Error : LogType.Exception);
+				};
+			}
+			s_LogCallback = handler;
 		}
 
 		/// <summary>Sets UnityStubs.HostApp.QuitRequested; the host ends the program.</summary>

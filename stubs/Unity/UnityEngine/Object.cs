@@ -96,9 +96,14 @@ namespace UnityEngine
 			return all.Length > 0 ? all[0] : null;
 		}
 
+		/// <summary>As in Unity, the array is of the type asked for (so "as AudioSource[]" works).</summary>
 		public static Object[] FindObjectsOfType(Type type)
 		{
-			return Engine.FindObjects(type, false);
+			Object[] found = Engine.FindObjects(type, false);
+			if (!typeof(Object).IsAssignableFrom(type)) return found;
+			Object[] typed = (Object[])Array.CreateInstance(type, found.Length);
+			Array.Copy(found, typed, found.Length);
+			return typed;
 		}
 	}
 }

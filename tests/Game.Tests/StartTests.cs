@@ -1,0 +1,81 @@
+using Service;
+using UI;
+using UnityEngine;
+using UnityStubs;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// The start from level 0 against the stand-in server, with the host's scenes: the preloader
+	/// loads the config and content, asks for the terms on a first run, logs in, loads the player and
+	/// arrives at Home.
+	/// </summary>
+	[Collection("StandInServer")]
+	public class StartTests
+	{
+		private const string PreloaderSaveKey = "Preloader";
+
+		private readonly StandInServerFixture _fixture;
+
+		public StartTests(StandInServerFixture fixture)
+		{
+			_fixture = fixture;
+			Loop.Reset();
+			// A first run: the terms were never agreed to (the preloader's saved state is gone).
+			PlayerPrefs.DeleteKey(PreloaderSaveKey);
+		}
+
+		private static AlertDialogContext CurrentAlert
+		{
+			get
+			{
+				AlertDialogModel alert = DialogManager.HasInstance ? DialogManager.Instance.Current as AlertDialogModel : null;
+				return alert != null ? alert.ViewModel.context : null;
+			}
+		}
+
+		[Fact]
+		public void FirstRunGoesFromTheTermsToHome()
+		{
+			Host.Game.Start();
+			try
+			{
+				Assert.True(Loop.RunUntil(() => Host.Game.IsVisible("PreloaderTOSDialogContext"), 30f), "the terms dialog did not show");
+				Assert.True(ContentManager.Instance.Loaded);
+				Host.Game.Press("PreloaderTOSDialogContext.RightButtonPressed");
+
+				Assert.True(Loop.RunUntil(() => UIController.HasInstance && UIController.Instance.CurrentState == UIState.Home, 30f), "Home was not reached");
+				Assert.Equal(SceneManager.HomeLevel, Application.loadedLevelName);
+				Player player = PlayerManager.Instance.LocalPlayer;
+				Assert.NotNull(player);
+				Assert.Equal(UserManager.Instance.UserId, player.Id);
+				Assert.True(Host.Game.IsVisible("HomeScreenContext"));
+				Assert.True(PlayerPrefs.HasKey(PreloaderSaveKey));
+			}
+			finally
+			{
+				Host.Game.Stop();
+			}
+		}
+
+		[Fact]
+		public void FailedContentFetchEndsInTheErrorDialog()
+		{
+			_fixture.Server.ContentDown = true;
+			try
+			{
+				Host.Game.Start();
+				Assert.True(Loop.RunUntil(() => CurrentAlert != null, 30f), "no error dialog");
+				Assert.True(ContentManager.Instance.WhenReady().IsFaulted);
+				Assert.Equal("PreloaderErrorContentTimeoutTitle", CurrentAlert.Title);
+				Assert.False(Host.Game.IsVisible("PreloaderTOSDialogContext"));
+			}
+			finally
+			{
+				Host.Game.Stop();
+				_fixture.Server.ContentDown = false;
+			}
+		}
+	}
+}

@@ -15,7 +15,7 @@ namespace Host
 	{
 		const BindingFlags InstanceMembers = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
 
-		static List<KeyValuePair<GameObject, bool>> s_Roots;
+		static List<GameObject> s_Roots;
 		static readonly Dictionary<string, GameObject> s_Prefabs = new Dictionary<string, GameObject>();
 		static readonly Dictionary<string, Type> s_Types = new Dictionary<string, Type>();
 		static readonly HashSet<string> s_Missing = new HashSet<string>();
@@ -28,7 +28,7 @@ namespace Host
 
 		static void Load(Action build)
 		{
-			var roots = new List<KeyValuePair<GameObject, bool>>();
+			var roots = new List<GameObject>();
 			s_Roots = roots;
 			try
 			{
@@ -42,15 +42,15 @@ namespace Host
 			{
 				s_Roots = null;
 			}
-			foreach (var root in roots)
-				if (root.Value && root.Key)
-					root.Key.SetActive(true);
+			foreach (GameObject root in roots)
+				if (root)
+					root.SetActive(true);
 		}
 
 		/// <summary>A scene object holding the components (each a Type or a type name), its public fields wired (see Wire).</summary>
 		public static GameObject Object(string name, params object[] components)
 		{
-			GameObject go = NewRoot(name, true);
+			GameObject go = NewRoot(name);
 			AddComponents(go, components);
 			Wire(go);
 			return go;
@@ -63,7 +63,7 @@ namespace Host
 		/// </summary>
 		public static GameObject Screen(string name, params object[] components)
 		{
-			GameObject go = NewRoot(name, true);
+			GameObject go = NewRoot(name);
 			AddComponents(go, components);
 			GameObject view = Child(go, "View", typeof(NguiRootContext));
 			foreach (Component c in go.GetComponents<Component>())
@@ -207,13 +207,13 @@ namespace Host
 			return false;
 		}
 
-		static GameObject NewRoot(string name, bool active)
+		static GameObject NewRoot(string name)
 		{
 			if (s_Roots == null)
 				throw new InvalidOperationException("SceneBuilder: scene objects are made inside a scene builder.");
 			GameObject go = new GameObject(name);
 			go.SetActive(false);
-			s_Roots.Add(new KeyValuePair<GameObject, bool>(go, active));
+			s_Roots.Add(go);
 			return go;
 		}
 

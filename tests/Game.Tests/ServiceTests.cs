@@ -7,6 +7,9 @@ using StandInServer;
 using UnityStubs;
 using Xunit;
 
+// Unity's engine state (the frame loop, the scene) is one per process: no test runs alongside another.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Game.Tests
 {
 	/// <summary>

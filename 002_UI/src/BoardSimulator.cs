@@ -65,7 +65,6 @@ public class BoardSimulator : Simulator
 			Layout = new HexLayoutSimulator(GetRandomSeed(), null, state);
 		}
 		Layout.SetSize(rows, columns);
-		Layout.CreationCompleteEvent += OnLayoutCreationComplete;
 
 		Rules = new MatchRulesSimulator(GetRandomSeed(), model.rules, gameState);
 		Matcher = new CommandMatcherSimulator(GetRandomSeed(), model.matcher, this);
@@ -76,6 +75,17 @@ public class BoardSimulator : Simulator
 		AddChild(Rules);
 		AddChild(Matcher);
 		AddChild(Specials);
+	}
+
+	/// <summary>
+	/// The board fills its empty slots once its layout has built them. It listens from its first
+	/// Update, after a view layout (HexLayout listens from its Start), so the view has its slots
+	/// and pieces before the first BoardChangeEvent.
+	/// </summary>
+	public override void Awake()
+	{
+		base.Awake();
+		Layout.CreationCompleteEvent += OnLayoutCreationComplete;
 	}
 
 	public Board Model { get; private set; }

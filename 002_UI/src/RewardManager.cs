@@ -62,16 +62,18 @@ public class RewardManager : Singleton<RewardManager>
 			// The pause also follows the last reward and any reward type that opens no dialog.
 			yield return new WaitForSeconds(DelayBetweenRewards);
 		}
-		// The dialog is copied before the fields are cleared because it is still needed
-		// afterwards. Clearing _tcs also lets the next batch start.
+		// The dialog and source are copied before the fields are cleared because they are still
+		// needed afterwards. Clearing _tcs also lets the next batch start. The dialog is back before
+		// the callers hear the end, so what they do then (close it, show another) comes after.
 		var dialog = _dialog;
-		_tcs.SetResult(true);
+		var tcs = _tcs;
 		_tcs = null;
 		_dialog = null;
 		if (dialog != null)
 		{
 			Singleton<DialogManager>.Instance.Show(dialog);
 		}
+		tcs.SetResult(true);
 	}
 
 	private IEnumerator OpenReward(global::Proto.PlayerReward reward)

@@ -49,8 +49,12 @@ namespace StandInServer
 				throw ApiException.Permission("Location " + location.id + " is locked");
 			}
 
+			// The party may name one of the chosen ally's heroes (the ally's hero the player picked).
 			List<string> heroIds = request.characterIds.Count > 0 ? request.characterIds.ToList() : player.partyCharacterIds.ToList();
-			List<Character> heroes = heroIds.Distinct().Select(state.FindCharacter).ToList();
+			Ally ally = player.allies.FirstOrDefault(a => a.playerId == request.allyPlayerId && (a.status == Ally.Status.APPROVED || a.status == Ally.Status.SUGGESTED));
+			PlayerState allyState = ally == null ? null : game.Find(ally.playerId);
+			Character allyHero = allyState == null ? null : allyState.Player.characters.FirstOrDefault(h => heroIds.Contains(h.id)) ?? allyState.Player.characters.FirstOrDefault();
+			List<Character> heroes = heroIds.Distinct().Where(id => allyHero == null || id != allyHero.id).Select(state.FindCharacter).ToList();
 			if (heroes.Count == 0)
 			{
 				throw ApiException.Invalid("No heroes in the party");
@@ -77,11 +81,9 @@ namespace StandInServer
 				dungeonState.player.party.members.Add(GameRules.PartyMember(GameRules.Copy(hero)));
 			}
 
-			Ally ally = player.allies.FirstOrDefault(a => a.playerId == request.allyPlayerId && (a.status == Ally.Status.APPROVED || a.status == Ally.Status.SUGGESTED));
-			PlayerState allyState = ally == null ? null : game.Find(ally.playerId);
-			if (allyState != null && allyState.Player.characters.Count > 0)
+			if (allyHero != null)
 			{
-				Character allyHero = GameRules.Copy(allyState.Player.characters[0]);
+				allyHero = GameRules.Copy(allyHero);
 				allyHero.type = Character.Type.AVATAR;
 				dungeonState.player.party.members.Add(GameRules.PartyMember(allyHero));
 				dungeonState.player.ally = GameRules.Copy(ally);

@@ -28,23 +28,29 @@ namespace StandInServer
 		public const int BoneClaw = 5201, EmberSpit = 5202, IceSlam = 5203;
 
 		public const int PackRoomLoot = 1, PackHeroChest = 2, PackWelcomeGift = 3, PackAchievement = 4, PackArenaShield = 5,
-			PackKeyChest = 6;
+			PackKeyChest = 6, PackCampaignRewards = 7, PackLoginRewards = 8;
 
 		public const int ProductGold = 1, ProductEnergy = 2, ProductEmeraldsIap = 3, ProductHeroChest = 4,
 			ProductArenaEnergy = 5, ProductArenaShield = 6, ProductKeyChest = 7;
+		public const int ProductStarterPackage = 8, PackStarter = 9;
 
 		public const int RegionGreenwood = 1, RegionFrozenPass = 2;
 		public const int OldCrypt = 101, GoblinCamp = 102, BanditFort = 103, FrozenPassGate = 110, IceCave = 201;
+		public const int RankedArena = 301, UnrankedArena = 302;
 		public const int Campaign = 1;
 
 		public const int LeagueBronze = 1, LeagueSilver = 2, LeagueGold = 3;
 		public const int AchievementFirstVictory = 1, AchievementTenVictories = 2, QuestDailyDungeons = 3;
+		public const int StoryNewHero = 1;
 	}
 
 	internal class ContentBuilder
 	{
 		private readonly string _baseUrl;
 		private int _nextAssetId = 1;
+
+		/// <summary>The size in bytes of each platform's main bundle file (bundles/&lt;platform&gt;/content.unity3d).</summary>
+		public const int BundleSize = 4096;
 
 		public ContentBuilder(string baseUrl)
 		{
@@ -104,7 +110,7 @@ namespace StandInServer
 			AddConstants();
 			foreach (Platform.Type type in new[] { Platform.Type.ANDROID, Platform.Type.IOS, Platform.Type.WEB, Platform.Type.STANDALONE })
 			{
-				Content.platforms.Add(new Platform { type = type });
+				Content.platforms.Add(new Platform { type = type, bundles = { new Bundle { id = "Content", filename = "content.unity3d", version = 1, size = BundleSize } } });
 			}
 			foreach (string locale in new[] { "English", "French", "German", "Spanish" })
 			{
@@ -119,6 +125,8 @@ namespace StandInServer
 			AddEnemies();
 			AddMapAndDungeons();
 			AddLeaguesAndAchievements();
+			// A story section that brings a new hero: hero creation completes it with the hero the player made.
+			Content.storySections.Add(new StorySection { id = Ids.StoryNewHero, addPlayerCharacters = 1 });
 
 			Content.board = new Board
 			{
@@ -211,8 +219,8 @@ namespace StandInServer
 			Constant("UPGRADE_TIME_SCALE", 1);
 
 			// Arena (no arena locations yet: the ids are 0).
-			Constant("ARENA_RANKED_LOCATION_ID", 0);
-			Constant("ARENA_UNRANKED_LOCATION_ID", 0);
+			Constant("ARENA_RANKED_LOCATION_ID", Ids.RankedArena);
+			Constant("ARENA_UNRANKED_LOCATION_ID", Ids.UnrankedArena);
 			Constant("ARENA_RANKED_MIN_LEVEL", 5);
 			Constant("ARENA_RANKED_BACKDROP", "Arena/Prefabs/ArenaButtonRanked.prefab");
 			Constant("ARENA_UNRANKED_BACKDROP", "Arena/Prefabs/ArenaButtonUnranked.prefab");
@@ -381,7 +389,9 @@ namespace StandInServer
 			for (int level = 1; level <= 5; level++)
 			{
 				int scaled = value + value * (level - 1) / 4;
-				instant.value.Add(new SkillActionValueLevel { level = level, value = new Int32Range { min = scaled * 9 / 10, max = scaled * 11 / 10 } });
+				// A strike's value multiplies the hero's damage for each matched piece: a whole factor, not spread.
+				Int32Range range = effect == SkillActionInstant.Type.MELEE_DAMAGE ? new Int32Range { min = value, max = value } : new Int32Range { min = scaled * 9 / 10, max = scaled * 11 / 10 };
+				instant.value.Add(new SkillActionValueLevel { level = level, value = range });
 			}
 			model.skill = new Proto.Skill { type = type, element = element, rarity = rarity };
 			model.skill.defaultCharge.Add(new SkillCharge { level = 1, value = type == Proto.Skill.Type.SPELL ? 12 : 0 });
@@ -425,14 +435,20 @@ namespace StandInServer
 			Item(Ids.GoldKey, ItemModel.Type.KEY, "Gold Key", "Keys").tags.Add("key");
 
 			// Melee strikes and enemy skills have rarity NONE, so the spells screen lists none of them.
-			Skill(Ids.Slash, "Slash", Proto.Skill.Type.MELEE, Element.NONE, ItemModelRarity.Type.NONE, all, SkillActionInstant.Type.MELEE_DAMAGE, SkillAction.Target.OPPONENT, 100, SkillPhase.MotionTarget.OPPONENT);
-			Skill(Ids.Cleave, "Cleave", Proto.Skill.Type.MELEE, Element.NONE, ItemModelRarity.Type.NONE, all, SkillActionInstant.Type.MELEE_DAMAGE, SkillAction.Target.OPPONENT, 150, SkillPhase.MotionTarget.OPPONENT);
-			Skill(Ids.CrushingBlow, "Crushing Blow", Proto.Skill.Type.MELEE, Element.NONE, ItemModelRarity.Type.NONE, all, SkillActionInstant.Type.MELEE_DAMAGE, SkillAction.Target.OPPONENT, 220, SkillPhase.MotionTarget.OPPONENT);
+			Skill(Ids.Slash, "Slash", Proto.Skill.Type.MELEE, Element.NONE, ItemModelRarity.Type.NONE, all, SkillActionInstant.Type.MELEE_DAMAGE, SkillAction.Target.OPPONENT, 1, SkillPhase.MotionTarget.OPPONENT);
+			Skill(Ids.Cleave, "Cleave", Proto.Skill.Type.MELEE, Element.NONE, ItemModelRarity.Type.NONE, all, SkillActionInstant.Type.MELEE_DAMAGE, SkillAction.Target.OPPONENT, 2, SkillPhase.MotionTarget.OPPONENT);
+			Skill(Ids.CrushingBlow, "Crushing Blow", Proto.Skill.Type.MELEE, Element.NONE, ItemModelRarity.Type.NONE, all, SkillActionInstant.Type.MELEE_DAMAGE, SkillAction.Target.OPPONENT, 3, SkillPhase.MotionTarget.OPPONENT);
 
 			Skill(Ids.Fireball, "Fireball", Proto.Skill.Type.SPELL, Element.FIRE, ItemModelRarity.Type.COMMON, new[] { Ids.Mage }, SkillActionInstant.Type.DAMAGE, SkillAction.Target.OPPONENT, 60);
 			Skill(Ids.FrostShard, "Frost Shard", Proto.Skill.Type.SPELL, Element.WATER, ItemModelRarity.Type.COMMON, new[] { Ids.Mage }, SkillActionInstant.Type.DAMAGE, SkillAction.Target.OPPONENT, 50);
 			Skill(Ids.Meteor, "Meteor", Proto.Skill.Type.SPELL, Element.FIRE, ItemModelRarity.Type.UNCOMMON, new[] { Ids.Mage }, SkillActionInstant.Type.DAMAGE, SkillAction.Target.OPPONENT_PARTY, 90);
-			Skill(Ids.ShieldBash, "Shield Bash", Proto.Skill.Type.SPELL, Element.METAL, ItemModelRarity.Type.COMMON, new[] { Ids.Warrior }, SkillActionInstant.Type.DAMAGE, SkillAction.Target.OPPONENT, 45, SkillPhase.MotionTarget.OPPONENT);
+			// The bash asks its caster for a tap (a QTE) before it lands; unanswered, it misses.
+			ItemModel bash = Skill(Ids.ShieldBash, "Shield Bash", Proto.Skill.Type.SPELL, Element.METAL, ItemModelRarity.Type.COMMON, new[] { Ids.Warrior }, SkillActionInstant.Type.DAMAGE, SkillAction.Target.OPPONENT, 45, SkillPhase.MotionTarget.OPPONENT);
+			bash.skill.phases[0].actions.Insert(0, new SkillAction
+			{
+				id = 2, name = "QTE", type = SkillAction.Type.QTE, target = SkillAction.Target.SELF, activation = SkillAction.Activation.IMMEDIATE,
+				startPercent = 0, qteAction = new SkillActionQTE { duration = 2, timeScalePercent = 25 },
+			});
 			Skill(Ids.WarCry, "War Cry", Proto.Skill.Type.SPELL, Element.LIGHT, ItemModelRarity.Type.UNCOMMON, new[] { Ids.Warrior }, SkillActionInstant.Type.DEFENSE, SkillAction.Target.SELF_PARTY, 40);
 			Skill(Ids.PoisonBlade, "Poison Blade", Proto.Skill.Type.SPELL, Element.NATURE, ItemModelRarity.Type.COMMON, new[] { Ids.Rogue }, SkillActionInstant.Type.DAMAGE, SkillAction.Target.OPPONENT, 50, SkillPhase.MotionTarget.OPPONENT);
 			Skill(Ids.ShadowStep, "Shadow Step", Proto.Skill.Type.SPELL, Element.LIGHT, ItemModelRarity.Type.UNCOMMON, new[] { Ids.Rogue }, SkillActionInstant.Type.HEAL_PERCENT, SkillAction.Target.SELF, 20);
@@ -521,6 +537,12 @@ namespace StandInServer
 			Pack keyChest = new Pack { id = Ids.PackKeyChest, name = "PackKeyChest", draws = new Int32Range { min = 1, max = 1 }, assetId = Asset("Packs/KeyChest") };
 			keyChest.entries.Add(ItemEntry(61, PackEntry.Type.WEIGHTED, 1, ItemModelRarity.Type.UNCOMMON, Ids.WoodenShield, Ids.LeatherGloves, Ids.LeatherBoots));
 			Content.packs.Add(keyChest);
+
+			// The daily login rewards are entries of a pack of their own (entry 80 + day), as every reward the client shows.
+			Pack loginRewards = new Pack { id = Ids.PackLoginRewards, name = "PackLoginRewards", draws = new Int32Range { min = 0, max = 0 } };
+			for (int day = 1; day <= 7; day++)
+				loginRewards.entries.Add(day == 7 ? CurrencyEntry(80 + day, PackEntry.Type.GUARANTEED, Currency.HARD, 10, 10) : CurrencyEntry(80 + day, PackEntry.Type.GUARANTEED, Currency.SOFT, 50 * day, 50 * day));
+			Content.packs.Add(loginRewards);
 		}
 
 		private static Price Pay(Currency currency, int value)
@@ -547,6 +569,16 @@ namespace StandInServer
 			Product keyChest = new Product { id = Ids.ProductKeyChest, type = Product.Type.PACK, category = Product.Category.GACHA, packId = Ids.PackKeyChest, name = "ProductKeyChest", description = "ProductKeyChestDescription", baseOpen = 1, assetId = Asset("Products/KeyChest"), color = new Color { r = 0.8f, g = 0.5f, b = 0.3f, a = 1 } };
 			keyChest.prices.Add(new Price { type = Price.Type.KEY, keyItemModelId = Ids.BronzeKey });
 			Content.products.AddRange(new[] { gold, energy, emeralds, chest, arenaEnergy, shield, keyChest });
+
+			// A package (the shop's Packages tab): gold, emeralds and a potion for emeralds.
+			Pack starter = new Pack { id = Ids.PackStarter, name = "PackStarter", draws = new Int32Range { min = 0, max = 0 } };
+			starter.entries.Add(CurrencyEntry(91, PackEntry.Type.GUARANTEED, Currency.SOFT, 500, 500));
+			starter.entries.Add(CurrencyEntry(92, PackEntry.Type.GUARANTEED, Currency.HARD, 5, 5));
+			starter.entries.Add(ItemEntry(93, PackEntry.Type.GUARANTEED, 0, ItemModelRarity.Type.COMMON, Ids.HealthPotion));
+			Content.packs.Add(starter);
+			Product package = new Product { id = Ids.ProductStarterPackage, type = Product.Type.PACK, category = Product.Category.PACKAGES, packId = Ids.PackStarter, name = "ProductStarterPackage", description = "ProductStarterPackageDescription", baseOpen = 1 };
+			package.prices.Add(Pay(Currency.HARD, 15));
+			Content.products.Add(package);
 		}
 
 		private Character Enemy(string id, string name, int level, Element affinity, double hp, double damage, double defense, int skillId)
@@ -616,11 +648,17 @@ namespace StandInServer
 
 		private void AddMapAndDungeons()
 		{
+			// The campaign's rewards are entries of a pack of their own, as every reward the client shows.
+			Pack rewards = new Pack { id = Ids.PackCampaignRewards, name = "PackCampaignRewards", draws = new Int32Range { min = 0, max = 0 } };
+			rewards.entries.Add(CurrencyEntry(71, PackEntry.Type.GUARANTEED, Currency.HARD, 20, 20));
+			rewards.entries.Add(ItemEntry(72, PackEntry.Type.GUARANTEED, 0, ItemModelRarity.Type.RARE, Ids.BoneAmulet));
+			Content.packs.Add(rewards);
+
 			MapCampaign campaign = new MapCampaign
 			{
 				id = Ids.Campaign, name = "CampaignNormal", difficulty = 1,
-				completionReward = new PlayerPackEntry { packEntryId = 1, name = "CampaignCompletionReward", currency = new CurrencyAmount { currency = Currency.HARD, value = 20 }, rewardCount = 1 },
-				maxScoreReward = new PlayerPackEntry { packEntryId = 2, name = "CampaignMaxScoreReward", item = GameRules.MakeItem(Model(Ids.BoneAmulet), "campaign-reward", 3, ItemModelRarity.Type.RARE), rewardCount = 1 },
+				completionReward = new PlayerPackEntry { packEntryId = 71, name = "CampaignCompletionReward", currency = new CurrencyAmount { currency = Currency.HARD, value = 20 }, rewardCount = 1 },
+				maxScoreReward = new PlayerPackEntry { packEntryId = 72, name = "CampaignMaxScoreReward", item = GameRules.MakeItem(Model(Ids.BoneAmulet), "campaign-reward", 3, ItemModelRarity.Type.RARE), rewardCount = 1 },
 			};
 
 			MapRegion greenwood = new MapRegion
@@ -646,6 +684,13 @@ namespace StandInServer
 				completionRule = new RegionCompletionRule { type = RegionCompletionRule.Type.ALL_LOCATIONS, locationIds = { Ids.IceCave } },
 			};
 			frozenPass.locations.Add(Dungeon(Ids.IceCave, 4, "Ice Cave", Ids.RegionFrozenPass, 0.5f, 0.5f, 4, 300, new int[0], "bandit", "ice-troll"));
+			// The arenas: dungeon locations of one room whose enemy is the opponent's party, paid in arena energy.
+			MapLocation ranked = Dungeon(Ids.RankedArena, 5, "Ranked Arena", Ids.RegionFrozenPass, 0.2f, 0.8f, 1, 0, new int[0], "bandit");
+			ranked.arenaType = MapLocation.ArenaType.RANKED;
+			frozenPass.locations.Add(ranked);
+			MapLocation unranked = Dungeon(Ids.UnrankedArena, 6, "Unranked Arena", Ids.RegionFrozenPass, 0.8f, 0.8f, 1, 0, new int[0], "bandit");
+			unranked.arenaType = MapLocation.ArenaType.UNRANKED;
+			frozenPass.locations.Add(unranked);
 			frozenPass.campaign.Add(campaign);
 
 			Content.map = new Map { id = 1, assetId = Asset("Maps/Map"), root = Ids.RegionGreenwood };

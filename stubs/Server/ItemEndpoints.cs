@@ -143,7 +143,8 @@ namespace StandInServer
 			}
 			Pay(state, product, product.prices, c.Body<CurrencyAmount>());
 
-			List<PlayerReward> rewards = state.OpenPack(product.packId, Math.Max(1, product.baseOpen) + additional);
+			int opens = Math.Max(1, product.baseOpen) + additional;
+			List<PlayerReward> rewards = product.category == Product.Category.GACHA ? OpenSelection(state, product.packId, opens) : state.OpenPack(product.packId, opens);
 			state.Grant(rewards);
 			Bought(state, product);
 			PlayerPackOpenResult result = new PlayerPackOpenResult { playerOrPatch = state.Reply() };
@@ -151,23 +152,67 @@ namespace StandInServer
 			return result;
 		}
 
-		/// <summary>DELETE item//pack/{packId}: the player's selection of that pack starts over.</summary>
-		public static object ResetPack(Call c)
+		private static Pack FindPack(PlayerState state, int packId)
 		{
-			PlayerState state = c.State;
-			int packId = c.IntArg("packId");
-			Pack pack = c.Game.Content.packs.FirstOrDefault(p => p.id == packId);
+			Pack pack = state.Game.Content.packs.FirstOrDefault(p => p.id == packId);
 			if (pack == null)
 			{
 				throw ApiException.NotFound("No pack " + packId);
 			}
-			PlayerPack playerPack = new PlayerPack { packId = packId, expires = pack.resetSeconds > 0 ? GameRules.NowMs() + pack.resetSeconds * 1000L : 0 };
+			return pack;
+		}
+
+		/// <summary>The player's selection of a pack, fresh: every entry in it, none used up.</summary>
+		private static PlayerPack NewSelection(PlayerState state, Pack pack)
+		{
+			PlayerPack playerPack = new PlayerPack { packId = pack.id, expires = pack.resetSeconds > 0 ? GameRules.NowMs() + pack.resetSeconds * 1000L : 0 };
 			foreach (PackEntry entry in pack.entries)
 			{
 				playerPack.entries.Add(new PlayerPackEntry { packEntryId = entry.id, name = entry.name, description = entry.description, rewardCount = Math.Max(1, entry.count) });
 			}
-			state.Player.packs.RemoveAll(p => p.packId == packId);
+			state.Player.packs.RemoveAll(p => p.packId == pack.id);
 			state.Player.packs.Add(playerPack);
+			return playerPack;
+		}
+
+		/// <summary>A gacha pack is opened from the player's selection of it (made at the first
+		/// open): each open wins one entry still in it, by weight, and uses it up (what it gave
+		/// is kept on the entry); a used-up selection starts over.</summary>
+		private static List<PlayerReward> OpenSelection(PlayerState state, int packId, int opens)
+		{
+			Pack pack = FindPack(state, packId);
+			PlayerPack selection = state.Player.packs.FirstOrDefault(p => p.packId == packId) ?? NewSelection(state, pack);
+			Func<PlayerPackEntry, int> weight = e => Math.Max(1, pack.entries.First(p => p.id == e.packEntryId).weight);
+			List<PlayerReward> rewards = new List<PlayerReward>();
+			for (int i = 0; i < opens; i++)
+			{
+				List<PlayerPackEntry> left = selection.entries.Where(e => !e.eliminated).ToList();
+				if (left.Count == 0)
+				{
+					selection = NewSelection(state, pack);
+					left = selection.entries.ToList();
+				}
+				int roll = state.Game.Random.Next(left.Sum(weight));
+				PlayerPackEntry won = left.First(e => (roll -= weight(e)) < 0);
+				PackEntry entry = GameRules.Copy(pack.entries.First(p => p.id == won.packEntryId));
+				entry.type = PackEntry.Type.GUARANTEED;
+				entry.count = 1;
+				Pack single = new Pack { id = pack.id, draws = new Int32Range { min = 0, max = 0 } };
+				single.entries.Add(entry);
+				List<PlayerReward> got = GameRules.OpenPack(state.Game, single, state.Player.level, state.Game.Random);
+				won.eliminated = true;
+				won.item = got.Where(r => r.item != null).Select(r => GameRules.Copy(r.item)).FirstOrDefault();
+				won.currency = got.Where(r => r.currency != null).Select(r => GameRules.Copy(r.currency)).FirstOrDefault();
+				rewards.AddRange(got);
+			}
+			return rewards;
+		}
+
+		/// <summary>DELETE item//pack/{packId}: the player's selection of that pack starts over.</summary>
+		public static object ResetPack(Call c)
+		{
+			PlayerState state = c.State;
+			PlayerPack playerPack = NewSelection(state, FindPack(state, c.IntArg("packId")));
 			return new PlayerPackResult { playerOrPatch = state.Reply(), pack = playerPack };
 		}
 

@@ -136,7 +136,8 @@ namespace StandInServer
 
 		/// <summary>A new player: a warrior hero with a sword, a cap and a spell, some currencies,
 		/// a few inventory items, potions in the first potion slot, the campaign's first dungeon
-		/// unlocked, a welcome gift, login rewards and the stand-ins as suggested allies.</summary>
+		/// unlocked, a welcome gift and a news message, login rewards, two stand-ins as suggested
+		/// allies and a third asking to be one.</summary>
 		public PlayerState CreatePlayer(string id, string deviceId, string name)
 		{
 			long now = GameRules.NowMs();
@@ -196,11 +197,11 @@ namespace StandInServer
 			{
 				player.loginRewards.Add(new LoginReward
 				{
-					id = "login-" + day, dailyRewardId = day, day = day,
+					id = "login-" + day, dailyRewardId = day, day = day, packId = Ids.PackLoginRewards,
 					status = day == 1 ? LoginReward.Status.READY : LoginReward.Status.UNCLAIMED,
 					reward = day % 7 == 0
-						? new PlayerPackEntry { packEntryId = day, name = "LoginReward", currency = new CurrencyAmount { currency = Currency.HARD, value = 10 }, rewardCount = 1 }
-						: new PlayerPackEntry { packEntryId = day, name = "LoginReward", currency = new CurrencyAmount { currency = Currency.SOFT, value = 50 * day }, rewardCount = 1 },
+						? new PlayerPackEntry { packEntryId = 80 + day, name = "LoginReward", currency = new CurrencyAmount { currency = Currency.HARD, value = 10 }, rewardCount = 1 }
+						: new PlayerPackEntry { packEntryId = 80 + day, name = "LoginReward", currency = new CurrencyAmount { currency = Currency.SOFT, value = 50 * day }, rewardCount = 1 },
 				});
 			}
 
@@ -212,12 +213,23 @@ namespace StandInServer
 					description = "MessageWelcomeDescription", timestamp = now, rewardPackId = Ids.PackWelcomeGift, showOnStartup = true,
 				});
 				state.MarkUnseen(PlayerUnseen.Type.MESSAGE, player.messages[0].id);
+				player.messages.Add(new PlayerMessage
+				{
+					id = NewId("message"), source = PlayerMessage.Source.SYSTEM, title = "MessageNewsTitle",
+					description = "MessageNewsDescription", timestamp = now, imageLink = new ImageLink { address = "Shop/Gacha" },
+				});
+				state.MarkUnseen(PlayerUnseen.Type.MESSAGE, player.messages[1].id);
 				state.MarkUnseen(PlayerUnseen.Type.LOGIN_REWARD, "login-1");
 				foreach (PlayerState other in _standIns.Take(2))
 				{
 					Ally ally = other.ToAlly(Ally.Status.SUGGESTED);
 					player.allies.Add(ally);
 				}
+				// A third stand-in asks to be the new player's ally.
+				PlayerState asking = _standIns[2];
+				player.allies.Add(asking.ToAlly(Ally.Status.REQUEST));
+				state.MarkUnseen(PlayerUnseen.Type.ALLY, asking.Player.id);
+				asking.Player.allies.Add(state.ToAlly(Ally.Status.PENDING));
 				player.alliesUpdatedTimestamp = now;
 			}
 			return state;
@@ -513,7 +525,7 @@ namespace StandInServer
 		}
 
 		/// <summary>Starts (or restarts) a campaign playthrough: every dungeon of the campaign's
-		/// regions locked and not completed, except the root region's entry.</summary>
+		/// regions locked and not completed, except the root region's entry (arenas are no part of it).</summary>
 		public void ResetCampaign(int campaignId, int playthrough)
 		{
 			Map map = Game.Content.map;
@@ -540,7 +552,7 @@ namespace StandInServer
 					bool unlocked = location.id == entry;
 					PlayerMapLocation state = new PlayerMapLocation { mapLocation = location.id, unlocked = unlocked, currentPlaythrough = true, difficultyLevel = 1, campaignDifficultyId = campaignId };
 					Player.map.locations.Add(GameRules.Copy(state));
-					if (location.type == MapLocation.Type.DUNGEON)
+					if (location.type == MapLocation.Type.DUNGEON && location.arenaType == MapLocation.ArenaType.NONE)
 					{
 						campaign.mapLocations.Add(state);
 					}

@@ -259,6 +259,7 @@ namespace StandInServer
 
 			Add("POST", "user/login", c => PlayerEndpoints.Login(c));
 			Add("GET", "content", c => _server.ContentDown ? throw ApiException.NotFound("The content is not available") : new Response { Body = c.Game.ContentBytes });
+			Add("GET", "bundles/{platform}/{filename}", BundleEndpoints.Bundle);
 			Add("POST", "log", c => Response.Empty());
 			Add("PUT", "log", c => Response.Empty());
 
@@ -271,6 +272,8 @@ namespace StandInServer
 			Add("POST", "player/locale/{name}", PlayerEndpoints.SetLocale);
 			Add("GET", "player/verifyname/{name}", PlayerEndpoints.VerifyName);
 			Add("POST", "player/changename/{name}", PlayerEndpoints.ChangeName);
+			// An empty name leaves no path segment: it is the rename to "", which the endpoints refuse.
+			Add("POST", "player/changename", c => { c.Args["name"] = string.Empty; return PlayerEndpoints.ChangeName(c); });
 			Add("GET", "player/{id}", PlayerEndpoints.Load);
 
 			Add("POST", "item/update", ItemEndpoints.Update);
@@ -305,6 +308,7 @@ namespace StandInServer
 			Add("POST", "character/{characterId}/item", CharacterEndpoints.PutItem);
 			Add("POST", "character/{characterId}/remove/item", CharacterEndpoints.RemoveItem);
 			Add("POST", "character/{characterId}/changename/{name}", CharacterEndpoints.ChangeName);
+			Add("POST", "character/{characterId}/changename", c => { c.Args["name"] = string.Empty; return CharacterEndpoints.ChangeName(c); });
 
 			Add("GET", "league/leaderboard/{leagueId}", SocialEndpoints.Leaderboard);
 			Add("POST", "search/request", SocialEndpoints.RequestAllies);

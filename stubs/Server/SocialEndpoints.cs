@@ -71,6 +71,8 @@ namespace StandInServer
 			return state.Reply();
 		}
 
+		/// <summary>The request waits (PENDING) in the sender's list and asks (REQUEST, unseen) in the
+		/// other's; a request to a player who asked first approves both.</summary>
 		private static bool Request(Call c, PlayerState state, string playerId)
 		{
 			PlayerState other = c.Game.Find(playerId);
@@ -78,16 +80,38 @@ namespace StandInServer
 			{
 				return false;
 			}
-			Ally ally = state.Player.allies.FirstOrDefault(a => a.playerId == playerId);
-			if (ally == null)
+			Ally mine = Entry(state, other);
+			if (mine.status == Ally.Status.REQUEST)
 			{
-				state.Player.allies.Add(other.ToAlly(Ally.Status.REQUEST));
+				Approve(state, other);
 			}
-			else if (ally.status != Ally.Status.APPROVED)
+			else if (mine.status != Ally.Status.APPROVED)
 			{
-				ally.status = Ally.Status.REQUEST;
+				mine.status = Ally.Status.PENDING;
+				Entry(other, state).status = Ally.Status.REQUEST;
+				other.MarkUnseen(PlayerUnseen.Type.ALLY, state.Player.id);
 			}
 			return true;
+		}
+
+		/// <summary>The other player's entry in the player's ally list (added when missing).</summary>
+		private static Ally Entry(PlayerState state, PlayerState other)
+		{
+			Ally ally = state.Player.allies.FirstOrDefault(a => a.playerId == other.Player.id);
+			if (ally == null)
+			{
+				ally = other.ToAlly(Ally.Status.NONE);
+				state.Player.allies.Add(ally);
+			}
+			state.Player.alliesUpdatedTimestamp = GameRules.NowMs();
+			return ally;
+		}
+
+		private static void Approve(PlayerState state, PlayerState other)
+		{
+			Entry(state, other).status = Ally.Status.APPROVED;
+			Entry(other, state).status = Ally.Status.APPROVED;
+			other.MarkUnseen(PlayerUnseen.Type.ALLY, state.Player.id);
 		}
 
 		/// <summary>POST search//code/request?code=x: the code is a player id.</summary>
@@ -98,33 +122,38 @@ namespace StandInServer
 			return new RequestAllyWithCodeResult { validCode = valid, playerOrPatch = state.Reply() };
 		}
 
-		private static object SetStatus(Call c, Ally.Status status)
+		/// <summary>POST search//approve?ids=a,b: the requests from those players are approved, on both sides.</summary>
+		public static object ApproveAllies(Call c)
 		{
 			PlayerState state = c.State;
-			foreach (Ally ally in state.Player.allies.Where(a => c.QueryList("ids").Contains(a.playerId)))
+			List<string> ids = c.QueryList("ids");
+			foreach (Ally ally in state.Player.allies.Where(a => ids.Contains(a.playerId) && a.status == Ally.Status.REQUEST).ToList())
 			{
-				ally.status = status;
+				PlayerState other = c.Game.Find(ally.playerId);
+				if (other != null)
+				{
+					Approve(state, other);
+				}
 			}
-			state.Player.alliesUpdatedTimestamp = GameRules.NowMs();
 			return state.Reply();
 		}
 
-		public static object ApproveAllies(Call c)
-		{
-			return SetStatus(c, Ally.Status.APPROVED);
-		}
-
-		/// <summary>POST search//refuse?ids=a,b: those players leave the ally list.</summary>
+		/// <summary>POST search//refuse?ids=a,b: those players leave the ally list, and their
+		/// requests to this player go.</summary>
 		public static object RefuseAllies(Call c)
 		{
 			PlayerState state = c.State;
 			List<string> ids = c.QueryList("ids");
 			state.Player.allies.RemoveAll(a => ids.Contains(a.playerId));
+			foreach (PlayerState other in ids.Select(id => c.Game.Find(id)).Where(o => o != null))
+			{
+				other.Player.allies.RemoveAll(a => a.playerId == state.Player.id && a.status == Ally.Status.PENDING);
+			}
 			return state.Reply();
 		}
 
-		/// <summary>POST search//gift?ids=a,b: a gift to each approved ally, once a day each; the
-		/// giver earns an ally point per gift.</summary>
+		/// <summary>POST search//gift?ids=a,b: a gift to each approved ally, once a day each: an
+		/// energy point in the ally's gifts; the giver earns an ally point per gift.</summary>
 		public static object GiftToAllies(Call c)
 		{
 			PlayerState state = c.State;
@@ -134,6 +163,18 @@ namespace StandInServer
 			{
 				ally.nextGiftTime = now + 24L * 3600L * 1000L;
 				state.Add(Currency.SOCIAL, 1);
+				PlayerState other = c.Game.Find(ally.playerId);
+				if (other != null)
+				{
+					PlayerMessage gift = new PlayerMessage
+					{
+						id = c.Game.NewId("message"), source = PlayerMessage.Source.ALLY, fromPlayerId = state.Player.id,
+						title = "MessageAllyGiftTitle", description = "MessageAllyGiftDescription", timestamp = now,
+						customReward = new CustomReward { entries = { new PackEntry { type = PackEntry.Type.GUARANTEED, rewardType = PackEntry.RewardType.CURRENCY, currency = Currency.ENERGY, quantity = new Int32Range { min = 1, max = 1 }, name = "RewardCurrency" } } },
+					};
+					other.Player.messages.Add(gift);
+					other.MarkUnseen(PlayerUnseen.Type.MESSAGE, gift.id);
+				}
 			}
 			return state.Reply();
 		}

@@ -28,7 +28,8 @@ namespace Maps
 				{
 					Content content = tContent.Result.Content;
 					_map = new MapModel(content.Data.map, content);
-					_map.SetPlayer(tPlayer.Result);
+					// The player now, which later updates may have replaced since the first load.
+					_map.SetPlayer(PersistentSingleton<PlayerManager>.Instance.LocalPlayer);
 					PersistentSingleton<PlayerManager>.Instance.PlayerChangeEvent += OnPlayerChanged;
 					return _map.Load();
 				}).Unwrap();

@@ -343,6 +343,8 @@ namespace UI
 				return null;
 			}
 
+			// The binding's instance starts inactive: the box shows (and turns) once it is used.
+			BoxBinding.CurrentObject.SetActive(true);
 			return BoxBinding.CurrentObject.GetComponent<GachaBox>();
 		}
 

@@ -140,8 +140,9 @@ namespace UI
 		}
 
 		/// <summary>
-		/// Until the Home screen is current and no dialog has shown for two frames in a row (the
-		/// message dialog shows its next message a frame after closing the last).
+		/// Until the Home screen is current, not busy, and no dialog has shown for two frames in a
+		/// row (the message dialog shows its next message a frame after closing the last; claimed
+		/// rewards show one by one, with no dialog between them, while the claim keeps the UI busy).
 		/// </summary>
 		private IEnumerator WaitForNoDialog()
 		{
@@ -149,7 +150,7 @@ namespace UI
 			while (clearFrames < 2)
 			{
 				yield return null;
-				bool clear = IsCurrent && !Singleton<DialogManager>.Instance.Showing && PlayerManager.HasLocalPlayer;
+				bool clear = IsCurrent && Singleton<UIController>.Instance.CanSetState && !Singleton<DialogManager>.Instance.Showing && PlayerManager.HasLocalPlayer;
 				clearFrames = clear ? clearFrames + 1 : 0;
 			}
 		}

@@ -441,7 +441,8 @@ namespace UI
         /// </summary>
         private void UpdatePackage()
         {
-            IEnumerable<Currency> currencies = Enum.GetValues(typeof(Currency)).Cast<Currency>();
+            // Each value once: the enum's other spellings (Gold, Standard, ...) share their values.
+            IEnumerable<Currency> currencies = Enum.GetValues(typeof(Currency)).Cast<Currency>().Distinct();
             // Take(3) runs before sorting. The three kept are the first positive amounts in enum
             // declaration order, and only those three are then ordered largest first. For example,
             // if amounts of 5, 8 and 2 come first in enum order, a later 100 is dropped.

@@ -188,8 +188,8 @@ namespace UI
 			var ngui = this.Panel.AddComponent<NguiItemDataContext>();
 			ngui.SetContext(this);
 
-			// The panel starts inactive, so Update does nothing and time does not advance until it
-			// is shown.
+			// The panel starts inactive, and Active false, so Update does nothing and time does not
+			// advance until the rewards are shown.
 			this.Panel.SetActive(false);
 			this.ShowDimmer = showDimmer;
 
@@ -201,7 +201,7 @@ namespace UI
 		/// All timers are compared against this accumulated time, not against the game clock.
 		/// </summary>
 		public void Update(float dt) {
-			if(!Panel.activeSelf) {
+			if(!Active) {
 				return;
 			}
 

@@ -11,10 +11,12 @@ namespace Host
 			Dungeon();
 			Board();
 			Story();
+			Visual();
 		}
 
 		static partial void Dungeon();
 		static partial void Board();
 		static partial void Story();
+		static partial void Visual();
 	}
 }

@@ -1,5 +1,6 @@
-// The host plays Unity's part: the Home scene's hub part: the nav bar and the status bar (with the
-// currency dialogs it opens, when they are built).
+// The host plays Unity's part: the Home scene's hub part: the nav bar and the status bar with the
+// currency dialogs a tap on a balance opens (rating, scrolls, coins, emeralds; each with the video
+// dialog of its Watch button).
 using UnityEngine;
 
 namespace Host
@@ -9,7 +10,13 @@ namespace Host
 		static partial void Hub()
 		{
 			SceneBuilder.Screen("NavBar", "UI.NavBarModel", "UI.NavBarViewModel");
-			SceneBuilder.Screen("StatusBar", "UI.StatusBarModel", "UI.StatusBarViewModel");
+			GameObject status = SceneBuilder.Screen("StatusBar", "UI.StatusBarModel", "UI.StatusBarViewModel");
+			foreach (string currency in new[] { "Rating", "Scrolls", "Coins", "Emeralds" })
+			{
+				string name = currency + "Dialog";
+				SceneBuilder.Set(status, name, SceneBuilder.Dialog(name, new object[] { "UI." + name + "Model", "UI." + name + "ViewModel" }, dialog =>
+					SceneBuilder.Set(dialog, "VideoDialog", VideoDialog())));
+			}
 		}
 	}
 }

@@ -10,6 +10,9 @@ namespace Host
 		/// <summary>The Home screen object, for the areas that give it their dialog prefabs (its Settings, Credits and Profile dialogs).</summary>
 		static GameObject HomeScreen;
 
+		/// <summary>The town backdrop (hidden on the map and a few other screens), for the areas that put their town objects under it.</summary>
+		static GameObject Town;
+
 		public static void Build()
 		{
 			CommonScene.Build();
@@ -23,15 +26,16 @@ namespace Host
 			Arena();
 			Settings();
 			Story();
+			Visual();
 		}
 
 		/// <summary>The UI controller first (the screens read it from Awake and Start), the scene's managers, then the start screens.</summary>
 		static void Core()
 		{
 			SceneBuilder.Object("UIController", "UI.UIController");
-			foreach (string manager in new[] { "TimeManager", "AudioManager", "SwipeInput", "TouchInput", "RewardManager", "PurchaseManager", "Stories.StoryManager" })
+			foreach (string manager in new[] { "TimeManager", "AudioManager", "SwipeInput", "TouchInput", "Stories.StoryManager" })
 				SceneBuilder.Object(manager, manager);
-			SceneBuilder.Object("Town", "TownSceneController");
+			Town = SceneBuilder.Object("Town", "TownSceneController");
 			SceneBuilder.Screen("Connecting", "UI.ConnectingModel", "UI.ConnectingViewModel");
 			SceneBuilder.Screen("LoadingScreen", "UI.LoadingScreenModel", "UI.LoadingScreenViewModel");
 			SceneBuilder.Screen("Dimmer", "UI.DimmerModel", "UI.DimmerViewModel");
@@ -48,5 +52,6 @@ namespace Host
 		static partial void Arena();
 		static partial void Settings();
 		static partial void Story();
+		static partial void Visual();
 	}
 }

@@ -92,7 +92,8 @@ namespace UnityStubs
 		/// <summary>A GameObject outside the scene (a prefab): never active, gets no messages; Instantiate makes live copies.</summary>
 		public static UnityEngine.GameObject Prefab(string name) { return new UnityEngine.GameObject(name, false); }
 
-		internal static bool IsRegistered(string path) { return path != null && s_Assets.ContainsKey(path); }
+		/// <summary>True if an asset is registered under the path.</summary>
+		public static bool IsRegistered(string path) { return path != null && s_Assets.ContainsKey(path); }
 
 		internal static UnityEngine.Object Find(string path, Type type)
 		{

@@ -107,6 +107,13 @@ namespace UnityEngine
 		bool m_Enabled = true;
 
 		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
+
+		/// <summary>Distance along the ray (direction normalized) to this collider's surface; a collider without a shape is never hit.</summary>
+		internal virtual bool Intersect(Vector3 origin, Vector3 direction, out float distance)
+		{
+			distance = 0f;
+			return false;
+		}
 	}
 
 	public class SphereCollider : Collider
@@ -116,6 +123,21 @@ namespace UnityEngine
 
 		public Vector3 center { get { return m_Center; } set { m_Center = value; } }
 		public float radius { get { return m_Radius; } set { m_Radius = value; } }
+
+		/// <summary>The ray against the sphere in world space (the radius scaled by the largest axis of the world scale, as Unity does).</summary>
+		internal override bool Intersect(Vector3 origin, Vector3 direction, out float distance)
+		{
+			Vector3 scale = transform.lossyScale;
+			float r = m_Radius * Mathf.Max(Mathf.Abs(scale.x), Mathf.Abs(scale.y), Mathf.Abs(scale.z));
+			Vector3 oc = origin - transform.TransformPoint(m_Center);
+			float b = Vector3.Dot(oc, direction);
+			float disc = b * b - (Vector3.Dot(oc, oc) - r * r);
+			distance = 0f;
+			if (disc < 0f) return false;
+			float root = (float)System.Math.Sqrt(disc);
+			distance = -b - root >= 0f ? -b - root : -b + root;
+			return distance >= 0f;
+		}
 	}
 
 	public struct RaycastHit

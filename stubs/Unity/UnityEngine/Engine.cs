@@ -601,6 +601,10 @@ namespace UnityEngine
 
 		// ---- the frame ----
 
+		/// <summary>Scaled time not yet covered by fixed steps; at most MaxFixedSteps run in one frame.</summary>
+		static float s_FixedTime;
+		const int MaxFixedSteps = 10;
+
 		internal static void RunFrame()
 		{
 			Time.s_FrameCount++;
@@ -610,7 +614,13 @@ namespace UnityEngine
 			Input.BeginFrame();
 			UnityStubs.Loop.RunPosted();
 			RunStarts();
-			ForEachActive("FixedUpdate");
+			// FixedUpdate runs once per fixed step of scaled time: none while Time.timeScale is 0.
+			s_FixedTime += Time.s_DeltaTime;
+			for (int step = 0; s_FixedTime >= Time.s_FixedDeltaTime && step < MaxFixedSteps; step++)
+			{
+				s_FixedTime -= Time.s_FixedDeltaTime;
+				ForEachActive("FixedUpdate");
+			}
 			ForEachActive("Update");
 			RunInvokes();
 			ResumeCoroutines(false);
@@ -640,6 +650,7 @@ namespace UnityEngine
 			s_Invokes.Clear();
 			s_Destroys.Clear();
 			s_PendingLevel = -1;
+			s_FixedTime = 0f;
 		}
 	}
 }

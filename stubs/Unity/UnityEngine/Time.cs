@@ -21,7 +21,8 @@ namespace UnityEngine
 
 		public static float timeScale { get { return s_TimeScale; } set { s_TimeScale = value < 0f ? 0f : value; } }
 
-		/// <summary>Unscaled time since start; advances one fixed step per frame.</summary>
+		/// <summary>Unscaled time since the program started; advances one fixed step per frame and keeps running across
+		/// resets, as the game's statics that hold real-time stamps (the back button's lockout, the loading tip's expiry) do.</summary>
 		public static float realtimeSinceStartup { get { return s_UnscaledTime; } }
 
 		public static float timeSinceLevelLoad { get { return s_Time - s_LevelLoadTime; } }
@@ -30,7 +31,7 @@ namespace UnityEngine
 
 		internal static void Reset()
 		{
-			s_Time = s_DeltaTime = s_UnscaledTime = s_LevelLoadTime = 0f;
+			s_Time = s_DeltaTime = s_LevelLoadTime = 0f;
 			s_TimeScale = 1f;
 			s_FixedDeltaTime = 0.02f;
 			s_FrameCount = 0;

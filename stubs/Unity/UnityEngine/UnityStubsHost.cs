@@ -11,9 +11,9 @@ namespace UnityStubs
 {
 	/// <summary>
 	/// Unity's main loop. One Frame(): game time advances by FrameTime * Time.timeScale, host input for
-	/// the frame is applied, posted actions run, then Start (pending) -> FixedUpdate -> Update ->
-	/// Invoke -> coroutines -> LateUpdate -> WaitForEndOfFrame coroutines -> end-of-frame Destroy ->
-	/// level load. Everything runs on the thread that calls Frame() except Post/BeginWork/EndWork.
+	/// the frame is applied, posted actions run, then Start (pending) -> FixedUpdate (once per fixed step
+	/// of scaled time) -> Update -> Invoke -> coroutines -> LateUpdate -> WaitForEndOfFrame coroutines
+	/// -> end-of-frame Destroy -> level load. Everything runs on the thread that calls Frame() except Post/BeginWork/EndWork.
 	/// </summary>
 	public static class Loop
 	{

@@ -1,6 +1,6 @@
 // Stands in for Unity's engine class WWW (UnityEngine): an HTTP GET run in the background with
 // System.Net.Http (honouring HTTP_PROXY); a yield instruction that waits until it is done.
-// LoadFromCacheOrDownload answers at once with a blank AssetBundle (there are no bundles).
+// LoadFromCacheOrDownload downloads the file and answers a blank AssetBundle (no bundle is read).
 using System;
 using System.Net.Http;
 using System.Threading;
@@ -17,6 +17,7 @@ namespace UnityEngine
 		byte[] m_Bytes = new byte[0];
 		string m_Error;
 		AssetBundle m_AssetBundle;
+		bool m_IsBundle;
 		Texture2D m_Texture;
 
 		public WWW(string url)
@@ -24,13 +25,6 @@ namespace UnityEngine
 			m_Url = url;
 			UnityStubs.Loop.BeginWork();
 			Fetch();
-		}
-
-		WWW(string url, AssetBundle bundle)
-		{
-			m_Url = url;
-			m_AssetBundle = bundle;
-			m_Done = true;
 		}
 
 		async void Fetch()
@@ -54,9 +48,10 @@ namespace UnityEngine
 			}
 		}
 
+		/// <summary>Downloads the bundle file (nothing is cached); once it has come, assetBundle is a blank AssetBundle named by the URL.</summary>
 		public static WWW LoadFromCacheOrDownload(string url, int version)
 		{
-			return new WWW(url, new AssetBundle { name = url });
+			return new WWW(url) { m_IsBundle = true };
 		}
 
 		public string url { get { return m_Url; } }
@@ -68,7 +63,14 @@ namespace UnityEngine
 
 		public byte[] bytes { get { return m_Done ? m_Bytes : new byte[0]; } }
 		public string text { get { return m_Done ? System.Text.Encoding.UTF8.GetString(m_Bytes) : ""; } }
-		public AssetBundle assetBundle { get { return m_AssetBundle; } }
+		public AssetBundle assetBundle
+		{
+			get
+			{
+				if (m_IsBundle && m_Done && m_Error == null && (object)m_AssetBundle == null) m_AssetBundle = new AssetBundle { name = m_Url };
+				return m_AssetBundle;
+			}
+		}
 
 		/// <summary>A texture sized from the downloaded PNG/JPEG header (8x8 when it is not an image, as Unity's placeholder).</summary>
 		public Texture2D texture

@@ -1,0 +1,106 @@
+// The host plays Unity's part: the content bundle's prefabs. Unity builds the bundle from prefabs made
+// in its editor; here each asset path of the loaded content gets a placeholder prefab, registered with
+// UnityStubs.Assets so that the blank bundle holds it. A placeholder carries the component its loader
+// asks for, known by the content field that names the path: an item model's prefab an AvatarItem (a
+// spell's a SkillItem), icons (items, leagues, achievements) an ItemIcon with a texture, a hero's
+// face and hair an AvatarItem, characters (the rest of "Characters/...": the enemies and the heroes'
+// bodies, see CharacterPaths) a DungeonCharacter with its avatar; any other path (packs, products,
+// the map, dungeons) a blank GameObject. A path another part of the host registered keeps its
+// prefab, and a part that needs a richer prefab registers its own over this one.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+namespace Host
+{
+	public static class ContentAssets
+	{
+		/// <summary>The folder of character prefabs (DungeonCharacter with an Avatar child).</summary>
+		public const string CharacterFolder = "Characters/";
+
+		/// <summary>Registers a placeholder for every asset path of the loaded content that has no asset yet; nothing before the content is in.</summary>
+		public static void RegisterLoaded()
+		{
+			Service.Content content = Service.ContentManager.HasExistingInstance ? Service.ContentManager.Instance.Content : null;
+			if (content == null)
+				return;
+			Proto.Content data = content.Data;
+			foreach (Proto.ItemModel model in data.items)
+			{
+				Type kind = model.type == Proto.ItemModel.Type.SKILL ? typeof(Skills.SkillItem) : typeof(global::Avatars.AvatarItem);
+				Register(content.Path(model.assetId), kind);
+				Register(content.Path(model.iconAssetId), typeof(ItemIcon));
+				foreach (Proto.ItemModelRarity rarity in model.rarities)
+				{
+					Register(content.Path(rarity.assetId), kind);
+					Register(content.Path(rarity.iconAssetId), typeof(ItemIcon));
+				}
+			}
+			foreach (Proto.CharacterOptions options in data.characterOptions)
+				foreach (int id in options.faceAssetIds.Concat(options.hairAssetIds))
+					Register(content.Path(id), typeof(global::Avatars.AvatarItem));
+			foreach (Proto.League league in data.leagues)
+				Register(content.Path(league.assetId), typeof(ItemIcon));
+			foreach (Proto.Achievement achievement in data.achievements)
+			{
+				Register(content.Path(achievement.iconAssetId), typeof(ItemIcon));
+				Register(content.Path(achievement.rewardIconAssetId), typeof(ItemIcon));
+			}
+			foreach (string path in CharacterPaths(content))
+				Register(path, typeof(Dungeons.DungeonCharacter));
+			foreach (Proto.Asset asset in data.assets)
+				Register(asset.path, typeof(GameObject));
+		}
+
+		/// <summary>The character prefabs' paths: those in the character folder that are not a hero's face or hair (the heroes' bodies, the enemies).</summary>
+		public static IEnumerable<string> CharacterPaths(Service.Content content)
+		{
+			HashSet<int> heads = new HashSet<int>(content.Data.characterOptions.SelectMany(o => o.faceAssetIds.Concat(o.hairAssetIds)));
+			return content.Data.assets.Where(a => a.path.StartsWith(CharacterFolder, StringComparison.Ordinal) && !heads.Contains(a.id)).Select(a => a.path);
+		}
+
+		/// <summary>Registers the placeholder of that kind (a component type, or GameObject for a blank one) under the path, unless the path has an asset.</summary>
+		public static void Register(string path, Type kind)
+		{
+			if (string.IsNullOrEmpty(path) || UnityStubs.Assets.IsRegistered(path))
+				return;
+			UnityStubs.Assets.Register(path, Placeholder(path.Substring(path.LastIndexOf('/') + 1), kind));
+		}
+
+		/// <summary>A prefab named name holding the component kind and what that component needs to work.</summary>
+		public static GameObject Placeholder(string name, Type kind)
+		{
+			GameObject prefab = UnityStubs.Assets.Prefab(name);
+			if (kind == typeof(GameObject))
+				return prefab;
+			if (kind == typeof(Dungeons.DungeonCharacter))
+			{
+				// The character registers its audio source with the AudioManager when it wakes.
+				prefab.AddComponent<AudioSource>();
+				prefab.AddComponent<Dungeons.DungeonCharacter>();
+				HeroAvatars.AddAvatar(Child(prefab, "Avatar"));
+				return prefab;
+			}
+			Component component = prefab.AddComponent(kind);
+			if (component is ItemIcon)
+				((ItemIcon)component).Icon = new Texture2D(64, 64) { name = name };
+			else if (component is global::Avatars.AvatarItem)
+				HeroAvatars.ItemPart(prefab, name, name.StartsWith("Hair", StringComparison.Ordinal) ? global::Avatars.AvatarModel.HairColorId
+					: name.StartsWith("Face", StringComparison.Ordinal) ? global::Avatars.AvatarModel.SkinColorId : null);
+			else if (component is Skills.SkillItem)
+				Child(prefab, "Skill", typeof(Skills.Skill)).GetComponent<Skills.Skill>().AttackGroup = HeroAvatars.AttackGroup;
+			return prefab;
+		}
+
+		/// <summary>A child of a prefab (outside the scene, as its parent) holding the components.</summary>
+		public static GameObject Child(GameObject parent, string name, params Type[] components)
+		{
+			GameObject go = UnityStubs.Assets.Prefab(name);
+			go.transform.parent = parent.transform;
+			foreach (Type type in components)
+				go.AddComponent(type);
+			return go;
+		}
+	}
+}

@@ -394,8 +394,9 @@ namespace StandInServer
 				instant.value.Add(new SkillActionValueLevel { level = level, value = range });
 			}
 			model.skill = new Proto.Skill { type = type, element = element, rarity = rarity };
-			model.skill.defaultCharge.Add(new SkillCharge { level = 1, value = type == Proto.Skill.Type.SPELL ? 12 : 0 });
-			model.skill.maxCharge.Add(new SkillCharge { level = 1, value = type == Proto.Skill.Type.SPELL ? 12 : 0 });
+			// A spell fills from two matches of its element, so a three-room run casts it now and then.
+			model.skill.defaultCharge.Add(new SkillCharge { level = 1, value = type == Proto.Skill.Type.SPELL ? 6 : 0 });
+			model.skill.maxCharge.Add(new SkillCharge { level = 1, value = type == Proto.Skill.Type.SPELL ? 6 : 0 });
 			model.skill.phases.Add(new SkillPhase
 			{
 				name = "Phase1", type = SkillPhase.Type.TIMED, motionTarget = motion, speed = 8, range = 1,

@@ -9,8 +9,8 @@ using UI;
 using UnityEngine;
 using UnityStubs;
 using Xunit;
+using CharacterItem = Proto.CharacterItem;
 using DungeonCharacter = Dungeons.DungeonCharacter;
-using DungeonModel = UI.DungeonModel;
 
 namespace Game.Tests
 {
@@ -23,7 +23,7 @@ namespace Game.Tests
 	public class DungeonTests : IDisposable
 	{
 		private const int OldCrypt = 101, GoblinCamp = 102, Campaign = 1;
-		private const int FirstRoom = 11, SecondRoom = 12, LastRoom = 13;
+		private const int FirstRoom = 11, SecondRoom = 12;
 
 		private readonly StandInServerFixture _fixture;
 
@@ -79,17 +79,26 @@ namespace Game.Tests
 			WaitForCombat();
 		}
 
-		private static void WaitForCombat()
+		/// <summary>True while the room's fight is on and its enemy still lives.</summary>
+		private static bool Fighting
 		{
-			ItemsPlay.Until(() => DungeonManager.HasExistingInstance && Manager.InCombat, "no fight began", 60f);
+			get { return DungeonManager.HasExistingInstance && Manager.InCombat && Manager.RightPlayer.IsAlive; }
 		}
 
-		/// <summary>A possible match of the left player's board (not a loop), of that element when there is one.</summary>
-		private static PossibleMatch AnyMatch(Element element = Element.NONE)
+		private static void WaitForCombat()
+		{
+			ItemsPlay.Until(() => Fighting, "no fight began", 60f);
+		}
+
+		/// <summary>A possible match of the left player's board, of the first of those elements there is one of (waiting for the board to settle).</summary>
+		private static PossibleMatch AnyMatch(params Element[] elements)
 		{
 			BoardManager board = Manager.LeftPlayer.BoardManager;
-			var matches = MatchUtil.FindMatches(board.Layout.Simulator, board.Rules.Simulator).Where(m => !m.IsLoop).ToList();
-			return matches.FirstOrDefault(m => m.Slots[0].Piece.Type == element) ?? matches.First();
+			List<PossibleMatch> matches = null;
+			ItemsPlay.Until(() => (matches = MatchUtil.FindMatches(board.Layout.Simulator, board.Rules.Simulator)).Count > 0, "the board has no match");
+			// Chains before loops: the finger draws the first three slots of either.
+			matches = matches.OrderBy(m => m.IsLoop).ToList();
+			return elements.Select(e => matches.FirstOrDefault(m => m.Slots[0].Piece.Type == e)).FirstOrDefault(m => m != null) ?? matches.First();
 		}
 
 		/// <summary>The screen point of a slot's middle, as the board's camera shows it.</summary>
@@ -220,7 +229,8 @@ namespace Game.Tests
 			// A first win of the crypt brings the player close to level 2.
 			CampaignService campaign = ServiceManager.Instance.Campaign;
 			Complete(campaign.EnterDungeon(new PlayerEnterDungeon { locationId = OldCrypt, campaignId = Campaign }, false));
-			Complete(PlayerManager.Instance.UpdatePlayer(Complete(campaign.BatchDungeonVictory(1, true, 60, new CompleteDungeonParams())).playerOrPatch));
+			int dungeonId = ContentManager.Instance.Content.DungeonLocations[OldCrypt].dungeonId;
+			Complete(PlayerManager.Instance.UpdatePlayer(Complete(campaign.BatchDungeonVictory(dungeonId, true, 60, new CompleteDungeonParams())).playerOrPatch));
 			EnterDungeon();
 			PlayToVictory();
 			Assert.Equal(2, Manager.DungeonResult.newLevel);
@@ -327,7 +337,7 @@ namespace Game.Tests
 		{
 			EnterDungeon();
 			int energy = Balance(ItemsPlay.ServerPlayer(_fixture), Currency.ENERGY);
-			DefeatContext defeat = LoseTheFight();
+			LoseTheFight();
 
 			Host.Game.Press("DefeatContext.Retry");
 			WaitForCombat();
@@ -360,28 +370,43 @@ namespace Game.Tests
 			Assert.Same(second, Manager.LeftPlayer.ActiveCharacter);
 		}
 
-		/// <summary>Swipes metal matches (the warrior's bash is a metal spell) until the spell's container is full, fighting on from room to room.</summary>
+		/// <summary>
+		/// Swipes metal matches (the warrior's bash is a metal spell) until the spell's container is
+		/// full, else air (the defence pieces strike no blow), fighting on from room to room.
+		/// </summary>
 		private static SkillContainerContext ChargeTheSpell()
 		{
 			SkillContainerContext spell = Hud.ActiveCharacterLeft.SkillContainers.Items[0];
 			for (int i = 0; i < 60 && !spell.Full; i++)
 			{
 				Loop.RunUntil(() => !Manager.LeftPlayer.BoardManager.IsMatching, 5f);
-				if (!Manager.InCombat)
+				if (!Fighting)
 					WaitForCombat();
-				Swipe(AnyMatch(Element.METAL));
+				Swipe(AnyMatch(Element.METAL, Element.AIR));
 			}
 			ItemsPlay.Until(() => spell.Full, "the spell did not fill");
+			// The strikes of the last matches land first.
+			ItemsPlay.Until(() => !Hero.SkillQueue.HasPending && !Hero.IsUsingSkill, "the hero's strikes did not end");
 			WaitForCombat();
 			return spell;
 		}
 
-		/// <summary>Taps the spell and waits for its QTE (a tap anywhere) to show on the board.</summary>
-		private static void CastTheSpell()
+		/// <summary>
+		/// Taps the spell and waits for its QTE (a tap anywhere) to show on the board; the list gets
+		/// the outcome of each hit the spell lands on the enemy.
+		/// </summary>
+		private static List<AttackResultType> CastTheSpell(SkillContainerContext spell)
 		{
-			Host.Game.Press("SkillContainerContext.UseSkill");
+			List<AttackResultType> hits = new List<AttackResultType>();
+			Enemy.AttackedEvent += (result, damage, element, type) =>
+			{
+				if (type == Proto.Skill.Type.SPELL)
+					hits.Add(result.Type);
+			};
+			ItemsPlay.Tap(spell.UseSkill);
 			ItemsPlay.Until(() => Hero.SpellsUsed == 1, "the spell was not cast");
 			ItemsPlay.Until(() => ItemsPlay.Find<QTENotification>() != null, "the spell's QTE did not show");
+			return hits;
 		}
 
 		[Fact]
@@ -394,13 +419,13 @@ namespace Game.Tests
 			Assert.Equal(0, Hero.SpellsUsed);
 
 			SkillContainerContext spell = ChargeTheSpell();
-			Fixed health = Enemy.Health;
-			CastTheSpell();
+			List<AttackResultType> hits = CastTheSpell(spell);
 			Assert.False(spell.Full);
-			Assert.Equal(health, Enemy.Health);
+			Assert.Empty(hits);
 
 			Host.Game.Execute("touch 320 560");
-			ItemsPlay.Until(() => Enemy.Health < health || Enemy.IsDead, "the spell did no harm");
+			ItemsPlay.Until(() => hits.Count > 0, "the spell did not land");
+			Assert.True(hits.All(h => h == AttackResultType.Hit || h == AttackResultType.Critical));
 			Assert.Null(ItemsPlay.Find<QTENotification>());
 			var commands = Manager.Simulator.Turns.GetPlayerCommands(Manager.LeftPlayer.Id);
 			Assert.Contains(commands, c => c.type == SimulationCommand.Type.USE_SKILL);
@@ -411,13 +436,10 @@ namespace Game.Tests
 		public void ASpellWhoseQTEIsLeftUnansweredMisses()
 		{
 			EnterDungeon();
-			ChargeTheSpell();
-			Fixed health = Enemy.Health;
-			CastTheSpell();
+			List<AttackResultType> hits = CastTheSpell(ChargeTheSpell());
 
-			ItemsPlay.Until(() => ItemsPlay.Find<QTENotification>() == null, "the QTE did not run out");
-			ItemsPlay.Until(() => !Hero.IsUsingSkill, "the spell did not end");
-			Assert.Equal(health, Enemy.Health);
+			ItemsPlay.Until(() => hits.Count > 0, "the spell did not land");
+			Assert.True(hits.All(h => h == AttackResultType.Miss));
 			Assert.DoesNotContain(Manager.Simulator.Turns.GetPlayerCommands(Manager.LeftPlayer.Id), c => c.type == SimulationCommand.Type.QTE);
 		}
 
@@ -683,10 +705,9 @@ namespace Game.Tests
 		[Fact]
 		public void TheSideIsDefeatedOnlyWhenEveryHeroIsDead()
 		{
-			Fight fight = Against(0, 0, Hero());
 			Proto.Character second = Hero();
 			second.id = "second";
-			fight = new Fight(_content, Character("monster", Element.METAL, 500, 10, 0, 0), Hero(), second);
+			Fight fight = new Fight(_content, Character("monster", Element.METAL, 500, 10, 0, 0), Hero(), second);
 			DungeonCharacterSimulator first = fight.Hero;
 
 			first.ApplyDamage(new DamageResult(first.Health, Element.NONE));

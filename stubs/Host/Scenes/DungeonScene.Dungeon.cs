@@ -2,9 +2,11 @@
 // the dungeon manager, the camera rig on the main camera, the pop-up notifications (their controllers
 // under a GUI root and their prefabs), the dungeon, countdown, victory, defeat, level-up and spells
 // screens with the paused, item and upgrade-hint dialogs, and the prefabs of the content's dungeons,
-// rooms and characters (in Unity they are in the content bundle): a Dungeons.Dungeon, a
-// Dungeons.DungeonRoom with its markers and walking path, and a Dungeons.DungeonCharacter with its
-// behaviours, sounds, effects and shadow.
+// rooms, characters, skills and minimap icons (in Unity they are in the content bundle): a
+// Dungeons.Dungeon, a Dungeons.DungeonRoom with its markers and walking path, a
+// Dungeons.DungeonCharacter with its behaviours, sounds, effects and shadow, a Skills.SkillItem
+// with a phase and an action for each of the skill's, and the minimap's enemy, loot and affinity
+// icons.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -160,6 +162,14 @@ namespace Host
 				Register(path, () => CharacterPrefab(path.Substring(path.LastIndexOf('/') + 1)));
 			foreach (Proto.ItemModel model in content.Data.items.Where(m => m.skill != null))
 				Register(content.Path(model.assetId), () => SkillPrefab(model));
+
+			// The minimap's icons: each enemy's and loot pack's beside its asset, each element's affinity.
+			foreach (Proto.Character enemy in content.Data.enemies)
+				Register(Dungeons.DungeonRoomModel.MinimapPath(enemy.assetId), () => Prefab("EnemyMinimap", "Dungeons.DungeonMinimapEnemy"));
+			foreach (Proto.Pack pack in content.Data.packs)
+				Register(Dungeons.DungeonRoomModel.MinimapPath(pack.assetId), () => Prefab("LootMinimap", "Dungeons.DungeonMinimapLoot"));
+			foreach (Proto.Element element in Enum.GetValues(typeof(Proto.Element)))
+				Register(Dungeons.DungeonEnemyModel.AffinityPath + element, () => Prefab("AffinityMinimap", "Dungeons.DungeonMinimapAffinity"));
 		}
 
 		/// <summary>

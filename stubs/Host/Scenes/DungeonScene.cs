@@ -1,6 +1,6 @@
-// The host plays Unity's part: the dungeon scene ("SinglePlayer") as the editor would have saved it.
-// For now only what every scene holds; the dungeon, board and story issues fill in their parts by
-// implementing the partial methods in DungeonScene.<Area>.cs.
+// The host plays Unity's part: the dungeon scene ("SinglePlayer") as the editor would have saved it:
+// what every scene holds, then each area's part, in DungeonScene.<Area>.cs (the fight, the board,
+// the story, the visuals).
 namespace Host
 {
 	static partial class DungeonScene

@@ -114,6 +114,12 @@ namespace Host
 			return go;
 		}
 
+		/// <summary>The object of that name the scene being built holds so far (an area's part placed on another area's object); null if none.</summary>
+		public static GameObject Root(string name)
+		{
+			return s_Roots == null ? null : s_Roots.Find(go => go.name == name);
+		}
+
 		/// <summary>The main camera: a Camera tagged MainCamera (Camera.main).</summary>
 		public static GameObject MainCamera()
 		{

@@ -1,5 +1,6 @@
-// Stand-in for the game's server: the campaign service (campaign//...): entering a dungeon,
-// its victory, defeat, forfeit and revive, campaign reset, the energy poll and story sections.
+// Stand-in for the game's server: the campaign service (campaign//...): entering a dungeon (or an
+// arena fight against another player's party), its victory, defeat, forfeit and revive, campaign
+// reset, the energy poll and story sections.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,6 +10,9 @@ namespace StandInServer
 {
 	internal static class CampaignEndpoints
 	{
+		/// <summary>The ranking points a ranked fight is for.</summary>
+		private const int RankedWinPoints = 10;
+
 		private static MapLocation Location(Game game, int locationId)
 		{
 			return game.Content.map.regions.SelectMany(r => r.locations).FirstOrDefault(l => l.id == locationId);
@@ -27,8 +31,10 @@ namespace StandInServer
 
 		/// <summary>Fills player.dungeon: the dungeon's rooms with a seed, an enemy and the loot
 		/// each holds, the party (and ally) at full health on a fresh board. Costs the location's
-		/// energy; refused when the location is locked or the energy is short.</summary>
-		public static PlayerOrPatch EnterDungeon(PlayerState state, PlayerEnterDungeon request)
+		/// energy; refused when the location is locked or the energy is short. An arena location
+		/// keeps no campaign progress: its rooms hold the opponent's party and no loot, and it costs
+		/// arena energy. The rooms' seeds come from the game's random numbers unless random is given.</summary>
+		public static PlayerOrPatch EnterDungeon(PlayerState state, PlayerEnterDungeon request, Random random = null)
 		{
 			Game game = state.Game;
 			Player player = state.Player;
@@ -42,16 +48,20 @@ namespace StandInServer
 			{
 				throw ApiException.NotFound("No dungeon " + location.dungeonId);
 			}
-			PlayerCampaign campaign = Campaign(state, request.campaignId);
+			bool arena = location.arenaType != MapLocation.ArenaType.NONE;
+			PlayerState opponent = arena ? Opponent(state, location, request.allyPlayerId) : null;
+			PlayerCampaign campaign = arena ? null : Campaign(state, request.campaignId);
 			PlayerMapLocation progress = campaign == null ? null : campaign.mapLocations.FirstOrDefault(l => l.mapLocation == location.id);
-			if (progress == null || !progress.unlocked)
+			// The dungeon of a story section the player is in is open to them (it is in no campaign).
+			bool story = game.Content.storySections.Any(s => s.locationId == location.id && player.storySectionIds.Contains(s.id));
+			if (!arena && !story && (progress == null || !progress.unlocked))
 			{
 				throw ApiException.Permission("Location " + location.id + " is locked");
 			}
 
 			// The party may name one of the chosen ally's heroes (the ally's hero the player picked).
 			List<string> heroIds = request.characterIds.Count > 0 ? request.characterIds.ToList() : player.partyCharacterIds.ToList();
-			Ally ally = player.allies.FirstOrDefault(a => a.playerId == request.allyPlayerId && (a.status == Ally.Status.APPROVED || a.status == Ally.Status.SUGGESTED));
+			Ally ally = arena ? null : player.allies.FirstOrDefault(a => a.playerId == request.allyPlayerId && (a.status == Ally.Status.APPROVED || a.status == Ally.Status.SUGGESTED));
 			PlayerState allyState = ally == null ? null : game.Find(ally.playerId);
 			Character allyHero = allyState == null ? null : allyState.Player.characters.FirstOrDefault(h => heroIds.Contains(h.id)) ?? allyState.Player.characters.FirstOrDefault();
 			List<Character> heroes = heroIds.Distinct().Where(id => allyHero == null || id != allyHero.id).Select(state.FindCharacter).ToList();
@@ -59,20 +69,21 @@ namespace StandInServer
 			{
 				throw ApiException.Invalid("No heroes in the party");
 			}
-			if (state.Balance(Currency.ENERGY) < location.energyCost)
+			Currency energy = arena ? Currency.ARENA_ENERGY : Currency.ENERGY;
+			if (state.Balance(energy) < location.energyCost)
 			{
-				throw ApiException.Invalid("Not enough energy: " + state.Balance(Currency.ENERGY) + " < " + location.energyCost);
+				throw ApiException.Invalid("Not enough " + energy + ": " + state.Balance(energy) + " < " + location.energyCost);
 			}
-			state.Spend(Currency.ENERGY, location.energyCost);
+			state.Spend(energy, location.energyCost);
 			player.partyCharacterIds.Clear();
 			player.partyCharacterIds.AddRange(heroes.Select(h => h.id));
 
-			int seed = game.Random.Next();
-			Random random = new Random(seed);
+			int seed = (random ?? game.Random).Next();
+			random = new Random(seed);
 			MapRegion region = game.Content.map.regions.First(r => r.locations.Contains(location));
 			DungeonState dungeonState = new DungeonState
 			{
-				dungeonId = dungeon.id, roomId = dungeon.entry, locationId = location.id, campaignId = campaign.campaignId, lootSeed = seed,
+				dungeonId = dungeon.id, roomId = dungeon.entry, locationId = location.id, campaignId = campaign == null ? 0 : campaign.campaignId, lootSeed = seed,
 				xp = (int)Math.Round(25 * dungeon.rooms.Count * Math.Max(1, region.difficulty)),
 				player = new DungeonPlayer { playerId = player.id, party = new CharacterParty(), board = GameRules.Board(random), autoMatchAvailable = true },
 			};
@@ -95,13 +106,18 @@ namespace StandInServer
 				dungeonState.roomSeeds.Add(new DungeonRoomSeed { roomId = room.id, seed = random.Next() });
 
 				DungeonRoomLoot loot = new DungeonRoomLoot { roomId = room.id };
-				foreach (int packId in room.loot)
+				foreach (int packId in arena ? new List<int>() : room.loot)
 				{
 					loot.loot.AddRange(state.OpenPack(packId));
 				}
 				dungeonState.roomLoot.Add(loot);
 				dungeonState.loot.AddRange(loot.loot.Select(GameRules.Copy));
 
+				if (opponent != null)
+				{
+					dungeonState.enemies.Add(new DungeonRoomEnemy { roomId = room.id, enemy = OpponentParty(opponent) });
+					continue;
+				}
 				string enemyId;
 				Character enemy = game.Data.RoomEnemies.TryGetValue(room.id, out enemyId) ? game.Content.enemies.FirstOrDefault(e => e.id == enemyId) : null;
 				if (enemy != null)
@@ -114,8 +130,111 @@ namespace StandInServer
 
 			player.dungeon = dungeonState;
 			state.LastEnter = GameRules.Copy(request);
-			campaign.lastPlayed = GameRules.NowMs();
+			if (campaign != null)
+			{
+				campaign.lastPlayed = GameRules.NowMs();
+			}
 			return state.Reply();
+		}
+
+		/// <summary>The arena's opponent: for the ranked league the server picks the stand-in player
+		/// whose ranking points are nearest the player's (the player must have reached
+		/// ARENA_RANKED_MIN_LEVEL); an unranked fight is against the approved ally the player chose.</summary>
+		private static PlayerState Opponent(PlayerState state, MapLocation location, string allyPlayerId)
+		{
+			Player player = state.Player;
+			if (location.arenaType == MapLocation.ArenaType.RANKED)
+			{
+				int minLevel = state.Constant("ARENA_RANKED_MIN_LEVEL", 5);
+				if (player.level < minLevel)
+				{
+					throw ApiException.Permission("The ranked arena opens at level " + minLevel);
+				}
+				return state.Game.StandIns.Where(s => s != state)
+					.OrderBy(s => Math.Abs(s.Player.rankingPoints - player.rankingPoints)).ThenBy(s => s.Player.name).First();
+			}
+			Ally ally = player.allies.FirstOrDefault(a => a.playerId == allyPlayerId && a.status == Ally.Status.APPROVED);
+			PlayerState opponent = ally == null ? null : state.Game.Find(ally.playerId);
+			if (opponent == null)
+			{
+				throw ApiException.Invalid("No approved ally " + allyPlayerId + " to fight");
+			}
+			return opponent;
+		}
+
+		/// <summary>The opponent's party (up to three heroes, at full health) as the room's enemy, with
+		/// their player card and the performance their own fights recorded, which the client's AI plays.</summary>
+		private static DungeonPlayer OpponentParty(PlayerState opponent)
+		{
+			Player other = opponent.Player;
+			List<Character> heroes = other.partyCharacterIds.Select(id => other.characters.FirstOrDefault(h => h.id == id)).Where(h => h != null).ToList();
+			DungeonPlayer party = new DungeonPlayer
+			{
+				playerId = other.id, party = new CharacterParty(), ally = opponent.ToAlly(Ally.Status.NONE),
+				performance = other.performance == null ? null : GameRules.Copy(other.performance),
+			};
+			foreach (Character hero in (heroes.Count > 0 ? heroes : other.characters).Take(3))
+			{
+				party.party.members.Add(GameRules.PartyMember(GameRules.Copy(hero)));
+			}
+			return party;
+		}
+
+		/// <summary>An arena fight's end: an ArenaResult for each side (the fight's outcome as the
+		/// attacker had it, the opponent as they were before it). In the ranked league the winner
+		/// gains RankedWinPoints ranking points and the loser loses as many (not below zero); the
+		/// league follows the points (the highest whose placement points they reach). The player's
+		/// recorded performance is kept for the AI that plays them in others' fights.</summary>
+		private static PlayerDungeonResult ArenaEnd(PlayerState state, DungeonState dungeon, MapLocation location, CompleteDungeonParams parameters, bool won, bool allAlive)
+		{
+			Game game = state.Game;
+			PlayerState opponent = game.Find(dungeon.enemies.Select(e => e.enemy.playerId).FirstOrDefault());
+			bool ranked = location.arenaType == MapLocation.ArenaType.RANKED;
+			int stake = ranked ? RankedWinPoints : 0;
+			long now = GameRules.NowMs();
+
+			ArenaResult mine = new ArenaResult
+			{
+				id = game.NewId("arena"), opponentId = opponent == null ? string.Empty : opponent.Player.id, timestamp = now, attacker = true,
+				outcome = !won ? ArenaResult.Outcome.LOSE : allAlive ? ArenaResult.Outcome.PERFECT : ArenaResult.Outcome.WIN,
+				points = won ? stake : -Math.Min(stake, state.Player.rankingPoints),
+				opponent = opponent == null ? null : opponent.ToAlly(Ally.Status.NONE),
+			};
+			ArenaResult theirs = new ArenaResult
+			{
+				id = game.NewId("arena"), opponentId = state.Player.id, timestamp = now, attacker = false, canRevenge = won, outcome = mine.outcome,
+				points = opponent == null ? 0 : !won ? stake : -Math.Min(stake, opponent.Player.rankingPoints),
+				opponent = state.ToAlly(Ally.Status.NONE),
+			};
+
+			state.Player.performance = parameters.rooms.Select(r => r.performance).LastOrDefault(p => p != null) ?? state.Player.performance;
+			AddArenaResult(state, mine, ranked);
+			if (opponent != null)
+			{
+				AddArenaResult(opponent, theirs, ranked);
+			}
+			ConsumePotions(state, dungeon, parameters);
+			PlayerDungeonResult result = Result(state, dungeon, new List<PlayerReward>(), 0, allAlive);
+			result.arenaResult = new ArenaDungeonResult { arenaResult = mine, opponentArenaResult = theirs };
+			return result;
+		}
+
+		private static void AddArenaResult(PlayerState state, ArenaResult result, bool ranked)
+		{
+			Player player = state.Player;
+			(ranked ? player.rankedArenaResults : player.casualArenaResults).Add(result);
+			state.MarkUnseen(PlayerUnseen.Type.ARENA_RESULT, result.id);
+			if (!ranked)
+			{
+				return;
+			}
+			player.rankingPoints += result.points;
+			if (player.league != null)
+			{
+				player.league.rankingPoints = player.rankingPoints;
+				player.league.leagueId = state.Game.Content.leagues.Where(l => l.placementPoints <= player.rankingPoints)
+					.OrderByDescending(l => l.placementPoints).Select(l => l.id).DefaultIfEmpty(player.league.leagueId).First();
+			}
 		}
 
 		/// <summary>POST campaign//reenter: the last entry again (energy paid again).</summary>
@@ -185,6 +304,10 @@ namespace StandInServer
 			bool allAlive = c.QueryBool("allAlive");
 			int time = c.QueryInt("time");
 			MapLocation location = Location(state.Game, dungeon.locationId);
+			if (location.arenaType != MapLocation.ArenaType.NONE)
+			{
+				return ArenaEnd(state, dungeon, location, parameters, true, allAlive);
+			}
 			bool timeMet = location.timeLimit <= 0 || time <= location.timeLimit;
 
 			ConsumePotions(state, dungeon, parameters);
@@ -217,7 +340,12 @@ namespace StandInServer
 		{
 			Player player = state.Player;
 			PlayerCampaign campaign = Campaign(state, dungeon.campaignId);
-			PlayerMapLocation progress = campaign.mapLocations.First(l => l.mapLocation == location.id);
+			PlayerMapLocation progress = campaign.mapLocations.FirstOrDefault(l => l.mapLocation == location.id);
+			if (progress == null)
+			{
+				// A story's dungeon: no campaign keeps its progress.
+				return;
+			}
 			progress.completed = true;
 			progress.score = Math.Max(progress.score, 1 + (allAlive ? 1 : 0) + (timeMet ? 1 : 0));
 			progress.heroesSurvived |= allAlive;
@@ -289,12 +417,18 @@ namespace StandInServer
 		}
 
 		/// <summary>POST campaign//defeat/{dungeonId}: the run ends. A retreat (the last room sent
-		/// with retreat) pays RETREAT_HARD_CURRENCY_COST and keeps the loot of the rooms won.</summary>
+		/// with retreat) pays RETREAT_HARD_CURRENCY_COST and keeps the loot of the rooms won. An
+		/// arena fight lost reports its ArenaResult.</summary>
 		public static object Defeat(Call c)
 		{
 			PlayerState state = c.State;
 			DungeonState dungeon = Running(c);
 			CompleteDungeonParams parameters = c.Body<CompleteDungeonParams>();
+			MapLocation location = Location(state.Game, dungeon.locationId);
+			if (location != null && location.arenaType != MapLocation.ArenaType.NONE)
+			{
+				return ArenaEnd(state, dungeon, location, parameters, false, false);
+			}
 			List<PlayerReward> rewards = new List<PlayerReward>();
 			if (parameters.rooms.Any(r => r.retreat))
 			{
@@ -354,6 +488,26 @@ namespace StandInServer
 			return c.State.Reply();
 		}
 
+		/// <summary>A new player's stories: the sections that load their location start, and the
+		/// player is put in the first one's dungeon (the client loads it at the start), the same
+		/// for every new player (its seeds come from the section).</summary>
+		public static void BeginStories(PlayerState state)
+		{
+			foreach (StorySection section in state.Game.Content.storySections.Where(s => s.autoLoadLocation && s.locationId > 0))
+			{
+				state.Player.storySectionIds.Add(section.id);
+			}
+			StorySection first = state.Game.Content.storySections.FirstOrDefault(s => state.Player.storySectionIds.Contains(s.id));
+			if (first != null)
+			{
+				EnterDungeon(state, new PlayerEnterDungeon { locationId = first.locationId }, new Random(first.id));
+				if (first.blockXP)
+				{
+					state.Player.dungeon.xp = 0;
+				}
+			}
+		}
+
 		/// <summary>POST campaign//story/{sectionId} (CompleteStorySection): the section is
 		/// completed, its next sections start, and a hero is created when one is sent.</summary>
 		public static object CompleteStorySection(Call c)
@@ -370,6 +524,16 @@ namespace StandInServer
 			if (!player.completeSectionIds.Contains(sectionId))
 			{
 				player.completeSectionIds.Add(sectionId);
+			}
+			if (!section.repeatable)
+			{
+				player.storySectionIds.Remove(sectionId);
+			}
+			// The story's dungeon, if the player is still in it, ends with their last section there.
+			bool storyOver = !state.Game.Content.storySections.Any(s => s.locationId == section.locationId && player.storySectionIds.Contains(s.id));
+			if (section.locationId > 0 && storyOver && player.dungeon != null && player.dungeon.locationId == section.locationId)
+			{
+				player.dungeon = null;
 			}
 			foreach (int next in section.nextSectionIds.Where(n => !player.storySectionIds.Contains(n)))
 			{

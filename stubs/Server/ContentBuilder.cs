@@ -41,7 +41,8 @@ namespace StandInServer
 
 		public const int LeagueBronze = 1, LeagueSilver = 2, LeagueGold = 3;
 		public const int AchievementFirstVictory = 1, AchievementTenVictories = 2, QuestDailyDungeons = 3;
-		public const int StoryNewHero = 1;
+		public const int StoryNewHero = 1, StoryIntro = 2, StoryIntroVictory = 3;
+		public const int RegionPrologue = 3, Prologue = 401;
 	}
 
 	internal class ContentBuilder
@@ -127,6 +128,7 @@ namespace StandInServer
 			AddLeaguesAndAchievements();
 			// A story section that brings a new hero: hero creation completes it with the hero the player made.
 			Content.storySections.Add(new StorySection { id = Ids.StoryNewHero, addPlayerCharacters = 1 });
+			AddIntroStory();
 
 			Content.board = new Board
 			{
@@ -218,7 +220,7 @@ namespace StandInServer
 			Constant("KEY_MODEL_ID_BEST", Ids.GoldKey);
 			Constant("UPGRADE_TIME_SCALE", 1);
 
-			// Arena (no arena locations yet: the ids are 0).
+			// Arena.
 			Constant("ARENA_RANKED_LOCATION_ID", Ids.RankedArena);
 			Constant("ARENA_UNRANKED_LOCATION_ID", Ids.UnrankedArena);
 			Constant("ARENA_RANKED_MIN_LEVEL", 5);
@@ -698,6 +700,92 @@ namespace StandInServer
 			Content.map.regions.Add(greenwood);
 			Content.map.regions.Add(frozenPass);
 			Content.map.campaigns.Add(campaign);
+		}
+
+		/// <summary>The story step event types and UI elements the client knows, the prologue (a
+		/// region of its own, reached from no other: its one dungeon is the intro's) and the intro
+		/// story a new player starts in: pages read by tapping, a fight whose steps hold the enemy
+		/// back, point at the auto button, force a board, add defense and spell points, and hero
+		/// creation after the victory.</summary>
+		private void AddIntroStory()
+		{
+			string[] eventTypes =
+			{
+				"Tap", "Match", "Attacked", "DefeatEnemy", "EnterCombat", "StartCombat", "SpellFull", "UseSpell", "PlayerHealth",
+				"Tag", "TagAttempt", "DungeonComplete", "DungeonVictory", "ItemSelected", "EquipmentSelected", "SkillSelected",
+				"KeySelected", "PotionSelected", "SubstanceSelected", "OwnsItem", "ItemEquipped", "ItemNotEquipped",
+				"CanAffordStandard", "CanAffordPremium", "VictoryContinue", "CampaignUnlocked", "UIStateHome", "UIStateCharacter",
+			};
+			for (int i = 0; i < eventTypes.Length; i++)
+			{
+				Content.storyStepEventTypes.Add(new IdValue { id = i + 1, value = eventTypes[i] });
+			}
+			Content.storyStepUIElements.Add(new StoryStepUIElement { id = 1, element = "Tap" });
+			Content.storyStepUIElements.Add(new StoryStepUIElement { id = 2, element = "Pointer", target = "DungeonAuto", offset = new Point2 { x = 0, y = 40 } });
+			Content.storyStepUIElements.Add(new StoryStepUIElement { id = 3, element = "SuppressBack" });
+
+			MapRegion prologue = new MapRegion
+			{
+				id = Ids.RegionPrologue, assetId = Asset("Maps/Regions/Prologue"), entry = Ids.Prologue, name = "RegionPrologue",
+				description = "RegionPrologueDescription", difficulty = 1,
+			};
+			MapLocation location = Dungeon(Ids.Prologue, 7, "Prologue", Ids.RegionPrologue, 0.5f, 0.5f, 0, 0, new int[0], "skeleton");
+			prologue.locations.Add(location);
+			// Its one room holds no loot.
+			Content.dungeons.First(d => d.id == location.dungeonId).rooms[0].loot.Clear();
+			Content.map.regions.Add(prologue);
+
+			System.Func<string, StoryStepCondition> on = type => new StoryStepCondition { eventId = Content.storyStepEventTypes.First(t => t.value == type).id };
+			// The intro's fight gives no XP (the first campaign dungeon is the first to).
+			StorySection intro = new StorySection { id = Ids.StoryIntro, locationId = Ids.Prologue, autoLoadLocation = true, addPlayerCharacters = 1, blockXP = true, firstStepId = 1, track = true };
+			// The pages: three panels, one more each tap; the enemy waits, spells are off and the hero
+			// goes into the fight without defense.
+			intro.steps.Add(new StoryStep
+			{
+				id = 1, nextStepIds = { 2 }, uiElementIds = { 1, 3 },
+				page = new StoryStepPage { assetId = Asset("Stories/Pages/Intro"), skipToStepId = 4, texts = { "StoryIntroPage1", "StoryIntroPage2", "StoryIntroPage3" }, imageAssetIds = { Asset("Stories/Images/IntroVillage"), Asset("Stories/Images/IntroRaid"), Asset("Stories/Images/IntroHero") } },
+				state = new StoryStepState { disableEnemyEnter = true, disableEnemyAttack = true, disableSpells = true, disableTagging = true, disablePlayerDefense = true },
+			});
+			intro.steps.Add(new StoryStep { id = 2, nextStepIds = { 3 }, uiElementIds = { 1, 3 }, hasTransition = true });
+			intro.steps.Add(new StoryStep { id = 3, nextStepIds = { 4 }, uiElementIds = { 1, 3 }, hasTransition = true });
+			// The fight: the page goes, the enemy comes in, the board is dealt from a known seed.
+			int mentor = Asset("Stories/Images/Mentor");
+			intro.steps.Add(new StoryStep
+			{
+				id = 4, nextStepIds = { 5 }, completionConditions = { on("StartCombat") }, track = true,
+				page = new StoryStepPage(),
+				dialog = new StoryStepDialog { style = StoryStepDialog.DialogStyle.LEFT, label = "StoryMentorName", imageAssetId = mentor, text = "StoryIntroEnemy", position = 200 },
+				state = new StoryStepState { disableEnemyAttack = true, disableSpells = true, disableTagging = true, disablePlayerDefense = true },
+				actions = new StoryStepActions { reshuffleBoardSeed = 1717 },
+			});
+			// A first match, pointed at; the hero's defense is raised by half, spells come on.
+			intro.steps.Add(new StoryStep
+			{
+				id = 5, nextStepIds = { 6 }, completionConditions = { on("Match") }, uiElementIds = { 2 },
+				dialog = new StoryStepDialog { style = StoryStepDialog.DialogStyle.LEFT, label = "StoryMentorName", imageAssetId = mentor, text = "StoryIntroMatch", position = 200, clearOnComplete = true },
+				state = new StoryStepState { disableEnemyAttack = true },
+				actions = new StoryStepActions { addPlayerDefensePercent = 50 },
+			});
+			// The enemy fights back; the spells fill at once. A spell cast or the enemy's fall goes on.
+			intro.steps.Add(new StoryStep
+			{
+				id = 6, nextStepIds = { 7 }, completionConditions = { on("UseSpell"), on("DefeatEnemy") }, completeRequirement = StoryStep.ConditionRequirement.ANY,
+				dialog = new StoryStepDialog { style = StoryStepDialog.DialogStyle.RIGHT, label = "StoryMentorName", imageAssetId = mentor, text = "StoryIntroSpell", position = -200, clearOnComplete = true },
+				state = new StoryStepState(),
+				actions = new StoryStepActions { addPlayerSpellPoints = 100 },
+			});
+			// The victory; hero creation (from the victory screen) completes the section, not the step.
+			intro.steps.Add(new StoryStep
+			{
+				id = 7, completionConditions = { on("DungeonVictory") }, completeSection = true,
+				dialog = new StoryStepDialog { style = StoryStepDialog.DialogStyle.INFO, text = "StoryIntroVictory", clearOnComplete = true },
+			});
+			Content.storySections.Add(intro);
+
+			// The intro's victory, a section of its own (no hero in it): its step completes it.
+			StorySection victory = new StorySection { id = Ids.StoryIntroVictory, locationId = Ids.Prologue, autoLoadLocation = true, firstStepId = 1, track = true };
+			victory.steps.Add(new StoryStep { id = 1, completionConditions = { on("DungeonVictory") }, completeSection = true, track = true });
+			Content.storySections.Add(victory);
 		}
 
 		private void AddLeaguesAndAchievements()

@@ -137,7 +137,7 @@ namespace StandInServer
 		/// <summary>A new player: a warrior hero with a sword, a cap and a spell, some currencies,
 		/// a few inventory items, potions in the first potion slot, the campaign's first dungeon
 		/// unlocked, a welcome gift and a news message, login rewards, two stand-ins as suggested
-		/// allies and a third asking to be one.</summary>
+		/// allies and a third asking to be one, and the intro story begun (its dungeon entered).</summary>
 		public PlayerState CreatePlayer(string id, string deviceId, string name)
 		{
 			long now = GameRules.NowMs();
@@ -231,6 +231,8 @@ namespace StandInServer
 				state.MarkUnseen(PlayerUnseen.Type.ALLY, asking.Player.id);
 				asking.Player.allies.Add(state.ToAlly(Ally.Status.PENDING));
 				player.alliesUpdatedTimestamp = now;
+				// The intro story: the start takes the new player into its dungeon.
+				CampaignEndpoints.BeginStories(state);
 			}
 			return state;
 		}

@@ -26,11 +26,22 @@ namespace Game.Tests
 			{
 				http.PostAsync(fixture.Server.BaseUrl + "player/reset?deviceId=" + SystemInfo.deviceUniqueIdentifier, new ByteArrayContent(new byte[0])).GetAwaiter().GetResult().EnsureSuccessStatusCode();
 			}
+			FinishIntro(fixture);
 			Host.Game.Start();
 			Assert.True(Loop.RunUntil(() => Host.Game.IsVisible("PreloaderTOSDialogContext") || AtHome, 30f), "the start stalled");
 			if (Host.Game.IsVisible("PreloaderTOSDialogContext"))
 				Host.Game.Press("PreloaderTOSDialogContext.RightButtonPressed");
 			Assert.True(Loop.RunUntil(() => AtHome, 30f), "Home was not reached");
+		}
+
+		/// <summary>The device's player as one who has played the intro story: its sections completed on the server (as hero creation completes them), so the start goes on to Home.</summary>
+		public static void FinishIntro(StandInServerFixture fixture)
+		{
+			using (HttpClient http = new HttpClient())
+			{
+				foreach (Proto.StorySection intro in fixture.Server.Content.storySections.Where(s => s.autoLoadLocation))
+					http.PostAsync(fixture.Server.BaseUrl + "campaign/story/" + intro.id + "?deviceId=" + SystemInfo.deviceUniqueIdentifier, new ByteArrayContent(new byte[0])).GetAwaiter().GetResult().EnsureSuccessStatusCode();
+			}
 		}
 
 		static bool AtHome

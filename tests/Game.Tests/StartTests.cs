@@ -24,6 +24,8 @@ namespace Game.Tests
 			Loop.Reset();
 			// A first run: the terms were never agreed to (the preloader's saved state is gone).
 			PlayerPrefs.DeleteKey(PreloaderSaveKey);
+			// A player past the intro story (StoryTests start a new one in it).
+			ItemsPlay.FinishIntro(fixture);
 		}
 
 		private static AlertDialogContext CurrentAlert

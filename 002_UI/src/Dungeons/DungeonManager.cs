@@ -637,9 +637,9 @@ namespace Dungeons {
         }
 
         /// <summary>
-        /// Only PvP reports the defeat to the server here. In PvE the report waits for the player's
-        /// choice through AcceptDefeat, and DungeonFailedEvent receives null. Clearing Started ends
-        /// the PlayDungeon loop.
+        /// Only PvP reports the defeat to the server here, and takes in the player it answers. In PvE
+        /// the report waits for the player's choice through AcceptDefeat, and DungeonFailedEvent
+        /// receives null. Clearing Started ends the PlayDungeon loop.
         /// </summary>
         private IEnumerator Defeat() {
             if (forfeiting) {
@@ -669,6 +669,13 @@ namespace Dungeons {
                     DungeonFailedEvent(defeat.Result);
                 }
                 // If PvP defeat fails, user will be notified via common error handling, but they've still lost
+                if (!defeat.IsFaulted) {
+                    Task<PlayerOrPatch> t = PlayerManager.Instance.UpdatePlayer(defeat.Result.playerOrPatch);
+                    while (!t.IsCompleted) {
+                        yield return new WaitForEndOfFrame();
+                    }
+                    DungeonResult = defeat.Result;
+                }
             } else if (DungeonFailedEvent != null) {
                 DungeonFailedEvent(null);
             }

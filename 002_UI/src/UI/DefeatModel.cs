@@ -340,7 +340,7 @@ namespace UI
       Context.Player1 = new AllyContext(dungeonResult.arenaResult.opponentArenaResult.opponent, Context.IsRanked);
       Context.Player2 = new AllyContext(dungeonResult.arenaResult.arenaResult.opponent, Context.IsRanked);
 
-      Context.Player1.Victory = dungeonResult.arenaResult.arenaResult.outcome != ArenaResult.Outcome.Victory;
+      Context.Player1.Victory = dungeonResult.arenaResult.arenaResult.outcome != ArenaResult.Outcome.LOSE;
       Context.Player2.Victory = !Context.Player1.Victory;
 
       if (Context.IsRanked)

@@ -21,9 +21,11 @@ namespace Host
 		static partial void Dungeon()
 		{
 			SceneBuilder.Object("UIController", "UI.UIController");
-			foreach (string manager in new[] { "TimeManager", "AudioManager", "SwipeInput", "TouchInput", "FlashManager", "EnergyEffectController", "Stories.StoryManager" })
+			foreach (string manager in new[] { "TimeManager", "AudioManager", "SwipeInput", "TouchInput", "FlashManager", "EnergyEffectController" })
 				SceneBuilder.Object(manager, manager);
 			SceneBuilder.Object("DungeonManager", "Dungeons.DungeonManager");
+			// After the dungeon manager (script order): the story's sections are the ones at the location the dungeon manager takes at its start.
+			SceneBuilder.Object("Stories.StoryManager", "Stories.StoryManager");
 			CameraRig();
 			Notifications();
 			Screens();

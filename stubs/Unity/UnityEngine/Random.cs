@@ -6,14 +6,22 @@ namespace UnityEngine
 {
 	public static class Random
 	{
-		static readonly System.Random s_Random = new System.Random();
+		// Seeded, and seeded again by Loop.Reset, so a run of the host or a test plays the same way each time.
+		const int Seed = 1;
+		static readonly object s_Lock = new object();
+		static System.Random s_Random = new System.Random(Seed);
+
+		internal static void Reset()
+		{
+			lock (s_Lock) s_Random = new System.Random(Seed);
+		}
 
 		/// <summary>A float in [0, 1], both ends included.</summary>
 		public static float value
 		{
 			get
 			{
-				lock (s_Random) return (float)(s_Random.Next(0, 0x1000001) / (double)0x1000000);
+				lock (s_Lock) return (float)(s_Random.Next(0, 0x1000001) / (double)0x1000000);
 			}
 		}
 
@@ -23,7 +31,7 @@ namespace UnityEngine
 		public static int Range(int min, int max)
 		{
 			if (max <= min) return min;
-			lock (s_Random) return s_Random.Next(min, max);
+			lock (s_Lock) return s_Random.Next(min, max);
 		}
 
 		/// <summary>A point inside the sphere of radius 1, uniformly.</summary>

@@ -83,6 +83,7 @@ namespace UnityStubs
 			while (s_Posted.TryDequeue(out ignored)) { }
 			UnityEngine.Time.Reset();
 			UnityEngine.Input.Reset();
+			UnityEngine.Random.Reset();
 			HostInput.Clear();
 			UnityEngine.Application.Reset();
 			HostApp.Reset();

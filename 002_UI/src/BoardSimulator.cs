@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Security.Cryptography;
 using System.Text;
 using Proto;
 
@@ -225,27 +224,12 @@ public class BoardSimulator : Simulator
 			}
 		}
 
-		using (var md5 = MD5.Create())
-		{
-			var hash = md5.ComputeHash(Encoding.UTF8.GetBytes(text.ToString()));
-			var hex = new StringBuilder(hash.Length * 2);
-			foreach (var b in hash)
-			{
-				hex.Append(b.ToString("x2"));
-			}
-			return hex.ToString();
-		}
+		return MD5Util.Hash(text.ToString());
 	}
 
 	private void OnLayoutCreationComplete()
 	{
-		Refill();
-		if (!HasPossibleMatch())
-		{
-			Reshuffle();
-			return;
-		}
-		DispatchBoardChange();
+		Settle();
 	}
 
 	private void OnMatchComplete(MatchState state)
@@ -273,6 +257,15 @@ public class BoardSimulator : Simulator
 			PointsEvent(state, points);
 		}
 
+		Settle();
+	}
+
+	/// <summary>
+	/// Fills the empty slots, then reshuffles when no match is possible; either way the board
+	/// ends with one BoardChangeEvent.
+	/// </summary>
+	private void Settle()
+	{
 		Refill();
 		if (!HasPossibleMatch())
 		{

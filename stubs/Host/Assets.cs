@@ -19,10 +19,18 @@ namespace Host
 		/// <summary>The folder of character prefabs (DungeonCharacter with an Avatar child).</summary>
 		public const string CharacterFolder = "Characters/";
 
+		static readonly Dictionary<string, GameObject> s_Made = new Dictionary<string, GameObject>();
+
+		/// <summary>The content the game has loaded; null before it is in.</summary>
+		public static Service.Content Content
+		{
+			get { return Service.ContentManager.HasExistingInstance ? Service.ContentManager.Instance.Content : null; }
+		}
+
 		/// <summary>Registers a placeholder for every asset path of the loaded content that has no asset yet; nothing before the content is in.</summary>
 		public static void RegisterLoaded()
 		{
-			Service.Content content = Service.ContentManager.HasExistingInstance ? Service.ContentManager.Instance.Content : null;
+			Service.Content content = Content;
 			if (content == null)
 				return;
 			Proto.Content data = content.Data;
@@ -68,6 +76,17 @@ namespace Host
 			UnityStubs.Assets.Register(path, Placeholder(path.Substring(path.LastIndexOf('/') + 1), kind));
 		}
 
+		/// <summary>Registers under the path (none when empty), over any placeholder, the prefab make builds from the path's last part: made once and kept for the program's life, as the bundle's are.</summary>
+		public static void RegisterOver(string path, Func<string, GameObject> make)
+		{
+			if (string.IsNullOrEmpty(path))
+				return;
+			GameObject prefab;
+			if (!s_Made.TryGetValue(path, out prefab))
+				s_Made[path] = prefab = make(path.Substring(path.LastIndexOf('/') + 1));
+			UnityStubs.Assets.Register(path, prefab);
+		}
+
 		/// <summary>A prefab named name holding the component kind and what that component needs to work.</summary>
 		public static GameObject Placeholder(string name, Type kind)
 		{
@@ -79,28 +98,17 @@ namespace Host
 				// The character registers its audio source with the AudioManager when it wakes.
 				prefab.AddComponent<AudioSource>();
 				prefab.AddComponent<Dungeons.DungeonCharacter>();
-				HeroAvatars.AddAvatar(Child(prefab, "Avatar"));
+				HeroAvatars.AddAvatar(SceneBuilder.Part(prefab, "Avatar"));
 				return prefab;
 			}
 			Component component = prefab.AddComponent(kind);
 			if (component is ItemIcon)
 				((ItemIcon)component).Icon = new Texture2D(64, 64) { name = name };
 			else if (component is global::Avatars.AvatarItem)
-				HeroAvatars.ItemPart(prefab, name, name.StartsWith("Hair", StringComparison.Ordinal) ? global::Avatars.AvatarModel.HairColorId
-					: name.StartsWith("Face", StringComparison.Ordinal) ? global::Avatars.AvatarModel.SkinColorId : null);
+				HeroAvatars.ItemPart(prefab, name);
 			else if (component is Skills.SkillItem)
-				Child(prefab, "Skill", typeof(Skills.Skill)).GetComponent<Skills.Skill>().AttackGroup = HeroAvatars.AttackGroup;
+				SceneBuilder.Part(prefab, "Skill", typeof(Skills.Skill)).GetComponent<Skills.Skill>().AttackGroup = HeroAvatars.AttackGroup;
 			return prefab;
-		}
-
-		/// <summary>A child of a prefab (outside the scene, as its parent) holding the components.</summary>
-		public static GameObject Child(GameObject parent, string name, params Type[] components)
-		{
-			GameObject go = UnityStubs.Assets.Prefab(name);
-			go.transform.parent = parent.transform;
-			foreach (Type type in components)
-				go.AddComponent(type);
-			return go;
 		}
 	}
 }

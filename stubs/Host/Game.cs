@@ -75,16 +75,8 @@ namespace Host
 			string[] words = Split(command);
 			if (words.Length == 0)
 				throw new HostCommandException("press: expected <ContextClass>.<Method> [args]");
-			string target = words[0];
-			int dot = target.LastIndexOf('.');
-			if (dot > 0)
-			{
-				string className = target.Substring(0, dot);
-				int bracket = className.IndexOf('[');
-				if (bracket > 0)
-					className = className.Substring(0, bracket);
-				Loop.RunUntil(() => IsVisible(className), PressWaitSeconds);
-			}
+			var target = Ui.Target(words[0]);
+			Loop.RunUntil(() => IsVisible(target.Class), PressWaitSeconds);
 			Ui.Press(target, words[1..]);
 			Settle();
 		}
@@ -141,7 +133,7 @@ namespace Host
 		}
 
 		/// <summary>After input: runs frames until the scheduled input is played and no HTTP request is in flight (at most PressWaitSeconds), then SettleSeconds more.</summary>
-		static void Settle()
+		public static void Settle()
 		{
 			Loop.RunUntil(() => HostInput.Pending == 0 && Loop.WorkInFlight == 0, PressWaitSeconds);
 			Loop.Run(SettleSeconds);

@@ -35,18 +35,17 @@ namespace Host
 			return avatar;
 		}
 
-		/// <summary>The one part of an item prefab: a quad named like the item, snapped to the bone its kind is worn on, tinted by the model colour tintId (none when null).</summary>
-		public static AvatarPart ItemPart(GameObject item, string name, string tintId)
+		/// <summary>The one part of an item prefab: a quad named like the item, snapped to the bone its kind is worn on; a face is tinted by the skin colour, hair by the hair colour.</summary>
+		public static void ItemPart(GameObject item, string name)
 		{
-			bool head = name.StartsWith("Face") || name.StartsWith("Hair");
-			GameObject go = ContentAssets.Child(item, name, typeof(MeshFilter), typeof(MeshRenderer), typeof(AvatarPart));
+			bool face = name.StartsWith("Face"), hair = name.StartsWith("Hair");
+			GameObject go = SceneBuilder.Part(item, name, typeof(MeshFilter), typeof(MeshRenderer), typeof(AvatarPart));
 			go.GetComponent<MeshFilter>().sharedMesh = Quad(name, new Vector3(0f, 0f, -0.1f), 0.3f, 0.3f, -1);
 			go.GetComponent<MeshRenderer>().sharedMaterial = TexturedMaterial(name, 128);
 			AvatarPart part = go.GetComponent<AvatarPart>();
-			part.SnapToBone = head ? "Head" : "Spine";
-			if (tintId != null)
-				part.Tints.Add(new AvatarTint { Id = tintId });
-			return part;
+			part.SnapToBone = face || hair ? "Head" : "Spine";
+			if (face || hair)
+				part.Tints.Add(new AvatarTint { Id = hair ? AvatarModel.HairColorId : AvatarModel.SkinColorId });
 		}
 
 		static AvatarArchetype Archetype(string gender)
@@ -87,7 +86,7 @@ namespace Host
 
 		static Transform Bone(Transform parent, string name, Vector3 localPosition)
 		{
-			Transform bone = ContentAssets.Child(parent.gameObject, name).transform;
+			Transform bone = SceneBuilder.Part(parent.gameObject, name).transform;
 			bone.localPosition = localPosition;
 			return bone;
 		}
@@ -98,7 +97,7 @@ namespace Host
 			set.Controller = new RuntimeAnimatorController { name = "HeroController" };
 			set.Layers = new[] { "Base" };
 			AvatarAttacks attacks = UnityStubs.Assets.Prefab("HeroAttacks").AddComponent<AvatarAttacks>();
-			AvatarAttack attack = ContentAssets.Child(attacks.gameObject, "Attack", typeof(AvatarAttack)).GetComponent<AvatarAttack>();
+			AvatarAttack attack = SceneBuilder.Part(attacks.gameObject, "Attack", typeof(AvatarAttack)).GetComponent<AvatarAttack>();
 			attack.Group = AttackGroup;
 			attack.Attack = "Attack";
 			attack.Blocks = new[] { "Block" };
@@ -115,7 +114,7 @@ namespace Host
 			AvatarItem item = UnityStubs.Assets.Prefab("Body" + gender).AddComponent<AvatarItem>();
 			Transform hips = Skeleton(item.gameObject);
 			Transform spine = hips.Find("Spine");
-			GameObject go = ContentAssets.Child(item.gameObject, "Body", typeof(SkinnedMeshRenderer), typeof(AvatarPart));
+			GameObject go = SceneBuilder.Part(item.gameObject, "Body", typeof(SkinnedMeshRenderer), typeof(AvatarPart));
 			SkinnedMeshRenderer skin = go.GetComponent<SkinnedMeshRenderer>();
 			Mesh mesh = new Mesh { name = "Body" + gender };
 			CombineInstance[] pieces =

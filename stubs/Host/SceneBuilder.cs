@@ -114,6 +114,34 @@ namespace Host
 			return go;
 		}
 
+		/// <summary>A child of the object's View (a widget of a screen or dialog) holding the components.</summary>
+		public static GameObject ViewChild(GameObject owner, string name, params object[] components)
+		{
+			return Child(owner.transform.Find("View").gameObject, name, components);
+		}
+
+		/// <summary>A scroll view of the object's view, on its own clipping panel as NGUI has it.</summary>
+		public static UIScrollView ScrollView(GameObject owner, string name)
+		{
+			return ViewChild(owner, name, typeof(UIPanel), typeof(UIScrollView)).GetComponent<UIScrollView>();
+		}
+
+		/// <summary>A prefab (outside any scene) holding the components (each a Type or a type name).</summary>
+		public static GameObject Prefab(string name, params object[] components)
+		{
+			GameObject prefab = UnityStubs.Assets.Prefab(name);
+			AddComponents(prefab, components);
+			return prefab;
+		}
+
+		/// <summary>A child of a prefab holding the components.</summary>
+		public static GameObject Part(GameObject parent, string name, params object[] components)
+		{
+			GameObject go = Prefab(name, components);
+			go.transform.parent = parent.transform;
+			return go;
+		}
+
 		/// <summary>The object of that name the scene being built holds so far (an area's part placed on another area's object); null if none.</summary>
 		public static GameObject Root(string name)
 		{

@@ -60,17 +60,13 @@ namespace Host
 			return exact.Count > 0 ? exact : all.Where(f => SceneBuilder.IsA(f.Context.GetType(), className)).ToList();
 		}
 
-		/// <summary>
-		/// Taps the button bound to Class.Method (or Class[i].Method for the i-th visible one): invokes
-		/// the context's public method with the arguments converted to its parameter types.
-		/// </summary>
-		public static void Press(string target, string[] args)
+		/// <summary>A press target's parts: "Class.Method", or "Class[i].Method" for the i-th visible one (0 otherwise).</summary>
+		public static (string Class, int Index, string Method) Target(string target)
 		{
 			int dot = target.LastIndexOf('.');
 			if (dot <= 0 || dot == target.Length - 1)
 				throw new HostCommandException("press: expected <ContextClass>.<Method>, got '" + target + "'");
 			string className = target.Substring(0, dot);
-			string methodName = target.Substring(dot + 1);
 			int index = 0;
 			int bracket = className.IndexOf('[');
 			if (bracket > 0 && className.EndsWith("]"))
@@ -79,17 +75,26 @@ namespace Host
 					throw new HostCommandException("press: bad index in '" + className + "'");
 				className = className.Substring(0, bracket);
 			}
-			List<Found> found = Find(className);
+			return (className, index, target.Substring(dot + 1));
+		}
+
+		/// <summary>
+		/// Taps the button bound to the target's Class.Method: invokes the visible context's public
+		/// method with the arguments converted to its parameter types.
+		/// </summary>
+		public static void Press((string Class, int Index, string Method) target, string[] args)
+		{
+			List<Found> found = Find(target.Class);
 			if (found.Count == 0)
-				throw new HostCommandException("press: no visible " + className + " (visible: " + string.Join(", ", Contexts().Select(f => f.Context.GetType().Name).Distinct()) + ")");
-			if (index >= found.Count)
-				throw new HostCommandException("press: only " + found.Count + " visible " + className);
-			Context context = found[index].Context;
+				throw new HostCommandException("press: no visible " + target.Class + " (visible: " + string.Join(", ", Contexts().Select(f => f.Context.GetType().Name).Distinct()) + ")");
+			if (target.Index >= found.Count)
+				throw new HostCommandException("press: only " + found.Count + " visible " + target.Class);
+			Context context = found[target.Index].Context;
 			MethodInfo method = context.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
-				.Where(m => m.Name == methodName && !m.IsSpecialName && !m.ContainsGenericParameters)
+				.Where(m => m.Name == target.Method && !m.IsSpecialName && !m.ContainsGenericParameters)
 				.FirstOrDefault(m => m.GetParameters().Length >= args.Length && m.GetParameters().Count(p => !p.IsOptional) <= args.Length);
 			if (method == null)
-				throw new HostCommandException("press: " + context.GetType().Name + " has no command " + methodName + " taking " + args.Length + " argument(s)");
+				throw new HostCommandException("press: " + context.GetType().Name + " has no command " + target.Method + " taking " + args.Length + " argument(s)");
 			ParameterInfo[] parameters = method.GetParameters();
 			object[] values = new object[parameters.Length];
 			for (int i = 0; i < parameters.Length; i++)
@@ -102,7 +107,7 @@ namespace Host
 			{
 				Exception inner = e.InnerException ?? e;
 				Debug.LogException(inner);
-				throw new HostCommandException("press " + target + ": " + inner.GetType().Name + ": " + inner.Message);
+				throw new HostCommandException("press " + target.Class + "." + target.Method + ": " + inner.GetType().Name + ": " + inner.Message);
 			}
 		}
 

@@ -18,6 +18,12 @@ namespace StandInServer
 			return game.Content.map.regions.SelectMany(r => r.locations).FirstOrDefault(l => l.id == locationId);
 		}
 
+		/// <summary>True while a story section the player is in takes place at the location.</summary>
+		private static bool InStory(PlayerState state, int locationId)
+		{
+			return state.Game.Content.storySections.Any(s => s.locationId == locationId && state.Player.storySectionIds.Contains(s.id));
+		}
+
 		private static PlayerCampaign Campaign(PlayerState state, int campaignId)
 		{
 			return state.Player.map.campaigns.FirstOrDefault(c => c.campaignId == campaignId)
@@ -53,8 +59,7 @@ namespace StandInServer
 			PlayerCampaign campaign = arena ? null : Campaign(state, request.campaignId);
 			PlayerMapLocation progress = campaign == null ? null : campaign.mapLocations.FirstOrDefault(l => l.mapLocation == location.id);
 			// The dungeon of a story section the player is in is open to them (it is in no campaign).
-			bool story = game.Content.storySections.Any(s => s.locationId == location.id && player.storySectionIds.Contains(s.id));
-			if (!arena && !story && (progress == null || !progress.unlocked))
+			if (!arena && !InStory(state, location.id) && (progress == null || !progress.unlocked))
 			{
 				throw ApiException.Permission("Location " + location.id + " is locked");
 			}
@@ -462,8 +467,7 @@ namespace StandInServer
 			state.Spend(Currency.HARD, state.Constant("REVIVE_HARD_CURRENCY_COST", 0));
 			foreach (CharacterPartyMember member in dungeon.player.party.members)
 			{
-				member.dungeonCharacter.health = (int)Math.Round(GameRules.AttributeValue(member.character, Proto.Attribute.HIT_POINTS));
-				member.dungeonCharacter.defense = (int)Math.Round(GameRules.AttributeValue(member.character, Proto.Attribute.DEFENSE));
+				GameRules.Heal(member.dungeonCharacter, member.character);
 			}
 			return state.Reply();
 		}
@@ -530,8 +534,7 @@ namespace StandInServer
 				player.storySectionIds.Remove(sectionId);
 			}
 			// The story's dungeon, if the player is still in it, ends with their last section there.
-			bool storyOver = !state.Game.Content.storySections.Any(s => s.locationId == section.locationId && player.storySectionIds.Contains(s.id));
-			if (section.locationId > 0 && storyOver && player.dungeon != null && player.dungeon.locationId == section.locationId)
+			if (section.locationId > 0 && !InStory(state, section.locationId) && player.dungeon != null && player.dungeon.locationId == section.locationId)
 			{
 				player.dungeon = null;
 			}

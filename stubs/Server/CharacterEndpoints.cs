@@ -103,17 +103,8 @@ namespace StandInServer
 			}
 			hero.items.Add(new CharacterItem { item = item, slotId = slot.id });
 
-			Recompute(state, hero, holder);
+			state.Recompute(new[] { hero, holder });
 			return state.Reply();
-		}
-
-		private static void Recompute(PlayerState state, params Character[] heroes)
-		{
-			foreach (Character hero in heroes.Where(h => h != null).Distinct())
-			{
-				GameRules.SetHeroAttributes(hero, state.Game.Data);
-			}
-			state.Player.rating = state.Player.characters.Sum(h => h.rating);
 		}
 
 		/// <summary>POST character//{characterId}/remove/item (CharacterItem): back to the inventory.</summary>
@@ -128,7 +119,7 @@ namespace StandInServer
 				throw ApiException.NotFound("The item is not on hero " + hero.id);
 			}
 			Unequip(state, hero, equipped);
-			Recompute(state, hero);
+			state.Recompute(new[] { hero });
 			return state.Reply();
 		}
 
@@ -206,8 +197,7 @@ namespace StandInServer
 				throw ApiException.Invalid("The spell is at its highest level");
 			}
 			state.Spend(Currency.SKILL_UPGRADE, 1);
-			GameRules.Upgrade(item, state.ModelOf(item));
-			Recompute(state, state.Player.characters.Where(h => h.items.Any(i => i.item == item)).ToArray());
+			state.Upgrade(item);
 			return state.Reply();
 		}
 

@@ -11,7 +11,7 @@ namespace StandInServer
 {
 	internal static class GameRules
 	{
-		public static readonly Attribute[] AllAttributes = Enum.GetValues(typeof(Attribute)).Cast<Attribute>().Distinct().ToArray();
+		private static readonly Attribute[] AllAttributes = Enum.GetValues(typeof(Attribute)).Cast<Attribute>().Distinct().ToArray();
 
 		public const int BoardSize = 8;
 
@@ -95,7 +95,7 @@ namespace StandInServer
 		}
 
 		/// <summary>Sets every attribute: base hit points, damage and defense, fixed defaults for the
-		/// rest, plus what the equipped items add. The rating follows level and items.</summary>
+		/// rest, plus what the equipped items add; none has a cap (maxValue 0). The rating follows level and items.</summary>
 		public static void SetAttributes(Character character, double hitPoints, double damage, double defense)
 		{
 			Dictionary<Attribute, double> values = new Dictionary<Attribute, double>();
@@ -133,7 +133,7 @@ namespace StandInServer
 			character.attributes.Clear();
 			foreach (Attribute attribute in AllAttributes)
 			{
-				character.attributes.Add(new CharacterAttribute { type = attribute, value = values[attribute], maxValue = values[attribute] });
+				character.attributes.Add(new CharacterAttribute { type = attribute, value = values[attribute] });
 			}
 			character.rating = character.level * 10 + itemRating;
 		}
@@ -150,7 +150,7 @@ namespace StandInServer
 			SetAttributes(hero, stats[0] + stats[1] * level, stats[2] + stats[3] * level, stats[4] + stats[5] * level);
 		}
 
-		public static double AttributeValue(Character character, Attribute attribute)
+		private static double AttributeValue(Character character, Attribute attribute)
 		{
 			CharacterAttribute found = character.attributes.FirstOrDefault(a => a.type == attribute);
 			return found == null ? 0 : found.value;
@@ -160,11 +160,8 @@ namespace StandInServer
 		/// container per equipped skill.</summary>
 		public static CharacterPartyMember PartyMember(Character character)
 		{
-			DungeonCharacter state = new DungeonCharacter
-			{
-				health = (int)Math.Round(AttributeValue(character, Attribute.HIT_POINTS)),
-				defense = (int)Math.Round(AttributeValue(character, Attribute.DEFENSE)),
-			};
+			DungeonCharacter state = new DungeonCharacter();
+			Heal(state, character);
 			foreach (CharacterItem item in character.items)
 			{
 				if (item.slotId >= Ids.SlotSkill1)
@@ -173,6 +170,13 @@ namespace StandInServer
 				}
 			}
 			return new CharacterPartyMember { character = character, dungeonCharacter = state };
+		}
+
+		/// <summary>The fighter back at the character's full health and defense.</summary>
+		public static void Heal(DungeonCharacter state, Character character)
+		{
+			state.health = (int)Math.Round(AttributeValue(character, Attribute.HIT_POINTS));
+			state.defense = (int)Math.Round(AttributeValue(character, Attribute.DEFENSE));
 		}
 
 		/// <summary>A full board of random plain pieces (BoardSize x BoardSize).</summary>

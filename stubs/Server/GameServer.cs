@@ -33,8 +33,6 @@ namespace StandInServer
 		/// <summary>"http://127.0.0.1:{Port}/"</summary>
 		public string BaseUrl { get { return "http://127.0.0.1:" + Port + "/"; } }
 
-		public bool Running { get { return _running; } }
-
 		/// <summary>The content served at GET /content (built at Start, points back at BaseUrl).</summary>
 		public Proto.Content Content { get { return Game == null ? null : Game.Content; } }
 

@@ -152,16 +152,6 @@ namespace StandInServer
 			return result;
 		}
 
-		private static Pack FindPack(PlayerState state, int packId)
-		{
-			Pack pack = state.Game.Content.packs.FirstOrDefault(p => p.id == packId);
-			if (pack == null)
-			{
-				throw ApiException.NotFound("No pack " + packId);
-			}
-			return pack;
-		}
-
 		/// <summary>The player's selection of a pack, fresh: every entry in it, none used up.</summary>
 		private static PlayerPack NewSelection(PlayerState state, Pack pack)
 		{
@@ -180,7 +170,7 @@ namespace StandInServer
 		/// is kept on the entry); a used-up selection starts over.</summary>
 		private static List<PlayerReward> OpenSelection(PlayerState state, int packId, int opens)
 		{
-			Pack pack = FindPack(state, packId);
+			Pack pack = state.FindPack(packId);
 			PlayerPack selection = state.Player.packs.FirstOrDefault(p => p.packId == packId) ?? NewSelection(state, pack);
 			Func<PlayerPackEntry, int> weight = e => Math.Max(1, pack.entries.First(p => p.id == e.packEntryId).weight);
 			List<PlayerReward> rewards = new List<PlayerReward>();
@@ -195,11 +185,8 @@ namespace StandInServer
 				int roll = state.Game.Random.Next(left.Sum(weight));
 				PlayerPackEntry won = left.First(e => (roll -= weight(e)) < 0);
 				PackEntry entry = GameRules.Copy(pack.entries.First(p => p.id == won.packEntryId));
-				entry.type = PackEntry.Type.GUARANTEED;
 				entry.count = 1;
-				Pack single = new Pack { id = pack.id, draws = new Int32Range { min = 0, max = 0 } };
-				single.entries.Add(entry);
-				List<PlayerReward> got = GameRules.OpenPack(state.Game, single, state.Player.level, state.Game.Random);
+				List<PlayerReward> got = state.OpenEntries(pack.id, new[] { entry });
 				won.eliminated = true;
 				won.item = got.Where(r => r.item != null).Select(r => GameRules.Copy(r.item)).FirstOrDefault();
 				won.currency = got.Where(r => r.currency != null).Select(r => GameRules.Copy(r.currency)).FirstOrDefault();
@@ -212,7 +199,7 @@ namespace StandInServer
 		public static object ResetPack(Call c)
 		{
 			PlayerState state = c.State;
-			PlayerPack playerPack = NewSelection(state, FindPack(state, c.IntArg("packId")));
+			PlayerPack playerPack = NewSelection(state, state.FindPack(c.IntArg("packId")));
 			return new PlayerPackResult { playerOrPatch = state.Reply(), pack = playerPack };
 		}
 
@@ -244,14 +231,7 @@ namespace StandInServer
 				}
 				if (message.customReward != null)
 				{
-					Pack custom = new Pack { id = 0, draws = new Int32Range { min = 0, max = 0 } };
-					foreach (PackEntry entry in message.customReward.entries)
-					{
-						PackEntry guaranteed = GameRules.Copy(entry);
-						guaranteed.type = PackEntry.Type.GUARANTEED;
-						custom.entries.Add(guaranteed);
-					}
-					rewards.AddRange(GameRules.OpenPack(state.Game, custom, state.Player.level, state.Game.Random));
+					rewards.AddRange(state.OpenEntries(0, message.customReward.entries));
 				}
 				state.Player.messages.Remove(message);
 				state.Player.unseen.RemoveAll(u => u.type == PlayerUnseen.Type.MESSAGE && u.targetId == message.id);
@@ -413,11 +393,7 @@ namespace StandInServer
 			{
 				state.RemoveQuantity(need.modelId, need.quantity);
 			}
-			GameRules.Upgrade(item, state.ModelOf(item));
-			foreach (Character hero in state.Player.characters.Where(h => h.items.Any(i => i.item == item)))
-			{
-				GameRules.SetHeroAttributes(hero, state.Game.Data);
-			}
+			state.Upgrade(item);
 			return state.Reply();
 		}
 

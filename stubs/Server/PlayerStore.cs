@@ -38,7 +38,6 @@ namespace StandInServer
 				other.NewHero(i % 2 == 0 ? Ids.Mage : Ids.Rogue, i % 2 == 0 ? Gender.FEMALE : Gender.MALE, names[i] + " Vale", 0, 0, 0, 0);
 				other.SetLevel(levels[i]);
 				other.Player.rankingPoints = 40 * levels[i];
-				other.Player.rating = other.Player.characters.Sum(c => c.rating);
 				other.Player.league = new PlayerLeague { leagueId = levels[i] >= 8 ? Ids.LeagueSilver : Ids.LeagueBronze, season = 1, rankingPoints = other.Player.rankingPoints };
 				_standIns.Add(other);
 				_players[other.Player.id] = other;
@@ -68,7 +67,7 @@ namespace StandInServer
 		}
 
 		/// <summary>The user id of a device: the same device id always gives the same id.</summary>
-		public static string UserIdFor(string deviceId)
+		private static string UserIdFor(string deviceId)
 		{
 			uint hash = 2166136261;
 			foreach (char c in deviceId)
@@ -445,6 +444,23 @@ namespace StandInServer
 			hero.items.Add(new CharacterItem { item = GameRules.MakeItem(Data.Model(modelId), Game.NewId("item"), hero.level, ItemModelRarity.Type.COMMON), slotId = slotId });
 		}
 
+		/// <summary>The heroes' attributes from their level and items again, and the player's rating.</summary>
+		public void Recompute(IEnumerable<Character> heroes)
+		{
+			foreach (Character hero in heroes.Where(h => h != null).Distinct())
+			{
+				GameRules.SetHeroAttributes(hero, Data);
+			}
+			Player.rating = Player.characters.Sum(h => h.rating);
+		}
+
+		/// <summary>One craft of an owned item (see GameRules.Upgrade); the heroes wearing it follow.</summary>
+		public void Upgrade(Item item)
+		{
+			GameRules.Upgrade(item, ModelOf(item));
+			Recompute(Player.characters.Where(h => h.items.Any(i => i.item == item)));
+		}
+
 		// Unseen entries.
 
 		public void MarkUnseen(PlayerUnseen.Type type, string targetId)
@@ -480,19 +496,38 @@ namespace StandInServer
 			}
 		}
 
-		public List<PlayerReward> OpenPack(int packId, int times = 1)
+		public Pack FindPack(int packId)
 		{
 			Pack pack = Game.Content.packs.FirstOrDefault(p => p.id == packId);
 			if (pack == null)
 			{
 				throw ApiException.NotFound("No pack " + packId);
 			}
+			return pack;
+		}
+
+		public List<PlayerReward> OpenPack(int packId, int times = 1)
+		{
+			Pack pack = FindPack(packId);
 			List<PlayerReward> rewards = new List<PlayerReward>();
 			for (int i = 0; i < times; i++)
 			{
 				rewards.AddRange(GameRules.OpenPack(Game, pack, Player.level, Game.Random));
 			}
 			return rewards;
+		}
+
+		/// <summary>Each entry given once as a guaranteed one of the pack packId (a gacha's won entry, a message's own rewards).</summary>
+		public List<PlayerReward> OpenEntries(int packId, IEnumerable<PackEntry> entries)
+		{
+			Pack pack = new Pack { id = packId, draws = new Int32Range { min = 0, max = 0 } };
+			foreach (PackEntry entry in entries)
+			{
+				PackEntry guaranteed = GameRules.Copy(entry);
+				guaranteed.type = PackEntry.Type.GUARANTEED;
+				pack.entries.Add(guaranteed);
+			}
+			return GameRules.OpenPack(Game, pack, Player.level, Game.Random);
 		}
 
 		/// <summary>Adds XP; each time the level's requirement is met the player (and every hero)
@@ -521,9 +556,8 @@ namespace StandInServer
 			foreach (Character hero in Player.characters)
 			{
 				hero.level = level;
-				GameRules.SetHeroAttributes(hero, Data);
 			}
-			Player.rating = Player.characters.Sum(c => c.rating);
+			Recompute(Player.characters);
 		}
 
 		/// <summary>Starts (or restarts) a campaign playthrough: every dungeon of the campaign's

@@ -44,7 +44,6 @@ namespace StandInServer
 				}
 			}
 
-			RawPath = path;
 			Segments = path.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries).Select(Unescape).ToArray();
 		}
 
@@ -52,7 +51,6 @@ namespace StandInServer
 		public string Target { get; private set; }
 		public string Version { get; private set; }
 		public Dictionary<string, string> Headers { get; private set; }
-		public string RawPath { get; private set; }
 		public string[] Segments { get; private set; }
 		public Dictionary<string, string> Query { get; private set; }
 		public byte[] Body { get; set; }
@@ -207,10 +205,12 @@ namespace StandInServer
 			return string.Equals(QueryString(name), "true", StringComparison.OrdinalIgnoreCase);
 		}
 
-		public int QueryInt(string name, int fallback = 0)
+		/// <summary>The query's number, 0 when absent.</summary>
+		public int QueryInt(string name)
 		{
 			int value;
-			return int.TryParse(QueryString(name), out value) ? value : fallback;
+			int.TryParse(QueryString(name), out value);
+			return value;
 		}
 
 		/// <summary>Comma-joined list from the query (empty entries dropped).</summary>
@@ -271,9 +271,8 @@ namespace StandInServer
 			Add("POST", "player/seen", PlayerEndpoints.Seen);
 			Add("POST", "player/locale/{name}", PlayerEndpoints.SetLocale);
 			Add("GET", "player/verifyname/{name}", PlayerEndpoints.VerifyName);
-			Add("POST", "player/changename/{name}", PlayerEndpoints.ChangeName);
 			// An empty name leaves no path segment: it is the rename to "", which the endpoints refuse.
-			Add("POST", "player/changename", c => { c.Args["name"] = string.Empty; return PlayerEndpoints.ChangeName(c); });
+			Add("POST", "player/changename/{name?}", PlayerEndpoints.ChangeName);
 			Add("GET", "player/{id}", PlayerEndpoints.Load);
 
 			Add("POST", "item/update", ItemEndpoints.Update);
@@ -307,8 +306,7 @@ namespace StandInServer
 
 			Add("POST", "character/{characterId}/item", CharacterEndpoints.PutItem);
 			Add("POST", "character/{characterId}/remove/item", CharacterEndpoints.RemoveItem);
-			Add("POST", "character/{characterId}/changename/{name}", CharacterEndpoints.ChangeName);
-			Add("POST", "character/{characterId}/changename", c => { c.Args["name"] = string.Empty; return CharacterEndpoints.ChangeName(c); });
+			Add("POST", "character/{characterId}/changename/{name?}", CharacterEndpoints.ChangeName);
 
 			Add("GET", "league/leaderboard/{leagueId}", SocialEndpoints.Leaderboard);
 			Add("POST", "search/request", SocialEndpoints.RequestAllies);
@@ -375,9 +373,12 @@ namespace StandInServer
 			}
 		}
 
+		/// <summary>The path arguments when the segments match the pattern, else null. A last "{name?}" may
+		/// match no segment: its argument is then "".</summary>
 		private static Dictionary<string, string> Match(string[] pattern, string[] segments)
 		{
-			if (pattern.Length != segments.Length)
+			bool optional = pattern[pattern.Length - 1].EndsWith("?}", StringComparison.Ordinal);
+			if (pattern.Length != segments.Length && !(optional && pattern.Length == segments.Length + 1))
 			{
 				return null;
 			}
@@ -386,7 +387,7 @@ namespace StandInServer
 			{
 				if (pattern[i].StartsWith("{", StringComparison.Ordinal))
 				{
-					args[pattern[i].Trim('{', '}')] = segments[i];
+					args[pattern[i].Trim('{', '}', '?')] = i < segments.Length ? segments[i] : string.Empty;
 				}
 				else if (pattern[i] != segments[i])
 				{

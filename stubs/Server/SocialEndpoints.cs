@@ -9,11 +9,6 @@ namespace StandInServer
 {
 	internal static class SocialEndpoints
 	{
-		private static IEnumerable<PlayerState> Everyone(Call c)
-		{
-			return c.Game.AllPlayers;
-		}
-
 		/// <summary>GET league//leaderboard/{leagueId}: the league's players by ranking points.</summary>
 		public static object Leaderboard(Call c)
 		{
@@ -23,7 +18,7 @@ namespace StandInServer
 				throw ApiException.NotFound("No league " + leagueId);
 			}
 			PlayerState me = c.State;
-			List<PlayerState> ranked = Everyone(c).Where(p => p.Player.league != null && p.Player.league.leagueId == leagueId)
+			List<PlayerState> ranked = c.Game.AllPlayers.Where(p => p.Player.league != null && p.Player.league.leagueId == leagueId)
 				.OrderByDescending(p => p.Player.rankingPoints).ThenBy(p => p.Player.name).ToList();
 			List<Ally> allies = ranked.Select((p, i) =>
 			{
@@ -46,7 +41,7 @@ namespace StandInServer
 		private static object AllyList(Call c, System.Func<Player, int> order)
 		{
 			AllyList list = new AllyList();
-			list.allies.AddRange(Everyone(c).OrderByDescending(p => order(p.Player)).Take(20).Select(p => p.ToAlly(Ally.Status.NONE)));
+			list.allies.AddRange(c.Game.AllPlayers.OrderByDescending(p => order(p.Player)).Take(20).Select(p => p.ToAlly(Ally.Status.NONE)));
 			return list;
 		}
 

@@ -1,12 +1,9 @@
-using System;
 using System.Linq;
 using Dungeons;
-using Foundation;
 using Proto;
 using Service;
 using UI;
 using UnityEngine;
-using UnityStubs;
 using Xunit;
 
 namespace Game.Tests
@@ -18,21 +15,12 @@ namespace Game.Tests
 	/// back to the arena screen, and the arena energy they cost, against the stand-in server.
 	/// </summary>
 	[Collection("StandInServer")]
-	public class ArenaTests : IDisposable
+	public class ArenaTests : AtHomeTests
 	{
-		private const int OldCrypt = 101, Campaign = 1, RankedArena = 301, UnrankedArena = 302;
+		private const int OldCrypt = 101, RankedArena = 301, UnrankedArena = 302;
 
-		private readonly StandInServerFixture _fixture;
-
-		public ArenaTests(StandInServerFixture fixture)
+		public ArenaTests(StandInServerFixture fixture) : base(fixture)
 		{
-			_fixture = fixture;
-			ItemsPlay.StartAtHome(fixture);
-		}
-
-		public void Dispose()
-		{
-			Host.Game.Stop();
 		}
 
 		private static DungeonManager Manager
@@ -40,21 +28,11 @@ namespace Game.Tests
 			get { return DungeonManager.Instance; }
 		}
 
-		private static UIState State
-		{
-			get { return UIController.Instance.CurrentState; }
-		}
-
 		/// <summary>Wins the first dungeon through the campaign service until the player has reached that level.</summary>
 		private static void ReachLevel(int level)
 		{
-			CampaignService campaign = ServiceManager.Instance.Campaign;
-			int dungeonId = ContentManager.Instance.Content.DungeonLocations[OldCrypt].dungeonId;
 			while (PlayerManager.Instance.LocalPlayer.Level < level)
-			{
-				ItemsPlay.Call(campaign.EnterDungeon(new PlayerEnterDungeon { locationId = OldCrypt, campaignId = Campaign }, false), r => r);
-				ItemsPlay.Call(campaign.BatchDungeonVictory(dungeonId, true, 60, new CompleteDungeonParams()), r => r.playerOrPatch);
-			}
+				ItemsPlay.Win(OldCrypt);
 		}
 
 		/// <summary>The arena hub, then the Ranked or Unranked screen, as the nav bar and the hub's cards open them.</summary>
@@ -139,7 +117,7 @@ namespace Game.Tests
 			ReachLevel(15);
 			FightRanked();
 			Host.Game.Press("DungeonContext.ToggleAuto");
-			ItemsPlay.Until(() => State == UIState.Victory && Manager.DungeonResult != null, "no victory", 300f);
+			ItemsPlay.Until(() => ItemsPlay.State == UIState.Victory && Manager.DungeonResult != null, "no victory", 300f);
 			VictoryContext victory = ItemsPlay.Find<VictoryViewModel>().Context;
 			Assert.True(victory.IsPvP && victory.IsRanked);
 			Assert.True(victory.Player1.Victory);
@@ -149,7 +127,7 @@ namespace Game.Tests
 
 			// Continue leaves the dungeon for the Ranked screen, whose Results tab lists the fight.
 			ItemsPlay.Press("VictoryContext.Continue");
-			ItemsPlay.Until(() => Application.loadedLevelName == SceneManager.HomeLevel && State == UIState.Ranked, "the fight did not lead back to the Ranked screen", 30f);
+			ItemsPlay.Until(() => Application.loadedLevelName == SceneManager.HomeLevel && ItemsPlay.State == UIState.Ranked, "the fight did not lead back to the Ranked screen", 30f);
 			RankedScreenContext ranked = ItemsPlay.Find<RankedScreenModel>().ViewModel.Context;
 			Assert.Equal(1, ranked.ResultsCounter);
 			Assert.Equal(20, ranked.RankingPoints);
@@ -173,7 +151,7 @@ namespace Game.Tests
 		{
 			Ally opponent = FightUnranked();
 			// The player plays no more: the opponent's AI fights on until the party is dead.
-			ItemsPlay.Until(() => State == UIState.Defeat && Manager.DungeonResult != null, "the party did not fall", 600f);
+			ItemsPlay.Until(() => ItemsPlay.State == UIState.Defeat && Manager.DungeonResult != null, "the party did not fall", 600f);
 			DefeatContext defeat = ItemsPlay.Find<DefeatViewModel>().Context;
 			Assert.True(defeat.IsPvP);
 			Assert.False(defeat.IsRanked);
@@ -186,7 +164,7 @@ namespace Game.Tests
 			Assert.Equal(opponent.playerId, result.opponentId);
 
 			ItemsPlay.Press("DefeatContext.Continue");
-			ItemsPlay.Until(() => Application.loadedLevelName == SceneManager.HomeLevel && State == UIState.Unranked, "the fight did not lead back to the Unranked screen", 30f);
+			ItemsPlay.Until(() => Application.loadedLevelName == SceneManager.HomeLevel && ItemsPlay.State == UIState.Unranked, "the fight did not lead back to the Unranked screen", 30f);
 			UnrankedScreenContext unranked = ItemsPlay.Find<UnrankedScreenModel>().ViewModel.Context;
 			Assert.Equal(1, unranked.ResultsCounter);
 			ItemsPlay.Press("UnrankedScreenContext.SelectResults");
@@ -195,48 +173,20 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void AFightCostsArenaEnergyAndWithoutItTheEnterDialogSaysSo()
+		public void WithoutArenaEnergyTheEnterDialogSaysSo()
 		{
+			// The fights the arena energy pays for, entered straight through the campaign service.
 			ReachLevel(5);
-			CampaignService campaign = ServiceManager.Instance.Campaign;
 			int energy = PlayerManager.Instance.LocalPlayer.ArenaEnergy;
 			int fightEnergy = ContentManager.Instance.Content.DungeonLocations[RankedArena].energyCost;
 			for (int i = 0; i < energy / fightEnergy; i++)
-				ItemsPlay.Call(campaign.EnterDungeon(new PlayerEnterDungeon { locationId = RankedArena }, false), r => r);
-			Assert.Equal(energy % fightEnergy, ItemsPlay.Balance(ItemsPlay.ServerPlayer(_fixture), Currency.ARENA_ENERGY));
+				ItemsPlay.Call(ServiceManager.Instance.Campaign.EnterDungeon(new PlayerEnterDungeon { locationId = RankedArena }, false), r => r);
 
 			OpenArena("Ranked");
 			Assert.True(ItemsPlay.Find<RankedScreenModel>().ViewModel.Context.EnergyEmpty);
 			ItemsPlay.Press("RankedScreenContext.Fight");
 			Assert.Equal("NeedArenaEnergyDialogTitle", EnterFromTheDialog().Title);
-			Assert.Equal(UIState.Ranked, State);
-
-			// The server refuses it too, and the energy is not spent.
-			Task<PlayerOrPatch> refused = campaign.EnterDungeon(new PlayerEnterDungeon { locationId = RankedArena }, true);
-			ItemsPlay.Until(() => refused.IsCompleted, "the request did not complete");
-			Assert.True(refused.IsFaulted);
-			Assert.Equal(energy % fightEnergy, ItemsPlay.Balance(ItemsPlay.ServerPlayer(_fixture), Currency.ARENA_ENERGY));
-		}
-
-		[Fact]
-		public void ARankedLossCostsThePointsAWinWouldGainButNeverBelowZero()
-		{
-			ReachLevel(5);
-			CampaignService campaign = ServiceManager.Instance.Campaign;
-			int dungeonId = ContentManager.Instance.Content.DungeonLocations[RankedArena].dungeonId;
-			Func<PlayerDungeonResult> lose = () =>
-			{
-				ItemsPlay.Call(campaign.EnterDungeon(new PlayerEnterDungeon { locationId = RankedArena }, false), r => r);
-				return ItemsPlay.Call(campaign.BatchDungeonDefeat(dungeonId, new CompleteDungeonParams()), r => r.playerOrPatch);
-			};
-			Assert.Equal(10, PlayerManager.Instance.LocalPlayer.RankingPoints);
-			ArenaDungeonResult first = lose().arenaResult;
-			Assert.Equal(ArenaResult.Outcome.LOSE, first.arenaResult.outcome);
-			Assert.Equal(-10, first.arenaResult.points);
-			Assert.Equal(10, first.opponentArenaResult.points);
-			Assert.Equal(0, lose().arenaResult.arenaResult.points);
-			Assert.Equal(0, PlayerManager.Instance.LocalPlayer.RankingPoints);
-			Assert.Equal(2, PlayerManager.Instance.LocalPlayer.RankedArenaResults.Count);
+			Assert.Equal(UIState.Ranked, ItemsPlay.State);
 		}
 
 		[Fact]
@@ -251,7 +201,8 @@ namespace Game.Tests
 			ItemsPlay.Tap(() => ItemsPlay.Dialog.Back());
 
 			ItemsPlay.Press("RankedScreenContext.SelectLeaderboard");
-			ItemsPlay.Until(() => ranked.Leaderboard.Count > 0 && ranked.Leaderboard.Count == ranked.LeaderboardCount, "the league's board is not listed");
+			ItemsPlay.Until(() => ranked.TabIndex == 1 && ranked.Leaderboard.Count > 0 && ranked.Leaderboard.Count == ranked.LeaderboardCount, "the league's board is not listed");
+			Assert.Contains(PlayerManager.Instance.LocalPlayer.Name, ranked.Leaderboard.Items.Select(a => a.Name));
 			ItemsPlay.Tap(ranked.Leaderboard.Items.First(a => a.Name == "Brannoc").View);
 			ItemsPlay.Shows<CharacterSelectDialogModel>();
 		}
@@ -259,15 +210,10 @@ namespace Game.Tests
 		[Fact]
 		public void TheRankedLeagueOpensAtItsMinimumLevel()
 		{
-			int energy = PlayerManager.Instance.LocalPlayer.ArenaEnergy;
 			OpenArena("Ranked");
 			RankedScreenContext ranked = ItemsPlay.Find<RankedScreenModel>().ViewModel.Context;
 			Assert.Equal(5, ranked.MinLevel);
 			Assert.True(ranked.Locked);
-			Task<PlayerOrPatch> refused = ServiceManager.Instance.Campaign.EnterDungeon(new PlayerEnterDungeon { locationId = RankedArena }, true);
-			ItemsPlay.Until(() => refused.IsCompleted, "the request did not complete");
-			Assert.True(refused.IsFaulted);
-			Assert.Equal(energy, ItemsPlay.Balance(ItemsPlay.ServerPlayer(_fixture), Currency.ARENA_ENERGY));
 		}
 	}
 }

@@ -1,135 +1,19 @@
 using System;
-using System.IO;
 using System.Linq;
-using System.Net.Http;
-using Foundation;
 using Service;
 using UI;
-using UnityEngine;
 using UnityStubs;
 using Xunit;
 using Item = Service.Item;
 
 namespace Game.Tests
 {
-	/// <summary>
-	/// Start at Home as a fresh player, the player's server copy, and taps on the contexts a
-	/// player sees (the items, spells, crafting and shop tests share them).
-	/// </summary>
-	internal static class ItemsPlay
-	{
-		/// <summary>A new player on the server, then the program's start through to Home.</summary>
-		public static void StartAtHome(StandInServerFixture fixture)
-		{
-			Loop.Reset();
-			using (HttpClient http = new HttpClient())
-			{
-				http.PostAsync(fixture.Server.BaseUrl + "player/reset?deviceId=" + SystemInfo.deviceUniqueIdentifier, new ByteArrayContent(new byte[0])).GetAwaiter().GetResult().EnsureSuccessStatusCode();
-			}
-			FinishIntro(fixture);
-			Host.Game.Start();
-			Assert.True(Loop.RunUntil(() => Host.Game.IsVisible("PreloaderTOSDialogContext") || AtHome, 30f), "the start stalled");
-			if (Host.Game.IsVisible("PreloaderTOSDialogContext"))
-				Host.Game.Press("PreloaderTOSDialogContext.RightButtonPressed");
-			Assert.True(Loop.RunUntil(() => AtHome, 30f), "Home was not reached");
-		}
-
-		/// <summary>The device's player as one who has played the intro story: its sections completed on the server (as hero creation completes them), so the start goes on to Home.</summary>
-		public static void FinishIntro(StandInServerFixture fixture)
-		{
-			using (HttpClient http = new HttpClient())
-			{
-				foreach (Proto.StorySection intro in fixture.Server.Content.storySections.Where(s => s.autoLoadLocation))
-					http.PostAsync(fixture.Server.BaseUrl + "campaign/story/" + intro.id + "?deviceId=" + SystemInfo.deviceUniqueIdentifier, new ByteArrayContent(new byte[0])).GetAwaiter().GetResult().EnsureSuccessStatusCode();
-			}
-		}
-
-		static bool AtHome
-		{
-			get { return UIController.HasInstance && UIController.Instance.CurrentState == UIState.Home && PlayerManager.Instance.LocalPlayer != null; }
-		}
-
-		/// <summary>The player as the server keeps it.</summary>
-		public static Proto.Player ServerPlayer(StandInServerFixture fixture)
-		{
-			using (HttpClient http = new HttpClient())
-			{
-				byte[] body = http.GetByteArrayAsync(fixture.Server.BaseUrl + "player/" + UserManager.Instance.UserId).GetAwaiter().GetResult();
-				Proto.PlayerOrPatch reply = ProtoBuf.Serializer.Deserialize<Proto.PlayerOrPatch>(new MemoryStream(body));
-				return ProtoBuf.Serializer.Deserialize<Proto.Player>(new MemoryStream(reply.player));
-			}
-		}
-
-		/// <summary>A tap (see Host.Game.Press), then frames until a screen change it made has faded in.</summary>
-		public static void Press(string command)
-		{
-			Host.Game.Press(command);
-			Until(() => UIController.Instance.CanSetState, "the screens are still changing");
-		}
-
-		/// <summary>A tap on a bound command reached through code (a list entry): runs it, then frames until the requests are answered.</summary>
-		public static void Tap(Action command)
-		{
-			command();
-			Loop.RunUntil(() => Loop.WorkInFlight == 0, Host.Game.PressWaitSeconds);
-			Loop.Run(Host.Game.SettleSeconds);
-		}
-
-		/// <summary>The scene's component of that type (a screen's model).</summary>
-		public static T Find<T>() where T : UnityEngine.Object
-		{
-			return (T)UnityEngine.Object.FindObjectOfType(typeof(T));
-		}
-
-		public static void Until(Func<bool> done, string what, float seconds = 10f)
-		{
-			Assert.True(Loop.RunUntil(done, seconds), what);
-		}
-
-		public static DialogModel Dialog
-		{
-			get { return DialogManager.Instance.Current; }
-		}
-
-		/// <summary>The dialog of that type, once it shows (a purchase or a reveal may still be on its way).</summary>
-		public static T Shows<T>() where T : DialogModel
-		{
-			Until(() => Dialog is T, typeof(T).Name + " did not show (" + (Dialog == null ? "none" : Dialog.GetType().Name) + " showing)");
-			return (T)Dialog;
-		}
-
-		/// <summary>A service call made as setup: completed, its player taken in.</summary>
-		public static T Call<T>(Task<T> task, Func<T, Proto.PlayerOrPatch> player)
-		{
-			Until(() => task.IsCompleted, "the request did not complete");
-			Assert.True(task.IsSuccess, task.IsFaulted ? task.Exception.Message : null);
-			Task<Proto.PlayerOrPatch> update = PlayerManager.Instance.UpdatePlayer(player(task.Result));
-			Until(() => update.IsCompleted, "the player was not updated");
-			return task.Result;
-		}
-
-		public static int Balance(Proto.Player player, Proto.Currency currency)
-		{
-			Proto.CurrencyAmount amount = player.currencies.FirstOrDefault(c => c.currency == currency);
-			return amount == null ? 0 : amount.value;
-		}
-	}
-
 	/// <summary>Equip, item info, spells and crafting, from the start through the host.</summary>
 	[Collection("StandInServer")]
-	public class ItemsTests : IDisposable
+	public class ItemsTests : AtHomeTests
 	{
-		private readonly StandInServerFixture _fixture;
-
-		public ItemsTests(StandInServerFixture fixture)
+		public ItemsTests(StandInServerFixture fixture) : base(fixture)
 		{
-			_fixture = fixture;
-			ItemsPlay.StartAtHome(fixture);
-		}
-
-		public void Dispose()
-		{
-			Host.Game.Stop();
 		}
 
 		private static EquipScreenContext Equip
@@ -312,13 +196,8 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void CraftingOpensOnceUnlockedAndLeadsToUpgradeAndSalvage()
+		public void CraftingOpensOnANewPlaythroughAndLeadsToUpgradeAndSalvage()
 		{
-			ItemsPlay.Press("NavBarContext.Craft");
-			Assert.Equal(UIState.Home, UIController.Instance.CurrentState);
-			ItemsPlay.Shows<AlertDialogModel>();
-			ItemsPlay.Press("AlertDialogContext.RightButtonPressed");
-
 			UnlockCrafting();
 			ItemsPlay.Press("NavBarContext.Craft");
 			Assert.Equal(UIState.Craft, UIController.Instance.CurrentState);

@@ -1,11 +1,7 @@
-using System;
 using System.Linq;
-using Foundation;
-using Maps;
 using Proto;
 using Service;
 using UI;
-using UnityStubs;
 using Xunit;
 
 namespace Game.Tests
@@ -15,22 +11,13 @@ namespace Game.Tests
 	/// dialogs (party, potions, ally), entering a dungeon, and the campaign's rewards and reset.
 	/// </summary>
 	[Collection("StandInServer")]
-	public class MapTests : IDisposable
+	public class MapTests : AtHomeTests
 	{
 		private const int OldCrypt = 101, GoblinCamp = 102, BanditFort = 103, FrozenPassGate = 110, IceCave = 201;
 		private const int Campaign = 1;
 
-		private readonly StandInServerFixture _fixture;
-
-		public MapTests(StandInServerFixture fixture)
+		public MapTests(StandInServerFixture fixture) : base(fixture)
 		{
-			_fixture = fixture;
-			ItemsPlay.StartAtHome(fixture);
-		}
-
-		public void Dispose()
-		{
-			Host.Game.Stop();
 		}
 
 		private static MapScreenContext Map
@@ -43,53 +30,11 @@ namespace Game.Tests
 			return Map.Region.Locations.Items.First(l => l.Location.Id == id);
 		}
 
-		private static AlertDialogContext Alert
-		{
-			get { return ItemsPlay.Dialog is AlertDialogModel ? ((AlertDialogModel)ItemsPlay.Dialog).ViewModel.context : null; }
-		}
-
-		private static int Energy(Proto.Player player)
-		{
-			return player.currencies.Where(c => c.currency == Currency.ENERGY).Sum(c => c.value);
-		}
-
-		private static T Complete<T>(Task<T> task)
-		{
-			ItemsPlay.Until(() => task.IsCompleted, "the request did not complete");
-			Assert.True(task.IsSuccess, task.IsFaulted ? task.Exception.Message : null);
-			return task.Result;
-		}
-
-		/// <summary>Wins the dungeon at the location straight through the campaign service (all heroes alive, in time); the local player follows.</summary>
-		private static void Win(int locationId)
-		{
-			CampaignService campaign = ServiceManager.Instance.Campaign;
-			Complete(campaign.EnterDungeon(new PlayerEnterDungeon { locationId = locationId, campaignId = Campaign }, false));
-			int dungeonId = ContentManager.Instance.Content.DungeonLocations[locationId].dungeonId;
-			PlayerDungeonResult result = Complete(campaign.BatchDungeonVictory(dungeonId, true, 60, new CompleteDungeonParams()));
-			Complete(PlayerManager.Instance.UpdatePlayer(result.playerOrPatch));
-		}
-
-		private static void OpenMap()
-		{
-			ItemsPlay.Press("NavBarContext.Map");
-			ItemsPlay.Until(() => Map.RegionVisible && !Map.LoadingRegion, "the map did not open");
-		}
-
 		/// <summary>Taps the location and waits for the dialog it opens.</summary>
 		private static T Open<T>(int locationId) where T : DialogModel
 		{
 			ItemsPlay.Tap(Location(locationId).Open);
-			ItemsPlay.Until(() => ItemsPlay.Dialog is T, typeof(T).Name + " did not show");
-			return (T)ItemsPlay.Dialog;
-		}
-
-		private static LocationEnterDialogContext OpenEnterDialog(int locationId)
-		{
-			Open<LocationInfoDialogModel>(locationId);
-			ItemsPlay.Press("LocationInfoDialogContext.MainButtonPressed");
-			ItemsPlay.Until(() => ItemsPlay.Dialog is LocationEnterDialogModel, "the enter dialog did not show");
-			return ((LocationEnterDialogModel)ItemsPlay.Dialog).ViewModel.Context;
+			return ItemsPlay.Shows<T>();
 		}
 
 		private static LocationCampaignDialogContext CampaignDialog
@@ -100,7 +45,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheMapOpensAtTheRootRegionWithTheFirstDungeonOpen()
 		{
-			OpenMap();
+			ItemsPlay.OpenMap();
 
 			Assert.Equal("RegionGreenwood", Map.Region.Name);
 			Assert.Equal(new[] { OldCrypt, GoblinCamp, BanditFort, FrozenPassGate }, Map.Region.Locations.Items.Select(l => l.Location.Id));
@@ -113,20 +58,20 @@ namespace Game.Tests
 		[Fact]
 		public void ALockedRegionIsRefusedWithItsAlert()
 		{
-			OpenMap();
+			ItemsPlay.OpenMap();
 			ItemsPlay.Tap(Location(FrozenPassGate).Open);
 
-			Assert.Equal("MapRegionLockedDialogTitle", Alert.Title);
+			Assert.Equal("MapRegionLockedDialogTitle", ItemsPlay.Alert.Title);
 			Assert.Equal("RegionGreenwood", Map.Region.Name);
 		}
 
 		[Fact]
 		public void AnUnlockedRegionOpensThroughItsCampaignAndBackLeavesIt()
 		{
-			Win(OldCrypt);
-			Win(GoblinCamp);
-			Win(BanditFort);
-			OpenMap();
+			ItemsPlay.Win(OldCrypt);
+			ItemsPlay.Win(GoblinCamp);
+			ItemsPlay.Win(BanditFort);
+			ItemsPlay.OpenMap();
 
 			Open<LocationCampaignDialogModel>(FrozenPassGate);
 			Assert.True(CampaignDialog.MainButtonEnabled);
@@ -142,7 +87,7 @@ namespace Game.Tests
 		[Fact]
 		public void ADungeonsInfoShowsItsScoreAndMinimapAndALockedOneOnlyGoesBack()
 		{
-			OpenMap();
+			ItemsPlay.OpenMap();
 			LocationInfoDialogContext info = Open<LocationInfoDialogModel>(OldCrypt).ViewModel.Context;
 			Assert.Equal("MapLocationInfoDialogOK", info.MainButtonLabel);
 			ItemsPlay.Until(() => info.Location.Minimap != null && info.Location.Minimap.Map != null, "no minimap");
@@ -158,17 +103,17 @@ namespace Game.Tests
 		[Fact]
 		public void EnteringSpendsTheEnergyAndLoadsTheDungeonScene()
 		{
-			OpenMap();
-			LocationEnterDialogContext enter = OpenEnterDialog(OldCrypt);
+			ItemsPlay.OpenMap();
+			LocationEnterDialogContext enter = ItemsPlay.OpenEnterDialog(OldCrypt);
 			Assert.Equal("ItemHealthPotion", enter.Potion1.Item.Item.Model.name);
-			int energy = Energy(ItemsPlay.ServerPlayer(_fixture));
+			int energy = ItemsPlay.Balance(ItemsPlay.ServerPlayer(_fixture), Currency.ENERGY);
 
 			ItemsPlay.Press("LocationEnterDialogContext.MainButtonPressed");
 			ItemsPlay.Until(() => UnityEngine.Application.loadedLevelName == SceneManager.DungeonLevel, "the dungeon scene did not load");
 
 			Assert.Equal(OldCrypt, SceneState.Instance.LocationId);
 			Proto.Player server = ItemsPlay.ServerPlayer(_fixture);
-			Assert.Equal(energy - 2, Energy(server));
+			Assert.Equal(energy - 2, ItemsPlay.Balance(server, Currency.ENERGY));
 			Assert.Equal(OldCrypt, server.dungeon.locationId);
 			Assert.Equal(3, server.dungeon.roomSeeds.Count);
 			Assert.Equal(server.partyCharacterIds, server.dungeon.player.party.members.Select(m => m.character.id));
@@ -177,13 +122,12 @@ namespace Game.Tests
 		[Fact]
 		public void LeavingAWonDungeonReturnsToTheMapWhichWalksOnToTheNextDungeon()
 		{
-			OpenMap();
-			OpenEnterDialog(OldCrypt);
+			ItemsPlay.OpenMap();
+			ItemsPlay.OpenEnterDialog(OldCrypt);
 			ItemsPlay.Press("LocationEnterDialogContext.MainButtonPressed");
 			ItemsPlay.Until(() => UnityEngine.Application.loadedLevelName == SceneManager.DungeonLevel, "the dungeon scene did not load");
 			// The dungeon's victory as its screen reports it, then its Continue (back to the map).
-			PlayerDungeonResult result = Complete(ServiceManager.Instance.Campaign.BatchDungeonVictory(1, true, 60, new CompleteDungeonParams()));
-			Complete(PlayerManager.Instance.UpdatePlayer(result.playerOrPatch));
+			ItemsPlay.Call(ServiceManager.Instance.Campaign.BatchDungeonVictory(1, true, 60, new CompleteDungeonParams()), r => r.playerOrPatch);
 			SceneManager.Instance.ExitDungeon();
 
 			ItemsPlay.Until(() => SceneManager.Instance.IsHome && UIController.Instance.CurrentState == UIState.Map && MapScreenModel.Instance != null && Map.RegionVisible, "the map did not come back");
@@ -198,20 +142,20 @@ namespace Game.Tests
 		{
 			// Ten entries of the first dungeon spend the twenty energy points.
 			for (int i = 0; i < 10; i++)
-				Complete(ServiceManager.Instance.Campaign.EnterDungeon(new PlayerEnterDungeon { locationId = OldCrypt, campaignId = Campaign }, false));
-			Complete(PlayerManager.Instance.UpdatePlayer(Complete(ServiceManager.Instance.Player.LoadMe(true, UnityEngine.SystemInfo.deviceUniqueIdentifier))));
-			OpenMap();
+				ItemsPlay.Complete(ServiceManager.Instance.Campaign.EnterDungeon(new PlayerEnterDungeon { locationId = OldCrypt, campaignId = Campaign }, false));
+			ItemsPlay.Call(ServiceManager.Instance.Player.LoadMe(true, UnityEngine.SystemInfo.deviceUniqueIdentifier), p => p);
+			ItemsPlay.OpenMap();
 
 			ItemsPlay.Tap(Location(OldCrypt).Open);
-			Assert.Equal("NeedEnergyDialogTitle", Alert.Title);
-			Assert.Equal(0, Energy(ItemsPlay.ServerPlayer(_fixture)));
+			Assert.Equal("NeedEnergyDialogTitle", ItemsPlay.Alert.Title);
+			Assert.Equal(0, ItemsPlay.Balance(ItemsPlay.ServerPlayer(_fixture), Currency.ENERGY));
 		}
 
 		[Fact]
 		public void APotionIsTakenOutOfItsSlotAndPutBack()
 		{
-			OpenMap();
-			LocationEnterDialogContext enter = OpenEnterDialog(OldCrypt);
+			ItemsPlay.OpenMap();
+			LocationEnterDialogContext enter = ItemsPlay.OpenEnterDialog(OldCrypt);
 			string potion = enter.Potion1.Item.Item.Id;
 
 			// The slot's picker opens on its potion: the main button takes it out.
@@ -236,10 +180,10 @@ namespace Game.Tests
 		public void AnAllysHeroJoinsTheParty()
 		{
 			// Allies join from PLAYER_USE_ALLY_MIN_LEVEL (2): two dungeons won get there.
-			Win(OldCrypt);
-			Win(GoblinCamp);
-			OpenMap();
-			LocationEnterDialogContext enter = OpenEnterDialog(OldCrypt);
+			ItemsPlay.Win(OldCrypt);
+			ItemsPlay.Win(GoblinCamp);
+			ItemsPlay.OpenMap();
+			LocationEnterDialogContext enter = ItemsPlay.OpenEnterDialog(OldCrypt);
 			Assert.True(enter.CanUseAlly);
 
 			ItemsPlay.Press("LocationEnterDialogContext.SelectAlly");
@@ -262,8 +206,8 @@ namespace Game.Tests
 		private static MapCampaignContext CompletedCampaign()
 		{
 			foreach (int location in new[] { OldCrypt, GoblinCamp, BanditFort, IceCave })
-				Win(location);
-			OpenMap();
+				ItemsPlay.Win(location);
+			ItemsPlay.OpenMap();
 			Open<LocationCampaignDialogModel>(FrozenPassGate);
 			MapCampaignContext campaign = CampaignDialog.Campaign;
 			Assert.True(campaign.Completed && campaign.IsMaxScore);
@@ -279,7 +223,7 @@ namespace Game.Tests
 			// Each reward shows in its dialog, then the campaign's dialog comes back.
 			ItemsPlay.Tap(campaign.ClaimCompletionReward);
 			ItemsPlay.Until(() => ItemsPlay.Dialog is CurrencyDialogModel, "the gems were not shown");
-			Assert.Equal("CampaignRewardClaimedTitle", Alert.Title);
+			Assert.Equal("CampaignRewardClaimedTitle", ItemsPlay.Alert.Title);
 			ItemsPlay.Press("CurrencyDialogContext.RightButtonPressed");
 			ItemsPlay.Until(() => ItemsPlay.Dialog is LocationCampaignDialogModel, "the campaign dialog did not come back");
 			Assert.False(campaign.CanClaimCompletionReward);
@@ -302,9 +246,9 @@ namespace Game.Tests
 			Assert.True(campaign.CanReset);
 
 			ItemsPlay.Tap(campaign.Reset);
-			Assert.Equal("CampaignResetConfirmTitle", Alert.Title);
+			Assert.Equal("CampaignResetConfirmTitle", ItemsPlay.Alert.Title);
 			ItemsPlay.Press("AlertDialogContext.RightButtonPressed");
-			ItemsPlay.Until(() => Alert != null && Alert.Title == "CampaignResetSuccessTitle", "the reset was not confirmed");
+			ItemsPlay.Until(() => ItemsPlay.Alert != null && ItemsPlay.Alert.Title == "CampaignResetSuccessTitle", "the reset was not confirmed");
 
 			Proto.Player server = ItemsPlay.ServerPlayer(_fixture);
 			PlayerCampaign progress = server.map.campaigns.First(c => c.campaignId == Campaign);

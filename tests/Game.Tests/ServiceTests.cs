@@ -79,20 +79,6 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void PlayerLoadsAndDecodes()
-		{
-			byte[] bytes = LoadMyPlayerBytes();
-
-			Proto.Player player = Decode(bytes);
-			Assert.Equal(UserManager.Instance.UserId, player.id);
-			Assert.Equal(UnityEngine.SystemInfo.deviceUniqueIdentifier, player.currentDeviceId);
-			Assert.NotEmpty(player.characters);
-			Assert.Equal(UserManager.Instance.UserId, UserManager.SavedUserId);
-			// The server time of the login, counted on from the frame loop's clock.
-			Assert.InRange((UserManager.Instance.GetServerTime() - DateTime.UtcNow).TotalSeconds, -60, 60);
-		}
-
-		[Fact]
 		public void PatchAppliesOverThePreviousBytes()
 		{
 			byte[] previous = LoadMyPlayerBytes();

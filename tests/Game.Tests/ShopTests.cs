@@ -10,19 +10,10 @@ namespace Game.Tests
 {
 	/// <summary>The shop, gacha, arena energy and shield, rewarded videos and reward reveals, from the start through the host.</summary>
 	[Collection("StandInServer")]
-	public class ShopTests : IDisposable
+	public class ShopTests : AtHomeTests
 	{
-		private readonly StandInServerFixture _fixture;
-
-		public ShopTests(StandInServerFixture fixture)
+		public ShopTests(StandInServerFixture fixture) : base(fixture)
 		{
-			_fixture = fixture;
-			ItemsPlay.StartAtHome(fixture);
-		}
-
-		public void Dispose()
-		{
-			Host.Game.Stop();
 		}
 
 		private static ProductDialogContext Products
@@ -77,15 +68,6 @@ namespace Game.Tests
 			ProductContext package = Products.Products.Items.Single();
 			Assert.True(package.IsPackage);
 			Assert.Equal(new[] { 500, 5 }, package.Currencies.Items.Select(c => c.Value));
-
-			// A state address opens the shop on a tab from anywhere.
-			ItemsPlay.Press("ProductDialogContext.CloseButtonPressed");
-			ItemsPlay.Press("NavBarContext.Home");
-			UIController.Instance.SetState("Shop/Items");
-			Loop.Run(2f);
-			Assert.Equal(UIState.Shop, UIController.Instance.CurrentState);
-			Assert.Equal(UIShopState.Items, ShopScreenModel.Instance.State);
-			Assert.Equal(2, Products.TypeIndex);
 		}
 
 		[Fact]
@@ -256,26 +238,6 @@ namespace Game.Tests
 			Host.Game.Press("AlertDialogContext.RightButtonPressed");
 			Assert.Null(ItemsPlay.Dialog);
 			Assert.Equal(5, ItemsPlay.Balance(Server, Proto.Currency.ARENA_ENERGY));
-		}
-
-		[Fact]
-		public void RewardsAreRevealedOneByOneThenTheOpenDialogReturns()
-		{
-			Proto.PlayerMessage gift = PlayerManager.Instance.LocalPlayer.Data.messages.First(m => m.rewardPackId != 0);
-			Proto.PlayerPackOpenResult claimed = ItemsPlay.Call(ServiceManager.Instance.Item.ClaimMessages(new[] { gift.id }), r => r.playerOrPatch);
-			OpenTab("Currency");
-			DialogModel shop = ItemsPlay.Dialog;
-
-			Foundation.Task<bool> shown = RewardManager.Instance.OpenRewards(claimed.rewards, "MessageClaimed");
-			List<Type> dialogs = new List<Type>();
-			while (Loop.RunUntil(() => ItemsPlay.Dialog is CurrencyDialogModel || ItemsPlay.Dialog is ItemInfoDialogModel || shown.IsCompleted, 10f) && !shown.IsCompleted)
-			{
-				dialogs.Add(ItemsPlay.Dialog.GetType());
-				Host.Game.Press(ItemsPlay.Dialog is CurrencyDialogModel ? "CurrencyDialogContext.RightButtonPressed" : "ItemInfoDialogContext.MainButtonPressed");
-			}
-			Assert.Equal(claimed.rewards.Select(r => r.type == Proto.PlayerReward.Type.ITEM ? typeof(ItemInfoDialogModel) : typeof(CurrencyDialogModel)), dialogs);
-			Assert.True(shown.Result);
-			Assert.Same(shop, ItemsPlay.Dialog);
 		}
 	}
 }

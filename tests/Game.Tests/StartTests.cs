@@ -28,15 +28,6 @@ namespace Game.Tests
 			ItemsPlay.FinishIntro(fixture);
 		}
 
-		private static AlertDialogContext CurrentAlert
-		{
-			get
-			{
-				AlertDialogModel alert = DialogManager.HasInstance ? DialogManager.Instance.Current as AlertDialogModel : null;
-				return alert != null ? alert.ViewModel.context : null;
-			}
-		}
-
 		[Fact]
 		public void FirstRunGoesFromTheTermsToHome()
 		{
@@ -52,6 +43,9 @@ namespace Game.Tests
 				Player player = PlayerManager.Instance.LocalPlayer;
 				Assert.NotNull(player);
 				Assert.Equal(UserManager.Instance.UserId, player.Id);
+				Assert.Equal(UserManager.Instance.UserId, UserManager.SavedUserId);
+				// The server time of the login, counted on from the frame loop's clock.
+				Assert.InRange((UserManager.Instance.GetServerTime() - System.DateTime.UtcNow).TotalSeconds, -60, 60);
 				Assert.True(Host.Game.IsVisible("HomeScreenContext"));
 				Assert.True(PlayerPrefs.HasKey(PreloaderSaveKey));
 			}
@@ -68,9 +62,9 @@ namespace Game.Tests
 			try
 			{
 				Host.Game.Start();
-				Assert.True(Loop.RunUntil(() => CurrentAlert != null, 30f), "no error dialog");
+				Assert.True(Loop.RunUntil(() => ItemsPlay.Alert != null, 30f), "no error dialog");
 				Assert.True(ContentManager.Instance.WhenReady().IsFaulted);
-				Assert.Equal("PreloaderErrorContentTimeoutTitle", CurrentAlert.Title);
+				Assert.Equal("PreloaderErrorContentTimeoutTitle", ItemsPlay.Alert.Title);
 				Assert.False(Host.Game.IsVisible("PreloaderTOSDialogContext"));
 			}
 			finally

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net.Http;
 using Dungeons;
 using Service;
 using Stories;
@@ -85,14 +84,8 @@ namespace Game.Tests
 		private void StartNewPlayer()
 		{
 			Loop.Reset();
-			using (HttpClient http = new HttpClient())
-			{
-				http.PostAsync(_fixture.Server.BaseUrl + "player/reset?deviceId=" + SystemInfo.deviceUniqueIdentifier, new ByteArrayContent(new byte[0])).GetAwaiter().GetResult().EnsureSuccessStatusCode();
-			}
-			Host.Game.Start();
-			Assert.True(Loop.RunUntil(() => Host.Game.IsVisible("PreloaderTOSDialogContext") || SceneManager.Instance.IsDungeon, 30f), "the start stalled");
-			if (Host.Game.IsVisible("PreloaderTOSDialogContext"))
-				Host.Game.Press("PreloaderTOSDialogContext.RightButtonPressed");
+			ItemsPlay.NewPlayer(_fixture);
+			ItemsPlay.Start(() => SceneManager.Instance.IsDungeon);
 			ItemsPlay.Until(() => StoryManager.HasExistingInstance && Story.Loaded && Story.Pages != null && Story.Pages.IsPageActive, "the intro's page did not show", 60f);
 			ItemsPlay.Until(() => Host.Game.IsVisible("StoryContext"), "the story overlay did not show");
 			Story.StepBeginEvent += (section, step) => _begun.Add(step.Data.id);

@@ -190,6 +190,8 @@ namespace Game.Tests
 	[Collection("StandInServer")]
 	public class VisualStartTests : IDisposable
 	{
+		private const int OldCrypt = 101;
+
 		private readonly StandInServerFixture _fixture;
 
 		public VisualStartTests(StandInServerFixture fixture)
@@ -285,13 +287,20 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>The Equip screen, from the nav bar, once its hero's avatar is built.</summary>
+		static Avatars.Avatar EquipAvatar()
+		{
+			Host.Game.Press("NavBarContext.Equip");
+			Avatars.Avatar avatar = null;
+			Assert.True(Loop.RunUntil(() => (avatar = ItemsPlay.Find<Avatars.Avatar>()) != null && avatar.Loaded, 10f), "no avatar built");
+			return avatar;
+		}
+
 		[Fact]
 		public void EquipShowsTheSelectedHerosAvatar()
 		{
 			ItemsPlay.StartAtHome(_fixture);
-			Host.Game.Press("NavBarContext.Equip");
-			Avatars.Avatar avatar = null;
-			Assert.True(Loop.RunUntil(() => (avatar = (Avatars.Avatar)UnityEngine.Object.FindObjectOfType(typeof(Avatars.Avatar))) != null && avatar.Loaded, 10f), "no avatar built");
+			Avatars.Avatar avatar = EquipAvatar();
 			PlayerCharacter hero = CharacterManager.Instance.Selected;
 			Assert.Same(hero, avatar.GetComponent<CharacterBinding>().Character);
 
@@ -333,12 +342,8 @@ namespace Game.Tests
 		public void DungeonFightersWearTheirAvatarsToTheFightMusic()
 		{
 			ItemsPlay.StartAtHome(_fixture);
-			ItemsPlay.Press("NavBarContext.Map");
-			ItemsPlay.Until(() => MapScreenModel.Instance.ViewModel.Context.RegionVisible && !MapScreenModel.Instance.ViewModel.Context.LoadingRegion, "the map did not open");
-			ItemsPlay.Tap(MapScreenModel.Instance.ViewModel.Context.Region.Locations.Items.First(l => l.Current).Open);
-			ItemsPlay.Until(() => ItemsPlay.Dialog is LocationInfoDialogModel, "no location info");
-			ItemsPlay.Press("LocationInfoDialogContext.MainButtonPressed");
-			ItemsPlay.Until(() => ItemsPlay.Dialog is LocationEnterDialogModel, "no enter dialog");
+			ItemsPlay.OpenMap();
+			ItemsPlay.OpenEnterDialog(OldCrypt);
 			ItemsPlay.Press("LocationEnterDialogContext.MainButtonPressed");
 			ItemsPlay.Until(() => Application.loadedLevelName == SceneManager.DungeonLevel, "the dungeon scene did not load");
 
@@ -426,10 +431,7 @@ namespace Game.Tests
 
 				// The avatar's atlas follows the level: half size at Low.
 				Host.Game.Execute("key Escape");
-				Host.Game.Press("NavBarContext.Equip");
-				Avatars.Avatar avatar = null;
-				Assert.True(Loop.RunUntil(() => (avatar = (Avatars.Avatar)UnityEngine.Object.FindObjectOfType(typeof(Avatars.Avatar))) != null && avatar.Loaded, 10f), "no avatar built");
-				Assert.Equal(256, avatar.GetComponent<SkinnedMeshRenderer>().sharedMaterial.mainTexture.width);
+				Assert.Equal(256, EquipAvatar().GetComponent<SkinnedMeshRenderer>().sharedMaterial.mainTexture.width);
 			}
 			finally
 			{

@@ -10,9 +10,5 @@ namespace Service {
 		public static DateTime GetDateTime(long timestamp) {
 			return Epoch.AddMilliseconds(timestamp);
 		}
-
-		public static long GetTimestamp(DateTime dateTime) {
-			return (long)(dateTime.ToUniversalTime() - Epoch).TotalMilliseconds;
-		}
 	}
 }

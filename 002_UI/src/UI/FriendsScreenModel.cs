@@ -120,8 +120,7 @@ namespace UI
     /// </summary>
     public void ApproveAllAllies()
     {
-      var ids = _requests.Where(context => context.Ally.status == Proto.Ally.Status.Sent).Select(context => context.Ally.playerId).ToList();
-      Send(ids, Search.ApproveAllies, "AllyApproveAllFailed");
+      Send(SentRequestIds(), Search.ApproveAllies, "AllyApproveAllFailed");
     }
 
     /// <summary>
@@ -129,8 +128,7 @@ namespace UI
     /// </summary>
     public void RefuseAllAllies()
     {
-      var ids = _requests.Where(context => context.Ally.status == Proto.Ally.Status.Sent).Select(context => context.Ally.playerId).ToList();
-      Send(ids, Search.RefuseAllies, "AllyRefuseAllFailed");
+      Send(SentRequestIds(), Search.RefuseAllies, "AllyRefuseAllFailed");
     }
 
     /// <summary>
@@ -327,6 +325,14 @@ namespace UI
       });
     }
 
+    /// <summary>
+    /// The players whose requests the requests tab lists (not the suggested ones).
+    /// </summary>
+    private List<string> SentRequestIds()
+    {
+      return _requests.Where(context => context.Ally.status == Proto.Ally.Status.Sent).Select(context => context.Ally.playerId).ToList();
+    }
+
     private void UpdateViewModel()
     {
       Singleton<UIController>.Instance.AddBackHandler(OnCustomBack);
@@ -350,7 +356,6 @@ namespace UI
       }
       else if (IsInConnectTab)
       {
-        Context.Facebook.UpdateContext();
         StartCoroutine(UpdateFacebookRoutine());
       }
 
@@ -502,7 +507,7 @@ namespace UI
     }
 
     /// <summary>
-    /// The connect tab follows the Facebook session twice a second.
+    /// The connect tab follows the Facebook session at once, then twice a second.
     /// </summary>
     private IEnumerator UpdateFacebookRoutine()
     {

@@ -41,6 +41,22 @@ namespace UI
 			}
 		}
 
+		/// <summary>
+		/// The inbox badge: unseen messages, gifts and login rewards.
+		/// </summary>
+		public static int InboxCount(Player player)
+		{
+			return player.UnseenInboxMessages.Count() + player.UnseenGiftMessages.Count() + player.UnseenLoginRewards.Count();
+		}
+
+		/// <summary>
+		/// The arena badge: unseen ranked and unranked results.
+		/// </summary>
+		public static int ArenaCount(Player player)
+		{
+			return player.UnseenRankedArenaResults.Count() + player.UnseenUnrankedArenaResults.Count();
+		}
+
 		protected override void Start()
 		{
 			base.Start();
@@ -109,9 +125,9 @@ namespace UI
 			{
 				return;
 			}
-			Context.InboxCounter = player.UnseenInboxMessages.Count() + player.UnseenGiftMessages.Count() + player.UnseenLoginRewards.Count();
+			Context.InboxCounter = InboxCount(player);
 			Context.FriendsCounter = player.UnseenAllies.Count();
-			Context.ArenaCounter = player.UnseenRankedArenaResults.Count() + player.UnseenUnrankedArenaResults.Count();
+			Context.ArenaCounter = ArenaCount(player);
 			Context.QuestsCounter = player.UnseenAchievementsAndQuests.Count();
 		}
 	}

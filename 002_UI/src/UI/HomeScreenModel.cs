@@ -164,9 +164,9 @@ namespace UI
 			}
 			Context.PlayerName = player.Name;
 			Context.Level = player.Level;
-			Context.InboxCounter = player.UnseenInboxMessages.Count() + player.UnseenGiftMessages.Count() + player.UnseenLoginRewards.Count();
+			Context.InboxCounter = HomeNavModel.InboxCount(player);
 			Context.FriendsCounter = player.UnseenAllies.Count();
-			Context.ArenaCounter = player.UnseenRankedArenaResults.Count() + player.UnseenUnrankedArenaResults.Count();
+			Context.ArenaCounter = HomeNavModel.ArenaCount(player);
 		}
 	}
 }

@@ -306,17 +306,28 @@ namespace UI
     }
 
     /// <summary>
-    /// Ready to claim first, then those in progress, then the claimed ones; within each the
-    /// content's order.
+    /// The rows of a tab, replacing the shown ones (which stop claiming): ready to claim first,
+    /// then those in progress, then the claimed ones; within each the content's order.
     /// </summary>
-    private static List<AchievementContext> CreateContexts(IEnumerable<PlayerAchievement> achievements)
+    private List<AchievementContext> ReplaceContexts(List<AchievementContext> shown, IEnumerable<PlayerAchievement> achievements)
     {
-      return achievements
+      foreach (var context in shown)
+      {
+        context.ClaimRewardEvent = null;
+      }
+
+      var contexts = achievements
         .Where(achievement => !achievement.Data.hidden)
         .Select(achievement => new AchievementContext(achievement))
         .OrderByDescending(context => context.CanClaimReward)
         .ThenBy(context => context.Complete)
         .ToList();
+      foreach (var context in contexts)
+      {
+        context.ClaimRewardEvent += OnClaimReward;
+      }
+
+      return contexts;
     }
 
     #endregion
@@ -327,11 +338,6 @@ namespace UI
     {
       ScrollToTop(QuestsScrollView);
 
-      foreach (var context in _quests)
-      {
-        context.ClaimRewardEvent = null;
-      }
-
       // Today's quests are the ones the player's quest lists; with no list, every quest.
       Proto.PlayerQuest quest = player.Data.quest;
       var quests = player.Achievements.Where(achievement => achievement.AchievementData.isQuest);
@@ -340,11 +346,7 @@ namespace UI
         quests = quests.Where(achievement => quest.achievementIds.Contains(achievement.AchievementData.id));
       }
 
-      _quests = CreateContexts(quests);
-      foreach (var context in _quests)
-      {
-        context.ClaimRewardEvent += OnClaimReward;
-      }
+      _quests = ReplaceContexts(_quests, quests);
 
       Context.HasQuests = _quests.Count > 0;
       Context.CanClaimAll = _quests.Any(context => context.CanClaimReward);
@@ -360,16 +362,7 @@ namespace UI
     {
       ScrollToTop(AchievementsScrollView);
 
-      foreach (var context in _achievements)
-      {
-        context.ClaimRewardEvent = null;
-      }
-
-      _achievements = CreateContexts(player.Achievements.Where(achievement => !achievement.AchievementData.isQuest));
-      foreach (var context in _achievements)
-      {
-        context.ClaimRewardEvent += OnClaimReward;
-      }
+      _achievements = ReplaceContexts(_achievements, player.Achievements.Where(achievement => !achievement.AchievementData.isQuest));
 
       Context.HasAchievements = _achievements.Count > 0;
       Context.CanClaimAll = _achievements.Any(context => context.CanClaimReward);

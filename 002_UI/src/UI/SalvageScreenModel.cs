@@ -228,9 +228,7 @@ namespace UI
 		/// </summary>
 		private void Select(List<Item> items)
 		{
-			_selected = (items ?? new List<Item>())
-				.Select(item => this.Find(item))
-				.Where(item => item != null && item.IsSalvageable)
+			_selected = this.Salvageable(items ?? new List<Item>())
 				.GroupBy(item => item.Id)
 				.Select(group => group.First())
 				.ToList();
@@ -280,12 +278,18 @@ namespace UI
 		}
 
 		/// <summary>
-		/// The player's current instance of an item, or null when it is gone.
+		/// The player's current instances of the items that are still owned and salvageable.
 		/// </summary>
-		private Item Find(Item item)
+		private IEnumerable<Item> Salvageable(IEnumerable<Item> items)
 		{
-			Item found;
-			return item != null && this.Player.ItemsById.TryGetValue(item.Id, out found) ? found : null;
+			foreach (var item in items)
+			{
+				Item found;
+				if (item != null && this.Player.ItemsById.TryGetValue(item.Id, out found) && found.IsSalvageable)
+				{
+					yield return found;
+				}
+			}
 		}
 
 		private void SetBusy(bool value)
@@ -363,7 +367,7 @@ namespace UI
 		private void UpdateViewModel()
 		{
 			// handle items sold, equipped or moved since the selection was made
-			var kept = _selected.Select(item => this.Find(item)).Where(item => item != null && item.IsSalvageable).ToList();
+			var kept = this.Salvageable(_selected).ToList();
 
 			if (kept.Count != _selected.Count)
 			{

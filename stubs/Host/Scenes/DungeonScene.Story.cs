@@ -24,7 +24,7 @@ namespace Host
 			GameObject dungeon = SceneBuilder.Root("DungeonScreen");
 			if (dungeon == null)
 				return;
-			GameObject auto = SceneBuilder.Child(dungeon.transform.Find("View").gameObject, "AutoButton", typeof(UIWidget), typeof(StoryUITarget));
+			GameObject auto = SceneBuilder.ViewChild(dungeon, "AutoButton", typeof(UIWidget), typeof(StoryUITarget));
 			auto.transform.localPosition = AutoButtonPosition;
 			UIWidget widget = auto.GetComponent<UIWidget>();
 			widget.width = AutoButtonSize;

@@ -26,14 +26,14 @@ namespace Host
 			SceneBuilder.Set(unranked, "LocationEnterDialog", LocationEnterDialog());
 			SceneBuilder.Set(unranked, "CharacterSelectDialog", CharacterSheetDialog());
 			ScrollingTable(unranked, "Opponents");
-			SceneBuilder.Set(unranked, "LeaderboardScrollView", ScrollView(unranked, "LeaderboardScrollView"));
-			SceneBuilder.Set(unranked, "ResultsScrollView", ScrollView(unranked, "ResultsScrollView"));
+			SceneBuilder.Set(unranked, "LeaderboardScrollView", SceneBuilder.ScrollView(unranked, "LeaderboardScrollView"));
+			SceneBuilder.Set(unranked, "ResultsScrollView", SceneBuilder.ScrollView(unranked, "ResultsScrollView"));
 		}
 
 		/// <summary>The arena hub's card backdrops (an ItemIcon each) under the paths the content names, or the code's defaults.</summary>
 		static void ArenaBackdrops()
 		{
-			if (!Service.ContentManager.HasExistingInstance || Service.ContentManager.Instance.Content == null)
+			if (ContentAssets.Content == null)
 				return;
 			foreach (string card in new[] { "Leaders", "Ranked", "Unranked", "ComingSoon" })
 				ContentAssets.Register(Service.ContentManager.GetStringConstant("ARENA_" + card.ToUpperInvariant() + "_BACKDROP", "Arena/Prefabs/ArenaButton" + card + ".prefab"), typeof(ItemIcon));
@@ -42,7 +42,7 @@ namespace Host
 		/// <summary>A list of the screen's view: "&lt;list&gt;ScrollView" holding the "&lt;list&gt;Table" that lays its rows out.</summary>
 		static void ScrollingTable(GameObject screen, string list)
 		{
-			UIScrollView scroll = ScrollView(screen, list + "ScrollView");
+			UIScrollView scroll = SceneBuilder.ScrollView(screen, list + "ScrollView");
 			SceneBuilder.Set(screen, list + "ScrollView", scroll);
 			SceneBuilder.Set(screen, list + "Table", SceneBuilder.Child(scroll.gameObject, list + "Table", typeof(UITable)).GetComponent<UITable>());
 		}

@@ -10,10 +10,10 @@ namespace Host
 		static partial void Inbox()
 		{
 			GameObject message = SceneBuilder.Dialog("MessageDialog", new object[] { "UI.MessageDialogModel", "UI.MessageDialogViewModel" }, dialog =>
-				SceneBuilder.Set(dialog, "ScrollView", ScrollView(dialog, "ScrollView")));
+				SceneBuilder.Set(dialog, "ScrollView", SceneBuilder.ScrollView(dialog, "ScrollView")));
 			GameObject loginRewards = SceneBuilder.Dialog("LoginRewardDialog", new object[] { "UI.LoginRewardDialogModel", "UI.LoginRewardDialogViewModel" }, dialog =>
 			{
-				UIScrollView scroll = ScrollView(dialog, "RewardsScrollView");
+				UIScrollView scroll = SceneBuilder.ScrollView(dialog, "RewardsScrollView");
 				UIGrid grid = SceneBuilder.Child(scroll.gameObject, "RewardsGrid", typeof(UIGrid)).GetComponent<UIGrid>();
 				grid.maxPerLine = 7;
 				grid.cellHeight = 160f;
@@ -28,8 +28,8 @@ namespace Host
 			GameObject inbox = SceneBuilder.Screen("InboxScreen", "UI.InboxScreenModel", "UI.InboxScreenViewModel");
 			SceneBuilder.Set(inbox, "MessageDialog", message);
 			SceneBuilder.Set(inbox, "LoginRewardsDialog", loginRewards);
-			SceneBuilder.Set(inbox, "MessagesScrollView", ScrollView(inbox, "MessagesScrollView"));
-			SceneBuilder.Set(inbox, "GiftsScrollView", ScrollView(inbox, "GiftsScrollView"));
+			SceneBuilder.Set(inbox, "MessagesScrollView", SceneBuilder.ScrollView(inbox, "MessagesScrollView"));
+			SceneBuilder.Set(inbox, "GiftsScrollView", SceneBuilder.ScrollView(inbox, "GiftsScrollView"));
 		}
 	}
 }

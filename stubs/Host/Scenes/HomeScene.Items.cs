@@ -12,12 +12,12 @@ namespace Host
 			GameObject equip = SceneBuilder.Screen("EquipScreen", "UI.EquipScreenModel", "UI.EquipScreenViewModel");
 			EquipAvatar(equip);
 			SceneBuilder.Set(equip, "EquipSelectItemDialog", SelectItemDialog("EquipSelectItemDialog", "UI.EquipSelectItemDialogModel", "UI.EquipSelectItemDialogViewModel"));
-			SceneBuilder.Set(equip, "AttributeTable", ViewPart<UITable>(equip, "AttributeTable"));
+			SceneBuilder.Set(equip, "AttributeTable", SceneBuilder.ViewChild(equip, "AttributeTable", typeof(UITable)).GetComponent<UITable>());
 
 			GameObject skills = SceneBuilder.Screen("SkillsScreen", "UI.SkillsScreenModel", "UI.SkillsScreenViewModel", "UI.ItemRaritySounds");
 			SceneBuilder.Set(skills, "ItemInfoDialog", ItemInfoDialog());
 			SceneBuilder.Set(skills, "CurrencyDialog", CurrencyDialog());
-			SceneBuilder.Set(skills, "SkillScrollView", ScrollView(skills, "SkillScrollView"));
+			SceneBuilder.Set(skills, "SkillScrollView", SceneBuilder.ScrollView(skills, "SkillScrollView"));
 
 			SceneBuilder.Screen("CraftScreen", "UI.CraftScreenModel", "UI.CraftScreenViewModel");
 
@@ -46,21 +46,9 @@ namespace Host
 		{
 			return SceneBuilder.Dialog(name, new object[] { model, viewModel }, dialog =>
 			{
-				SceneBuilder.Set(dialog, "ItemScrollView", ScrollView(dialog, "ItemScrollView"));
+				SceneBuilder.Set(dialog, "ItemScrollView", SceneBuilder.ScrollView(dialog, "ItemScrollView"));
 				SceneBuilder.Set(dialog, "ItemInfoDialog", ItemInfoDialog());
 			});
-		}
-
-		/// <summary>A widget of the object's view (a table), as a child of its View.</summary>
-		static T ViewPart<T>(GameObject owner, string name) where T : Component
-		{
-			return SceneBuilder.Child(owner.transform.Find("View").gameObject, name, typeof(T)).GetComponent<T>();
-		}
-
-		/// <summary>A scroll view of the object's view, on its own clipping panel as NGUI has it.</summary>
-		static UIScrollView ScrollView(GameObject owner, string name)
-		{
-			return SceneBuilder.Child(owner.transform.Find("View").gameObject, name, typeof(UIPanel), typeof(UIScrollView)).GetComponent<UIScrollView>();
 		}
 	}
 }

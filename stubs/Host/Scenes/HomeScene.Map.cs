@@ -12,14 +12,14 @@ namespace Host
 		static partial void Map()
 		{
 			GameObject map = SceneBuilder.Screen("MapScreen", "UI.MapScreenModel", "UI.MapScreenViewModel");
-			UIScrollView scroll = ScrollView(map, "MapScrollView");
+			UIScrollView scroll = SceneBuilder.ScrollView(map, "MapScrollView");
 			GameObject root = SceneBuilder.Child(scroll.gameObject, "Root");
 			SceneBuilder.Set(map, "ScrollView", scroll);
 			SceneBuilder.Set(map, "Root", root);
 			SceneBuilder.Set(map, "Backdrop", SceneBuilder.Child(root, "Backdrop"));
 			SceneBuilder.Set(map, "ArenaSound", new AudioClip { name = "ArenaSound" });
 			SceneBuilder.Set(map, "LocationInfoDialog", SceneBuilder.Dialog("LocationInfoDialog", new object[] { "UI.LocationInfoDialogModel", "UI.LocationInfoDialogViewModel" }, dialog =>
-				SceneBuilder.Set(dialog, "MinimapScrollView", ScrollView(dialog, "MinimapScrollView"))));
+				SceneBuilder.Set(dialog, "MinimapScrollView", SceneBuilder.ScrollView(dialog, "MinimapScrollView"))));
 			SceneBuilder.Set(map, "LocationCampaignDialog", SceneBuilder.Dialog("LocationCampaignDialog", "UI.LocationCampaignDialogModel", "UI.LocationCampaignDialogViewModel"));
 			SceneBuilder.Set(map, "LocationEnterDialog", LocationEnterDialog());
 
@@ -36,7 +36,7 @@ namespace Host
 				SceneBuilder.Set(dialog, "PotionSelectDialog", SelectItemDialog("PotionSelectDialog", "UI.EquipSelectItemDialogModel", "UI.EquipSelectItemDialogViewModel"));
 				SceneBuilder.Set(dialog, "AllySelectDialog", SceneBuilder.Dialog("LocationAlliesDialog", new object[] { "UI.LocationAlliesDialogModel", "UI.LocationAlliesDialogViewModel" }, allies =>
 				{
-					SceneBuilder.Set(allies, "AlliesScrollView", ScrollView(allies, "AlliesScrollView"));
+					SceneBuilder.Set(allies, "AlliesScrollView", SceneBuilder.ScrollView(allies, "AlliesScrollView"));
 					SceneBuilder.Set(allies, "CharacterSelectDialog", CharacterSheetDialog());
 				}));
 				foreach (string sound in new[] { "ChangeCharacterSound", "PutSound", "RemoveSound" })
@@ -70,49 +70,38 @@ namespace Host
 		/// </summary>
 		static void MapPrefabs()
 		{
-			Service.Content content = Service.ContentManager.HasExistingInstance ? Service.ContentManager.Instance.Content : null;
+			Service.Content content = ContentAssets.Content;
 			if (content == null || content.Data.map == null)
 				return;
-			RegisterPrefab(content.Path(content.Data.map.assetId), "Maps.Map");
+			ContentAssets.RegisterOver(content.Path(content.Data.map.assetId), name => SceneBuilder.Prefab(name, "Maps.Map"));
 			foreach (Proto.MapRegion region in content.Data.map.regions)
-				RegisterPrefab(content.Path(region.assetId), "Maps.MapRegion");
+				ContentAssets.RegisterOver(content.Path(region.assetId), name => SceneBuilder.Prefab(name, "Maps.MapRegion"));
 			// The location info dialog shows each dungeon's minimap: a Dungeons.DungeonMinimap, and a
 			// tile per room beside the room's asset (its markers: where it starts, its middle, where
 			// the next room joins, and the open and closed caps of both ends).
 			foreach (Proto.Dungeon dungeon in content.Data.dungeons)
 			{
-				RegisterPrefab(content.Path(dungeon.mapId), "Dungeons.DungeonMinimap");
+				ContentAssets.RegisterOver(content.Path(dungeon.mapId), name => SceneBuilder.Prefab(name, "Dungeons.DungeonMinimap"));
 				foreach (Proto.DungeonRoom room in dungeon.rooms)
-				{
-					GameObject tile = RegisterPrefab(Dungeons.DungeonRoomModel.MinimapPath(room.assetId), "Dungeons.DungeonMinimapRoom");
-					if (tile == null)
-						continue;
-					PrefabChild(tile, "Markers", "Start", "Center", "End").transform.Find("End").localPosition = new Vector3(0f, 100f, 0f);
-					PrefabChild(tile, "Open", "Start", "End");
-					PrefabChild(tile, "Closed", "Start", "End");
-				}
+					ContentAssets.RegisterOver(Dungeons.DungeonRoomModel.MinimapPath(room.assetId), MinimapRoomPrefab);
 			}
 		}
 
-		/// <summary>A prefab holding the component, under the asset path (none without a path).</summary>
-		static GameObject RegisterPrefab(string path, string component)
+		/// <summary>A room's minimap tile.</summary>
+		static GameObject MinimapRoomPrefab(string name)
 		{
-			if (path == null)
-				return null;
-			GameObject prefab = UnityStubs.Assets.Prefab(path.Substring(path.LastIndexOf('/') + 1));
-			prefab.AddComponent(SceneBuilder.FindType(component));
-			UnityStubs.Assets.Register(path, prefab);
-			return prefab;
-		}
-
-		/// <summary>A child of a prefab (with its own children of those names); returns the child.</summary>
-		static GameObject PrefabChild(GameObject parent, string name, params string[] children)
-		{
-			GameObject child = UnityStubs.Assets.Prefab(name);
-			child.transform.parent = parent.transform;
-			foreach (string grandchild in children)
-				UnityStubs.Assets.Prefab(grandchild).transform.parent = child.transform;
-			return child;
+			GameObject tile = SceneBuilder.Prefab(name, "Dungeons.DungeonMinimapRoom");
+			GameObject markers = SceneBuilder.Part(tile, "Markers");
+			SceneBuilder.Part(markers, "Start");
+			SceneBuilder.Part(markers, "Center");
+			SceneBuilder.Part(markers, "End").transform.localPosition = new Vector3(0f, 100f, 0f);
+			foreach (string cap in new[] { "Open", "Closed" })
+			{
+				GameObject ends = SceneBuilder.Part(tile, cap);
+				SceneBuilder.Part(ends, "Start");
+				SceneBuilder.Part(ends, "End");
+			}
+			return tile;
 		}
 	}
 }

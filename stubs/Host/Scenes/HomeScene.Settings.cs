@@ -14,7 +14,7 @@ namespace Host
 			SceneBuilder.Set(HomeScreen, "ProfileDialog", SceneBuilder.Dialog("ProfileDialog", new object[] { "UI.ProfileDialogModel", "UI.ProfileDialogViewModel" }, dialog =>
 			{
 				SceneBuilder.Set(dialog, "NameChangeDialog", SceneBuilder.Dialog("NameChangeDialog", "UI.NameChangeDialogModel", "UI.NameChangeDialogViewModel"));
-				SceneBuilder.Set(dialog, "ProfileScrollView", ScrollView(dialog, "ProfileScrollView"));
+				SceneBuilder.Set(dialog, "ProfileScrollView", SceneBuilder.ScrollView(dialog, "ProfileScrollView"));
 			}));
 			SceneBuilder.Set(HomeScreen, "RateDialog", SceneBuilder.Dialog("RateDialog", "UI.RateDialogModel", "UI.RateDialogViewModel"));
 		}

@@ -20,11 +20,11 @@ namespace Host
 
 			GameObject shop = SceneBuilder.Screen("ShopScreen", "UI.ShopScreenModel", "UI.ShopScreenViewModel");
 			SceneBuilder.Set(shop, "ProductDialog", SceneBuilder.Dialog("ProductDialog", new object[] { "UI.ProductDialogModel", "UI.ProductDialogViewModel" }, dialog =>
-				SceneBuilder.Set(dialog, "ProductScrollView", ScrollView(dialog, "ProductScrollView"))));
+				SceneBuilder.Set(dialog, "ProductScrollView", SceneBuilder.ScrollView(dialog, "ProductScrollView"))));
 			SceneBuilder.Set(shop, "VideoDialog", VideoDialog());
 
 			GameObject gacha = SceneBuilder.Screen("GachaScreen", "UI.GachaScreenModel", "UI.GachaScreenViewModel", "CurrencySounds");
-			GameObject box = SceneBuilder.Child(gacha.transform.Find("View").gameObject, "Box", typeof(PrefabBinding));
+			GameObject box = SceneBuilder.ViewChild(gacha, "Box", typeof(PrefabBinding));
 			box.GetComponent<PrefabBinding>().Path = "Pack.Prefab";
 			SceneBuilder.Set(gacha, "BoxBinding", box.GetComponent<PrefabBinding>());
 			PackPrefabs();
@@ -33,20 +33,18 @@ namespace Host
 		/// <summary>Each pack's prefab, under its asset path of the loaded content: a box with its lock (a GachaBox), closed and open.</summary>
 		static void PackPrefabs()
 		{
-			Service.Content content = Service.ContentManager.HasExistingInstance ? Service.ContentManager.Instance.Content : null;
+			Service.Content content = ContentAssets.Content;
 			if (content == null)
 				return;
 			foreach (Proto.Pack pack in content.Data.packs)
-			{
-				string path = content.Path(pack.assetId);
-				if (path == null)
-					continue;
-				GameObject prefab = UnityStubs.Assets.Prefab(path.Substring(path.LastIndexOf('/') + 1));
-				UI.GachaBox box = prefab.AddComponent<UI.GachaBox>();
-				box.ClosedObject = ContentAssets.Child(prefab, "Closed");
-				box.OpenObject = ContentAssets.Child(prefab, "Open");
-				UnityStubs.Assets.Register(path, prefab);
-			}
+				ContentAssets.RegisterOver(content.Path(pack.assetId), name =>
+				{
+					GameObject prefab = SceneBuilder.Prefab(name);
+					UI.GachaBox box = prefab.AddComponent<UI.GachaBox>();
+					box.ClosedObject = SceneBuilder.Part(prefab, "Closed");
+					box.OpenObject = SceneBuilder.Part(prefab, "Open");
+					return prefab;
+				});
 		}
 
 		/// <summary>"Watch a video for this currency?"</summary>

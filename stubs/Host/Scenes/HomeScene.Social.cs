@@ -12,17 +12,17 @@ namespace Host
 		{
 			GameObject friends = SceneBuilder.Screen("FriendsScreen", "UI.FriendsScreenModel", "UI.FriendsScreenViewModel");
 			SceneBuilder.Set(friends, "CharacterSelectDialog", CharacterSheetDialog());
-			SceneBuilder.Set(friends, "AlliesScrollView", ScrollView(friends, "AlliesScrollView"));
-			SceneBuilder.Set(friends, "RequestsScrollView", ScrollView(friends, "RequestsScrollView"));
+			SceneBuilder.Set(friends, "AlliesScrollView", SceneBuilder.ScrollView(friends, "AlliesScrollView"));
+			SceneBuilder.Set(friends, "RequestsScrollView", SceneBuilder.ScrollView(friends, "RequestsScrollView"));
 
 			GameObject quests = SceneBuilder.Screen("QuestsScreen", "UI.QuestsScreenModel", "UI.QuestsScreenViewModel");
-			SceneBuilder.Set(quests, "QuestsScrollView", ScrollView(quests, "QuestsScrollView"));
-			SceneBuilder.Set(quests, "AchievementsScrollView", ScrollView(quests, "AchievementsScrollView"));
+			SceneBuilder.Set(quests, "QuestsScrollView", SceneBuilder.ScrollView(quests, "QuestsScrollView"));
+			SceneBuilder.Set(quests, "AchievementsScrollView", SceneBuilder.ScrollView(quests, "AchievementsScrollView"));
 
 			GameObject leaders = SceneBuilder.Screen("LeadersScreen", "UI.LeadersScreenModel", "UI.LeadersScreenViewModel");
 			SceneBuilder.Set(leaders, "CharacterSelectDialog", CharacterSheetDialog());
-			SceneBuilder.Set(leaders, "TopRankedScrollView", ScrollView(leaders, "TopRankedScrollView"));
-			SceneBuilder.Set(leaders, "TopRatedScrollView", ScrollView(leaders, "TopRatedScrollView"));
+			SceneBuilder.Set(leaders, "TopRankedScrollView", SceneBuilder.ScrollView(leaders, "TopRankedScrollView"));
+			SceneBuilder.Set(leaders, "TopRatedScrollView", SceneBuilder.ScrollView(leaders, "TopRatedScrollView"));
 		}
 
 		/// <summary>Another player's heroes, read only: the item card behind a slot, the sound of a hero change.</summary>

@@ -4,7 +4,6 @@
 // the story manager's page camera, and the content's story pages and images (in Unity they are in
 // the content bundle): a StoryPage with a panel (image and text) for each of its texts, each panel
 // scaled in by a tween of its own step, and its music faded in at the first.
-using System.Collections.Generic;
 using System.Linq;
 using Stories;
 using UI;
@@ -18,7 +17,6 @@ namespace Host
 		const float PointerSize = 200f;
 
 		static GameObject s_StoryDialog;
-		static readonly Dictionary<string, GameObject> s_StoryPrefabs = new Dictionary<string, GameObject>();
 
 		static partial void Story()
 		{
@@ -29,7 +27,7 @@ namespace Host
 		internal static GameObject StoryOverlay()
 		{
 			GameObject story = SceneBuilder.Screen("StoryScreen", "UI.StoryModel", "UI.StoryViewModel");
-			GameObject elements = SceneBuilder.Child(story.transform.Find("View").gameObject, "UIElements");
+			GameObject elements = SceneBuilder.ViewChild(story, "UIElements");
 			SceneBuilder.Child(elements, StoryUIElements.Tap, typeof(StoryUIElement));
 			Pointer(SceneBuilder.Child(elements, "Pointer", typeof(StoryUIElement)).GetComponent<StoryUIElement>());
 			SceneBuilder.Child(elements, "SuppressBack", typeof(StoryUISuppressBack));
@@ -65,18 +63,17 @@ namespace Host
 		{
 			if (s_StoryDialog != null)
 				return s_StoryDialog;
-			s_StoryDialog = UnityStubs.Assets.Prefab("StoryDialog");
-			s_StoryDialog.AddComponent<UIWidget>();
+			s_StoryDialog = SceneBuilder.Prefab("StoryDialog", typeof(UIWidget));
 			foreach (string part in new[] { "Label", "Text" })
-				ContentAssets.Child(s_StoryDialog, part, typeof(UILabel));
-			ContentAssets.Child(s_StoryDialog, "Image", typeof(UIWidget));
+				SceneBuilder.Part(s_StoryDialog, part, typeof(UILabel));
+			SceneBuilder.Part(s_StoryDialog, "Image", typeof(UIWidget));
 			return s_StoryDialog;
 		}
 
 		/// <summary>The pages and images of the content's story steps, under their asset paths.</summary>
 		static void StoryPrefabs()
 		{
-			Service.Content content = Service.ContentManager.HasExistingInstance ? Service.ContentManager.Instance.Content : null;
+			Service.Content content = ContentAssets.Content;
 			if (content == null)
 				return;
 			foreach (Proto.StoryStep step in content.Data.storySections.SelectMany(s => s.steps))
@@ -88,29 +85,18 @@ namespace Host
 				foreach (int image in step.page.imageAssetIds)
 					StoryImage(content.Path(image));
 				int panels = step.page.texts.Count;
-				StoryPrefab(content.Path(step.page.assetId), name => StoryPagePrefab(name, panels));
+				ContentAssets.RegisterOver(content.Path(step.page.assetId), name => StoryPagePrefab(name, panels));
 			}
 		}
 
 		static void StoryImage(string path)
 		{
-			StoryPrefab(path, name =>
+			ContentAssets.RegisterOver(path, name =>
 			{
 				GameObject prefab = UnityStubs.Assets.Prefab(name);
 				prefab.AddComponent<Stories.StoryImage>().Texture = new Texture2D(256, 256) { name = name };
 				return prefab;
 			});
-		}
-
-		/// <summary>Registers the prefab made once (from the path's last part) for the path, over the blank placeholder.</summary>
-		static void StoryPrefab(string path, System.Func<string, GameObject> make)
-		{
-			if (string.IsNullOrEmpty(path))
-				return;
-			GameObject prefab;
-			if (!s_StoryPrefabs.TryGetValue(path, out prefab))
-				s_StoryPrefabs[path] = prefab = make(path.Substring(path.LastIndexOf('/') + 1));
-			UnityStubs.Assets.Register(path, prefab);
 		}
 
 		/// <summary>A page of panels: panel i starts hidden (scale 0) and is scaled in at step i; the page's music fades in at step 0.</summary>
@@ -121,20 +107,20 @@ namespace Host
 			story.Panels = new StoryPagePanel[panels];
 			for (int i = 0; i < panels; i++)
 			{
-				GameObject panel = ContentAssets.Child(page, "Panel" + i, typeof(StoryPagePanel));
+				GameObject panel = SceneBuilder.Part(page, "Panel" + i, typeof(StoryPagePanel));
 				panel.transform.localScale = new Vector3(0f, 0f, 1f);
 				StoryPagePanel part = panel.GetComponent<StoryPagePanel>();
-				part.Image = ContentAssets.Child(panel, "Image", typeof(UIWidget)).GetComponent<UIWidget>();
-				part.Label = ContentAssets.Child(panel, "Label", typeof(UILabel)).GetComponent<UILabel>();
+				part.Image = SceneBuilder.Part(panel, "Image", typeof(UIWidget)).GetComponent<UIWidget>();
+				part.Label = SceneBuilder.Part(panel, "Label", typeof(UILabel)).GetComponent<UILabel>();
 				story.Panels[i] = part;
 
-				StoryPageTweenScale tween = ContentAssets.Child(page, "ScaleIn" + i, typeof(StoryPageTweenScale)).GetComponent<StoryPageTweenScale>();
+				StoryPageTweenScale tween = SceneBuilder.Part(page, "ScaleIn" + i, typeof(StoryPageTweenScale)).GetComponent<StoryPageTweenScale>();
 				tween.Step = i;
 				tween.Duration = 0.5f;
 				tween.Panel = part;
 				tween.Scale = Vector2.one;
 			}
-			GameObject music = ContentAssets.Child(page, "Music", typeof(AudioSource), typeof(StoryPageTweenVolume));
+			GameObject music = SceneBuilder.Part(page, "Music", typeof(AudioSource), typeof(StoryPageTweenVolume));
 			AudioSource source = music.GetComponent<AudioSource>();
 			source.clip = new AudioClip { name = name };
 			source.loop = true;

@@ -17,7 +17,7 @@ namespace Host
 		/// </summary>
 		static void EquipAvatar(GameObject equip)
 		{
-			GameObject go = SceneBuilder.Child(equip.transform.Find("View").gameObject, "Avatar", typeof(AudioSource), "CharacterBinding", "DragRotate");
+			GameObject go = SceneBuilder.ViewChild(equip, "Avatar", typeof(AudioSource), "CharacterBinding", "DragRotate");
 			HeroAvatars.AddAvatar(go);
 			SceneBuilder.Set(go, "Path", "Character.Character");
 			SceneBuilder.Set(go, "Axis", Vector3.up);

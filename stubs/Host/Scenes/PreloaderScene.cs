@@ -17,7 +17,7 @@ namespace Host
 		static GameObject TermsOfServiceDialog()
 		{
 			return SceneBuilder.Dialog("PreloaderTOSDialog", new object[] { "UI.PreloaderTOSDialogModel", "UI.PreloaderTOSDialogViewModel" }, dialog =>
-				SceneBuilder.Set(dialog, "TosLabel", SceneBuilder.Child(dialog.transform.Find("View").gameObject, "TosLabel", typeof(UILabel)).GetComponent<UILabel>()));
+				SceneBuilder.Set(dialog, "TosLabel", SceneBuilder.ViewChild(dialog, "TosLabel", typeof(UILabel)).GetComponent<UILabel>()));
 		}
 	}
 }

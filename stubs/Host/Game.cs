@@ -75,9 +75,15 @@ namespace Host
 			string[] words = Split(command);
 			if (words.Length == 0)
 				throw new HostCommandException("press: expected <ContextClass>.<Method> [args]");
-			var target = Ui.Target(words[0]);
-			Loop.RunUntil(() => IsVisible(target.Class), PressWaitSeconds);
-			Ui.Press(target, words[1..]);
+			Input(words[0], target => Ui.Press(target, words[1..]));
+		}
+
+		/// <summary>Waits up to PressWaitSeconds for the target's context ("ContextClass[i].Member") to appear, acts on it as the widget would, then settles.</summary>
+		static void Input(string target, Action<(string Class, int Index, string Method)> act)
+		{
+			var parts = Ui.Target(target);
+			Loop.RunUntil(() => IsVisible(parts.Class), PressWaitSeconds);
+			act(parts);
 			Settle();
 		}
 
@@ -87,7 +93,7 @@ namespace Host
 			return Ui.Show(contextClass);
 		}
 
-		/// <summary>Runs one command line (press, show, key, touch, swipe, wait; see README "Start"); returns what it prints, or null.</summary>
+		/// <summary>Runs one command line (press, type, select, show, key, touch, swipe, wait; see README "Start"); returns what it prints, or null.</summary>
 		public static string Execute(string line)
 		{
 			string[] words = Split(line);
@@ -101,6 +107,14 @@ namespace Host
 					return null;
 				case "show":
 					return Show(args.Length > 0 ? args[0] : null);
+				case "type":
+					Need(words, 1);
+					Input(args[0], target => Ui.Type(target, string.Join(" ", args[1..])));
+					return null;
+				case "select":
+					Need(words, 2);
+					Input(args[0], target => Ui.Select(target, (int)Number(args[1])));
+					return null;
 				case "key":
 					Need(words, 1);
 					KeyCode key;
@@ -128,7 +142,7 @@ namespace Host
 						throw new HostCommandException("wait: no " + args[0] + " appeared");
 					return null;
 				default:
-					throw new HostCommandException("unknown command '" + words[0] + "' (press, show, key, touch, swipe, wait, quit)");
+					throw new HostCommandException("unknown command '" + words[0] + "' (press, type, select, show, key, touch, swipe, wait, quit)");
 			}
 		}
 

@@ -1,6 +1,6 @@
 // The host: the console program that plays Unity's part. It loads the Preloader (level 0), runs the
 // frame loop and plays a player's hand from commands typed on stdin or read from a script file (one
-// per line, '#' starts a comment): press, show, key, touch, swipe, wait, quit (see README "Start").
+// per line, '#' starts a comment): press, type, select, show, key, touch, swipe, wait, quit (see README "Start").
 // Game time moves only through commands: each input command runs frames until it has settled, and
 // wait runs frames, so a script plays the same way each time.
 //   dotnet run --project stubs/Host [--quiet] [script]

@@ -65,17 +65,64 @@ namespace Host
 		{
 			int dot = target.LastIndexOf('.');
 			if (dot <= 0 || dot == target.Length - 1)
-				throw new HostCommandException("press: expected <ContextClass>.<Method>, got '" + target + "'");
+				throw new HostCommandException("expected <ContextClass>.<Member>, got '" + target + "'");
 			string className = target.Substring(0, dot);
 			int index = 0;
 			int bracket = className.IndexOf('[');
 			if (bracket > 0 && className.EndsWith("]"))
 			{
 				if (!int.TryParse(className.Substring(bracket + 1, className.Length - bracket - 2), out index))
-					throw new HostCommandException("press: bad index in '" + className + "'");
+					throw new HostCommandException("bad index in '" + className + "'");
 				className = className.Substring(0, bracket);
 			}
 			return (className, index, target.Substring(dot + 1));
+		}
+
+		/// <summary>The visible context a target names (the i-th of its class).</summary>
+		static Context Visible(string command, (string Class, int Index, string Method) target)
+		{
+			List<Found> found = Find(target.Class);
+			if (found.Count == 0)
+				throw new HostCommandException(command + ": no visible " + target.Class + " (visible: " + string.Join(", ", Contexts().Select(f => f.Context.GetType().Name).Distinct()) + ")");
+			if (target.Index >= found.Count)
+				throw new HostCommandException(command + ": only " + found.Count + " visible " + target.Class);
+			return found[target.Index].Context;
+		}
+
+		/// <summary>The holder (Property, Collection) a widget binds to by the name: the member "&lt;name&gt;Property", else "&lt;name&gt;".</summary>
+		static object Bound(string command, Context context, string name)
+		{
+			foreach (string member in new[] { name + "Property", name })
+			{
+				PropertyInfo p = context.GetType().GetProperty(member, BindingFlags.Public | BindingFlags.Instance);
+				FieldInfo f = context.GetType().GetField(member, BindingFlags.Public | BindingFlags.Instance);
+				object holder = p != null ? p.GetValue(context, null) : f != null ? f.GetValue(context) : null;
+				if (holder != null)
+					return holder;
+			}
+			throw new HostCommandException(command + ": " + context.GetType().Name + " has no bound " + name);
+		}
+
+		/// <summary>What an NGUI input bound to the target's Class.Property submits: the property takes the text.</summary>
+		public static void Type((string Class, int Index, string Method) target, string text)
+		{
+			object property = Bound("type", Visible("type", target), target.Method);
+			MethodInfo set = property.GetType().GetMethod("SetValue");
+			if (set == null)
+				throw new HostCommandException("type: " + target.Method + " is not a property");
+			Invoke("type", target, () => set.Invoke(property, new[] { Convert(text, set.GetParameters()[0].ParameterType) }));
+		}
+
+		/// <summary>What a popup list bound to the target's Class.Collection picks: the collection selects the entry (its OnSelectionChange fires).</summary>
+		public static void Select((string Class, int Index, string Method) target, int index)
+		{
+			object collection = Bound("select", Visible("select", target), target.Method);
+			if (!IsCollection(collection))
+				throw new HostCommandException("select: " + target.Method + " is not a collection");
+			int count = Items(collection).Cast<object>().Count();
+			if (index < 0 || index >= count)
+				throw new HostCommandException("select: " + target.Method + " has " + count + " entries");
+			Invoke("select", target, () => collection.GetType().GetMethod("SelectItem").Invoke(collection, new object[] { index }));
 		}
 
 		/// <summary>
@@ -84,12 +131,7 @@ namespace Host
 		/// </summary>
 		public static void Press((string Class, int Index, string Method) target, string[] args)
 		{
-			List<Found> found = Find(target.Class);
-			if (found.Count == 0)
-				throw new HostCommandException("press: no visible " + target.Class + " (visible: " + string.Join(", ", Contexts().Select(f => f.Context.GetType().Name).Distinct()) + ")");
-			if (target.Index >= found.Count)
-				throw new HostCommandException("press: only " + found.Count + " visible " + target.Class);
-			Context context = found[target.Index].Context;
+			Context context = Visible("press", target);
 			MethodInfo method = context.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
 				.Where(m => m.Name == target.Method && !m.IsSpecialName && !m.ContainsGenericParameters)
 				.FirstOrDefault(m => m.GetParameters().Length >= args.Length && m.GetParameters().Count(p => !p.IsOptional) <= args.Length);
@@ -99,15 +141,21 @@ namespace Host
 			object[] values = new object[parameters.Length];
 			for (int i = 0; i < parameters.Length; i++)
 				values[i] = i < args.Length ? Convert(args[i], parameters[i].ParameterType) : parameters[i].DefaultValue;
+			Invoke("press", target, () => method.Invoke(context, values));
+		}
+
+		/// <summary>Runs what the widget calls; the game's exception is logged and ends the command.</summary>
+		static void Invoke(string command, (string Class, int Index, string Method) target, Action call)
+		{
 			try
 			{
-				method.Invoke(context, values);
+				call();
 			}
 			catch (TargetInvocationException e)
 			{
 				Exception inner = e.InnerException ?? e;
 				Debug.LogException(inner);
-				throw new HostCommandException("press " + target.Class + "." + target.Method + ": " + inner.GetType().Name + ": " + inner.Message);
+				throw new HostCommandException(command + " " + target.Class + "." + target.Method + ": " + inner.GetType().Name + ": " + inner.Message);
 			}
 		}
 

@@ -193,11 +193,8 @@ namespace Game.Tests
 		{
 			StartAtHome();
 			ItemsPlay.Press("HomeScreenContext.Profile");
-			NameChangeContext house = DialogContext<ProfileDialogContext>().PlayerNameChange;
-			Assert.True(house.IsFree);
-			house.DesiredName = "Ashgrove";
-			ItemsPlay.Tap(house.Purchase);
-			ItemsPlay.Press("NameChangeDialogContext.RightButtonPressed");
+			Assert.True(DialogContext<ProfileDialogContext>().PlayerNameChange.IsFree);
+			Rename("Ashgrove");
 
 			Assert.Equal("NameChangeHouseCompleteTitle", DialogContext<AlertDialogContext>().Title);
 			Assert.Equal("Ashgrove", ItemsPlay.ServerPlayer(_fixture).name);
@@ -212,10 +209,8 @@ namespace Game.Tests
 			// A hero is renamed through the character service.
 			ProfileDialogContext profile = DialogContext<ProfileDialogContext>();
 			ItemsPlay.Until(() => profile.CharacterNameChanges.Count == 1, "the hero is not listed");
-			NameChangeContext hero = profile.CharacterNameChanges.Items.Single();
-			hero.DesiredName = "Bran";
-			ItemsPlay.Tap(hero.Purchase);
-			ItemsPlay.Press("NameChangeDialogContext.RightButtonPressed");
+			ItemsPlay.Tap(profile.CharacterNameChanges.Items.Single().Purchase);
+			Type("Bran");
 			Assert.Equal("NameChangeHeroCompleteTitle", DialogContext<AlertDialogContext>().Title);
 			Assert.Equal("Bran", ItemsPlay.ServerPlayer(_fixture).characters.Single().name);
 		}
@@ -532,12 +527,17 @@ namespace Game.Tests
 			Assert.True(DialogContext<ProfileDialogContext>().PlayerNameChange.IsFree);
 		}
 
-		/// <summary>In the profile: types the name for the account and confirms it.</summary>
+		/// <summary>In the profile: the account's rename, the name typed and confirmed.</summary>
 		private static void Rename(string desired)
 		{
-			NameChangeContext house = DialogContext<ProfileDialogContext>().PlayerNameChange;
-			house.DesiredName = desired;
-			ItemsPlay.Tap(house.Purchase);
+			ItemsPlay.Tap(DialogContext<ProfileDialogContext>().PlayerNameChange.Purchase);
+			Type(desired);
+		}
+
+		/// <summary>In the rename dialog: the name typed into its input, then confirmed.</summary>
+		private static void Type(string desired)
+		{
+			Host.Game.Execute("type NameChangeContext.DesiredName " + desired);
 			ItemsPlay.Press("NameChangeDialogContext.RightButtonPressed");
 		}
 	}

@@ -56,6 +56,34 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AStartWithTheServerDownReloadsAndGoesOnOnceItIsBack()
+		{
+			int port = _fixture.Server.Port;
+			bool up = false;
+			_fixture.Server.Stop();
+			try
+			{
+				Host.Game.Start();
+				// No config: the connectivity alert, then the content's timeout over it.
+				ItemsPlay.Until(() => ItemsPlay.Alert != null && ItemsPlay.Alert.Title == "PreloaderErrorContentTimeoutTitle", "no timeout alert", 60f);
+				Host.Game.Press("AlertDialogContext.RightButtonPressed");
+				// The preloader reloads: a new one, with no error, asks again and meets the connectivity alert.
+				ItemsPlay.Until(() => !ItemsPlay.Find<PreloaderViewModel>().Context.Error && ItemsPlay.Alert != null && ItemsPlay.Alert.Title == "ServiceErrorConnectivityTitle", "the preloader did not reload", 30f);
+
+				_fixture.Server.Start(port);
+				up = true;
+				Host.Game.Press("AlertDialogContext.RightButtonPressed");
+				ItemsPlay.Until(() => Host.Game.IsVisible("PreloaderTOSDialogContext"), "the terms did not show", 30f);
+			}
+			finally
+			{
+				Host.Game.Stop();
+				if (!up)
+					_fixture.Server.Start(port);
+			}
+		}
+
+		[Fact]
 		public void FailedContentFetchEndsInTheErrorDialog()
 		{
 			_fixture.Server.ContentDown = true;

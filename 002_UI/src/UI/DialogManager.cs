@@ -12,7 +12,8 @@ namespace UI
 	/// gives.
 	/// A clicked or cancelled dialog closes, then ButtonClickedEvent / CancelledEvent fire, then the
 	/// one-shot static ButtonClicked / Cancelled: those handlers are dropped (both lists) at the first
-	/// click or cancel, so each caller hears the answer to the dialog it showed.
+	/// click or cancel, or when the dialog closes unanswered (Close, or another dialog shown over
+	/// it), so each caller hears the answer to the dialog it showed.
 	/// </summary>
 	public class DialogManager : Singleton<DialogManager>
 	{
@@ -188,7 +189,8 @@ namespace UI
 		}
 
 		/// <summary>
-		/// Hides the dialog showing, if any. Its listeners hear nothing but Closed.
+		/// Hides the dialog showing, if any. Its listeners hear nothing but Closed; its one-shot
+		/// ButtonClicked / Cancelled are dropped.
 		/// </summary>
 		public void Close()
 		{
@@ -197,6 +199,8 @@ namespace UI
 			{
 				return;
 			}
+			ButtonClicked = null;
+			Cancelled = null;
 			Current = null;
 			dialog.Visible = false;
 			SetViewsActive(dialog, false);
@@ -235,6 +239,9 @@ namespace UI
 		{
 			if (Current == dialog)
 			{
+				// Shown again for a new showing: the last showing's one-shot listeners go, as on Close.
+				ButtonClicked = null;
+				Cancelled = null;
 				return;
 			}
 			Close();
@@ -252,6 +259,8 @@ namespace UI
 		/// </summary>
 		internal void Signal(DialogModel dialog, string button, bool clicked)
 		{
+			Action<string> clickedOnce = ButtonClicked;
+			Action cancelledOnce = Cancelled;
 			if (Current == dialog)
 			{
 				Close();
@@ -262,8 +271,6 @@ namespace UI
 				_tasks.Remove(dialog);
 				tcs.SetResult(clicked ? button : null);
 			}
-			Action<string> clickedOnce = ButtonClicked;
-			Action cancelledOnce = Cancelled;
 			ButtonClicked = null;
 			Cancelled = null;
 			if (clicked)

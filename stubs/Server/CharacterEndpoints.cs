@@ -132,11 +132,11 @@ namespace StandInServer
 			string name = c.Arg("name");
 			if (string.IsNullOrWhiteSpace(name))
 			{
-				return new NameChangeResult { success = false, reason = NameChangeResult.FailureReason.PROFANE };
+				return new NameChangeResult { success = false, reason = NameChangeResult.FailureReason.PROFANE, patch = state.Reply() };
 			}
 			if (state.Player.characters.Any(h => h != hero && string.Equals(h.name, name.Trim(), StringComparison.OrdinalIgnoreCase)))
 			{
-				return new NameChangeResult { success = false, reason = NameChangeResult.FailureReason.TAKEN };
+				return new NameChangeResult { success = false, reason = NameChangeResult.FailureReason.TAKEN, patch = state.Reply() };
 			}
 			if (hero.nameChanges > 0)
 			{

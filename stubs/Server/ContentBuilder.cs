@@ -794,21 +794,23 @@ namespace StandInServer
 			Content.leagues.Add(new League { id = Ids.LeagueSilver, name = "LeagueSilver", assetId = Asset("Leagues/Silver"), color = new Color { r = 0.75f, g = 0.75f, b = 0.8f, a = 1 }, placementPoints = 100 });
 			Content.leagues.Add(new League { id = Ids.LeagueGold, name = "LeagueGold", assetId = Asset("Leagues/Gold"), color = new Color { r = 1, g = 0.84f, b = 0, a = 1 }, placementPoints = 300 });
 
+			// Every achievement pays the same pack (emeralds): one reward icon for them all.
+			int rewardIcon = Asset("Achievements/RewardIcon");
 			Content.achievements.Add(new Achievement
 			{
 				id = Ids.AchievementFirstVictory, name = "AchievementFirstVictory", description = "AchievementFirstVictoryDescription", category = "Victory",
-				iconAssetId = Asset("Achievements/FirstVictory"), requiredSteps = 1, rewardPackId = Ids.PackAchievement, rewardLabel = "5", sortIndex = 1,
+				iconAssetId = Asset("Achievements/FirstVictory"), requiredSteps = 1, rewardPackId = Ids.PackAchievement, rewardIconAssetId = rewardIcon, rewardLabel = "5", sortIndex = 1,
 				nextAchievementIds = { Ids.AchievementTenVictories },
 			});
 			Content.achievements.Add(new Achievement
 			{
 				id = Ids.AchievementTenVictories, name = "AchievementTenVictories", description = "AchievementTenVictoriesDescription", category = "Victory",
-				iconAssetId = Asset("Achievements/TenVictories"), requiredSteps = 10, rewardPackId = Ids.PackAchievement, rewardLabel = "5", sortIndex = 2,
+				iconAssetId = Asset("Achievements/TenVictories"), requiredSteps = 10, rewardPackId = Ids.PackAchievement, rewardIconAssetId = rewardIcon, rewardLabel = "5", sortIndex = 2,
 			});
 			Content.achievements.Add(new Achievement
 			{
 				id = Ids.QuestDailyDungeons, name = "QuestDailyDungeons", description = "QuestDailyDungeonsDescription", category = "Victory",
-				iconAssetId = Asset("Achievements/DailyDungeons"), requiredSteps = 3, rewardPackId = Ids.PackAchievement, rewardLabel = "5", sortIndex = 3, isQuest = true,
+				iconAssetId = Asset("Achievements/DailyDungeons"), requiredSteps = 3, rewardPackId = Ids.PackAchievement, rewardIconAssetId = rewardIcon, rewardLabel = "5", sortIndex = 3, isQuest = true,
 			});
 		}
 	}

@@ -283,6 +283,7 @@ namespace StandInServer
 					rewards.Add(paid);
 				}
 				reward.status = LoginReward.Status.CLAIMED;
+				state.Player.unseen.RemoveAll(u => u.type == PlayerUnseen.Type.LOGIN_REWARD && u.targetId == reward.id);
 			}
 			return Claimed(state, rewards);
 		}

@@ -184,7 +184,7 @@ namespace StandInServer
 			NameChangeResult.FailureReason reason = Check(c.Game, state, name);
 			if (reason != NameChangeResult.FailureReason.NONE)
 			{
-				return new NameChangeResult { success = false, reason = reason };
+				return new NameChangeResult { success = false, reason = reason, patch = state.Reply() };
 			}
 			if (state.Player.nameChanges > 0)
 			{

@@ -155,6 +155,7 @@ namespace StandInServer
 				map = new PlayerMap { campaignMigrationComplete = true },
 			};
 			player.requiredXP = Data.XpLevels[0].requiredXP;
+			player.league.rankingPoints = player.rankingPoints;
 			PlayerState state = new PlayerState(this, player, deviceId);
 
 			state.Add(Currency.SOFT, 500);
@@ -170,7 +171,7 @@ namespace StandInServer
 			state.EquipNew(hero, Ids.IronSword, Ids.SlotRightHand);
 			state.EquipNew(hero, Ids.LeatherCap, Ids.SlotHead);
 			state.EquipNew(hero, Ids.ShieldBash, Ids.SlotSkill1);
-			GameRules.SetHeroAttributes(hero, Data);
+			state.Recompute(new[] { hero });
 			player.partyCharacterIds.Add(hero.id);
 
 			foreach (int modelId in new[] { Ids.ChainMail, Ids.CopperRing, Ids.Dagger, Ids.Fireball })
@@ -434,8 +435,8 @@ namespace StandInServer
 				skinColorId = options.skinColors.Any(c => c.id == skinColorId) ? skinColorId : options.skinColors[0].id,
 				hairColorId = options.hairColors.Any(c => c.id == hairColorId) ? hairColorId : options.hairColors[0].id,
 			};
-			GameRules.SetHeroAttributes(hero, Data);
 			Player.characters.Add(hero);
+			Recompute(new[] { hero });
 			return hero;
 		}
 

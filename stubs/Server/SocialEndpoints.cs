@@ -20,12 +20,7 @@ namespace StandInServer
 			PlayerState me = c.State;
 			List<PlayerState> ranked = c.Game.AllPlayers.Where(p => p.Player.league != null && p.Player.league.leagueId == leagueId)
 				.OrderByDescending(p => p.Player.rankingPoints).ThenBy(p => p.Player.name).ToList();
-			List<Ally> allies = ranked.Select((p, i) =>
-			{
-				Ally ally = p.ToAlly(Ally.Status.NONE);
-				ally.rank = i + 1;
-				return ally;
-			}).ToList();
+			List<Ally> allies = Numbered(ranked);
 
 			LeagueLeaderboard board = new LeagueLeaderboard { leagueId = leagueId };
 			board.topPlayers.AddRange(allies.Take(10));
@@ -38,10 +33,21 @@ namespace StandInServer
 			return board;
 		}
 
+		/// <summary>The players as allies, ranked from 1 in their order.</summary>
+		private static List<Ally> Numbered(IEnumerable<PlayerState> players)
+		{
+			return players.Select((p, i) =>
+			{
+				Ally ally = p.ToAlly(Ally.Status.NONE);
+				ally.rank = i + 1;
+				return ally;
+			}).ToList();
+		}
+
 		private static object AllyList(Call c, System.Func<Player, int> order)
 		{
 			AllyList list = new AllyList();
-			list.allies.AddRange(c.Game.AllPlayers.OrderByDescending(p => order(p.Player)).Take(20).Select(p => p.ToAlly(Ally.Status.NONE)));
+			list.allies.AddRange(Numbered(c.Game.AllPlayers.OrderByDescending(p => order(p.Player)).Take(20)));
 			return list;
 		}
 

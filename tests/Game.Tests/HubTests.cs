@@ -393,6 +393,18 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void BackFromLeadersGoesToTheArenaHubThenHome()
+		{
+			StartAtHome();
+			ItemsPlay.Press("HomeScreenContext.SelectArena");
+			ItemsPlay.Press("ArenaScreenContext.ShowLeaders");
+			Back();
+			Assert.Equal(UIState.Arena, ItemsPlay.State);
+			Back();
+			Assert.Equal(UIState.Home, ItemsPlay.State);
+		}
+
+		[Fact]
 		public void TheBusyOverlayShowsWhileTheServerIsAskedAndTheLoadingScreenWhileHomeLoads()
 		{
 			StartAtHome();

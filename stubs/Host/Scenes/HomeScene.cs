@@ -19,11 +19,13 @@ namespace Host
 			Core();
 			Hub();
 			Inbox();
-			Social();
 			Items();
 			Shop();
 			Map();
+			// The Arena hub before the Leaders screen (Social): on the state change the hub drops its
+			// back handler before Leaders adds its own, which the UI controller keeps one of.
 			Arena();
+			Social();
 			Settings();
 			Story();
 			Visual();

@@ -19,7 +19,7 @@ namespace StandInServer
 		public const int IronSword = 1001, OakStaff = 1002, WoodenShield = 1003, LeatherCap = 1004, ChainMail = 1005,
 			LeatherGloves = 1006, LeatherBoots = 1007, CopperRing = 1008, Dagger = 1009, BoneAmulet = 1010;
 		public const int FireEssence = 2001, WaterEssence = 2002, NatureEssence = 2003, MetalEssence = 2004,
-			LightEssence = 2005, ArcaneDust = 2006;
+			LightEssence = 2005, ArcaneDust = 2006, ForgeRecipe = 2007;
 		public const int HealthPotion = 3001, PowerPotion = 3002, ManaPotion = 3003;
 		public const int BronzeKey = 4001, SilverKey = 4002, GoldKey = 4003;
 		public const int Slash = 5001, Cleave = 5002, CrushingBlow = 5003;
@@ -48,14 +48,17 @@ namespace StandInServer
 	internal class ContentBuilder
 	{
 		private readonly string _baseUrl;
+		private readonly bool _lcd;
 		private int _nextAssetId = 1;
 
 		/// <summary>The size in bytes of each platform's main bundle file (bundles/&lt;platform&gt;/content.unity3d).</summary>
 		public const int BundleSize = 4096;
 
-		public ContentBuilder(string baseUrl)
+		/// <param name="lcd">Turns the publisher SDK on (LCD_ENABLED), so its bundles sell the real-money products.</param>
+		public ContentBuilder(string baseUrl, bool lcd)
 		{
 			_baseUrl = baseUrl;
+			_lcd = lcd;
 			Build();
 		}
 
@@ -178,7 +181,7 @@ namespace StandInServer
 		private void AddConstants()
 		{
 			// Start and account.
-			Constant("LCD_ENABLED", false);
+			Constant("LCD_ENABLED", _lcd);
 			Constant("MULTIPLE_DEVICE_RESTRICTION", false);
 			Constant("PLAYER_POLL_INTERVAL", 30);
 			Constant("BUNDLES_FETCH_OBB_ENABLED", false);
@@ -428,6 +431,7 @@ namespace StandInServer
 			Item(Ids.MetalEssence, ItemModel.Type.SUBSTANCE, "Metal Essence", "Substances", Element.METAL).tags.Add("substance");
 			Item(Ids.LightEssence, ItemModel.Type.SUBSTANCE, "Light Essence", "Substances", Element.LIGHT).tags.Add("substance");
 			Item(Ids.ArcaneDust, ItemModel.Type.SUBSTANCE, "Arcane Dust", "Substances").tags.Add("substance");
+			Item(Ids.ForgeRecipe, ItemModel.Type.SUBSTANCE, "Forge Recipe", "Substances").tags.Add("recipe");
 
 			Skill(Ids.HealthPotion, "Health Potion", Proto.Skill.Type.POTION, Element.NONE, ItemModelRarity.Type.COMMON, all, SkillActionInstant.Type.HEAL_PERCENT, SkillAction.Target.SELF, 30);
 			Skill(Ids.PowerPotion, "Power Potion", Proto.Skill.Type.POTION, Element.NONE, ItemModelRarity.Type.COMMON, all, SkillActionInstant.Type.DEFENSE_PERCENT, SkillAction.Target.SELF, 50);
@@ -465,16 +469,20 @@ namespace StandInServer
 		{
 			foreach (ItemModel.Type type in new[] { ItemModel.Type.EQUIPMENT, ItemModel.Type.SKILL })
 			{
-				Craft craft = new Craft { type = type, maxCrafts = type == ItemModel.Type.EQUIPMENT ? 5 : 4 };
+				bool equipment = type == ItemModel.Type.EQUIPMENT;
+				Craft craft = new Craft { type = type, maxCrafts = equipment ? 5 : 4 };
 				foreach (ItemModelRarity.Type rarity in new[] { ItemModelRarity.Type.COMMON, ItemModelRarity.Type.UNCOMMON, ItemModelRarity.Type.RARE })
 				{
 					for (int craftLevel = 0; craftLevel < craft.maxCrafts; craftLevel++)
 					{
+						// A spell's substance is shown in five equal parts: its quantities divide by five.
+						// A common piece of equipment's third upgrade also takes a recipe (won from the key chest).
 						craft.rules.Add(new CraftRule
 						{
 							rarity = rarity, craftLevel = craftLevel,
-							substanceType = type == ItemModel.Type.EQUIPMENT ? CraftRule.SubstanceType.ELEMENTAL : CraftRule.SubstanceType.ALL,
-							substanceQuantity = 2 + craftLevel + (int)rarity - 1,
+							substanceType = equipment ? CraftRule.SubstanceType.ELEMENTAL : CraftRule.SubstanceType.ALL,
+							substanceQuantity = equipment ? 2 + craftLevel + (int)rarity - 1 : 5 * (craftLevel + (int)rarity),
+							recipeItemModelId = equipment && rarity == ItemModelRarity.Type.COMMON && craftLevel == 2 ? Ids.ForgeRecipe : 0,
 						});
 					}
 				}
@@ -539,6 +547,7 @@ namespace StandInServer
 
 			Pack keyChest = new Pack { id = Ids.PackKeyChest, name = "PackKeyChest", draws = new Int32Range { min = 1, max = 1 }, assetId = Asset("Packs/KeyChest") };
 			keyChest.entries.Add(ItemEntry(61, PackEntry.Type.WEIGHTED, 1, ItemModelRarity.Type.UNCOMMON, Ids.WoodenShield, Ids.LeatherGloves, Ids.LeatherBoots));
+			keyChest.entries.Add(ItemEntry(62, PackEntry.Type.WEIGHTED, 1, ItemModelRarity.Type.COMMON, Ids.ForgeRecipe));
 			Content.packs.Add(keyChest);
 
 			// The daily login rewards are entries of a pack of their own (entry 80 + day), as every reward the client shows.
@@ -555,9 +564,9 @@ namespace StandInServer
 
 		private void AddProducts()
 		{
-			Product gold = new Product { id = Ids.ProductGold, type = Product.Type.CURRENCY, category = Product.Category.BANK, name = "ProductGold", description = "ProductGoldDescription", currency = new CurrencyAmount { currency = Currency.SOFT, value = 1000 }, assetId = Asset("Products/Gold"), color = new Color { r = 1, g = 0.85f, b = 0.2f, a = 1 } };
+			Product gold = new Product { id = Ids.ProductGold, type = Product.Type.CURRENCY, category = Product.Category.ITEMS, name = "ProductGold", description = "ProductGoldDescription", currency = new CurrencyAmount { currency = Currency.SOFT, value = 1000 }, assetId = Asset("Products/Gold"), color = new Color { r = 1, g = 0.85f, b = 0.2f, a = 1 } };
 			gold.prices.Add(Pay(Currency.HARD, 10));
-			Product energy = new Product { id = Ids.ProductEnergy, type = Product.Type.CURRENCY, category = Product.Category.BANK, name = "ProductEnergy", description = "ProductEnergyDescription", currency = new CurrencyAmount { currency = Currency.ENERGY, value = 20 }, assetId = Asset("Products/Energy"), color = new Color { r = 0.3f, g = 0.7f, b = 1, a = 1 } };
+			Product energy = new Product { id = Ids.ProductEnergy, type = Product.Type.CURRENCY, category = Product.Category.ITEMS, name = "ProductEnergy", description = "ProductEnergyDescription", currency = new CurrencyAmount { currency = Currency.ENERGY, value = 20 }, assetId = Asset("Products/Energy"), color = new Color { r = 0.3f, g = 0.7f, b = 1, a = 1 } };
 			energy.prices.Add(Pay(Currency.HARD, 5));
 			Product emeralds = new Product { id = Ids.ProductEmeraldsIap, type = Product.Type.CURRENCY, category = Product.Category.BANK, name = "ProductEmeralds", description = "ProductEmeraldsDescription", currency = new CurrencyAmount { currency = Currency.HARD, value = 100 }, assetId = Asset("Products/Emeralds"), color = new Color { r = 0.2f, g = 0.9f, b = 0.4f, a = 1 } };
 			emeralds.prices.Add(new Price { type = Price.Type.IAP, sku = "emeralds_100" });

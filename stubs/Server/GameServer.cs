@@ -36,6 +36,9 @@ namespace StandInServer
 		/// <summary>The content served at GET /content (built at Start, points back at BaseUrl).</summary>
 		public Proto.Content Content { get { return Game == null ? null : Game.Content; } }
 
+		/// <summary>When set before Start, the content turns the publisher SDK on (LCD_ENABLED=true).</summary>
+		public bool Lcd { get; set; }
+
 		/// <summary>When set, GET /content answers 404, as when the content can't be had.</summary>
 		public bool ContentDown { get; set; }
 
@@ -54,7 +57,7 @@ namespace StandInServer
 			_listener.Start();
 			Port = ((IPEndPoint)_listener.LocalEndpoint).Port;
 
-			Game = new Game(BaseUrl);
+			Game = new Game(BaseUrl, Lcd);
 			_router = new Router(this);
 			_running = true;
 

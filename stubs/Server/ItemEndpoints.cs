@@ -153,7 +153,7 @@ namespace StandInServer
 		}
 
 		/// <summary>The player's selection of a pack, fresh: every entry in it, none used up.</summary>
-		private static PlayerPack NewSelection(PlayerState state, Pack pack)
+		internal static PlayerPack NewSelection(PlayerState state, Pack pack)
 		{
 			PlayerPack playerPack = new PlayerPack { packId = pack.id, expires = pack.resetSeconds > 0 ? GameRules.NowMs() + pack.resetSeconds * 1000L : 0 };
 			foreach (PackEntry entry in pack.entries)
@@ -165,8 +165,8 @@ namespace StandInServer
 			return playerPack;
 		}
 
-		/// <summary>A gacha pack is opened from the player's selection of it (made at the first
-		/// open): each open wins one entry still in it, by weight, and uses it up (what it gave
+		/// <summary>A gacha pack is opened from the player's selection of it (made when the player
+		/// is given the product): each open wins one entry still in it, by weight, and uses it up (what it gave
 		/// is kept on the entry); a used-up selection starts over.</summary>
 		private static List<PlayerReward> OpenSelection(PlayerState state, int packId, int opens)
 		{

@@ -20,10 +20,10 @@ namespace StandInServer
 		private string _lastUserId;
 		private int _nextId;
 
-		public Game(string baseUrl)
+		public Game(string baseUrl, bool lcd)
 		{
 			BaseUrl = baseUrl;
-			Data = new ContentBuilder(baseUrl);
+			Data = new ContentBuilder(baseUrl, lcd);
 			MemoryStream stream = new MemoryStream();
 			ProtoBuf.Serializer.Serialize(stream, Content);
 			ContentBytes = stream.ToArray();
@@ -188,6 +188,10 @@ namespace StandInServer
 			foreach (Product product in Content.products)
 			{
 				player.products.Add(new PlayerProduct { productId = product.id, stockAvailable = product.stockLimit, unseenVersion = product.unseenVersion });
+				if (product.category == Product.Category.GACHA)
+				{
+					ItemEndpoints.NewSelection(state, state.FindPack(product.packId));
+				}
 			}
 			foreach (Achievement achievement in Content.achievements)
 			{

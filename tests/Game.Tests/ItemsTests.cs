@@ -273,6 +273,31 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ASalvageThePlayerCantAffordAsksForMoney()
+		{
+			UnlockCrafting();
+			// All 500 gold spent: a chest opened twice (380), the mail upgraded twice (40, 80).
+			Item mail = PlayerManager.Instance.LocalPlayer.Items.Single(i => i.Model.name == "ItemChainMail");
+			PlayerProduct chest = PlayerManager.Instance.LocalPlayer.Products.Single(p => p.Name == "ProductHeroChest");
+			ItemsPlay.Call(ServiceManager.Instance.Item.PurchasePack(chest.Id, chest.PreferredPrice.currency, 1), r => r.playerOrPatch);
+			for (int i = 0; i < 2; i++)
+				ItemsPlay.Call(ServiceManager.Instance.Craft.Craft(mail.Id), p => p);
+			Assert.Equal(0, ItemsPlay.Balance(ItemsPlay.ServerPlayer(_fixture), Proto.Currency.SOFT));
+
+			ItemsPlay.Press("NavBarContext.Craft");
+			ItemsPlay.Press("CraftScreenContext.SelectSalvage");
+			ItemsPlay.Press("SalvageScreenContext.SelectItem");
+			ItemsPlay.Tap(Listed("ItemCopperRing").Click);
+			ItemsPlay.Press("SalvageSelectItemDialogContext.MainButtonPressed");
+			ItemsPlay.Until(() => Salvage.HasCost, "no salvage cost");
+			Assert.True(Salvage.NeedMoney);
+
+			ItemsPlay.Press("SalvageScreenContext.Salvage");
+			Assert.Equal("SalvageCantAffordDialogTitle", ItemsPlay.Shows<AlertDialogModel>().ViewModel.context.Title);
+			Assert.Contains(ItemsPlay.ServerPlayer(_fixture).inventory, i => i.name == "ItemCopperRing");
+		}
+
+		[Fact]
 		public void AnItemIsSalvagedIntoEssences()
 		{
 			UnlockCrafting();

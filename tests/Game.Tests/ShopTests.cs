@@ -57,12 +57,13 @@ namespace Game.Tests
 		public void TheShopTabsShowTheirProducts()
 		{
 			Assert.Equal(new[] { "ProductHeroChest", "ProductKeyChest" }, OpenTab("Gacha"));
+			// The currency tab sells only for real money, which the store (LCD, off here) would price.
 			Host.Game.Press("ProductDialogContext.SelectCurrencyProducts");
 			Loop.Run(1f);
-			Assert.Equal(new[] { "ProductGold", "ProductEnergy" }, Products.Products.Items.Select(p => p.Product.Name));
+			Assert.Empty(Products.Products.Items);
 			Host.Game.Press("ProductDialogContext.SelectItemProducts");
 			Loop.Run(1f);
-			Assert.Equal(new[] { "ProductArenaEnergy", "ProductArenaShield" }, Products.Products.Items.Select(p => p.Product.Name));
+			Assert.Equal(new[] { "ProductGold", "ProductEnergy", "ProductArenaEnergy", "ProductArenaShield" }, Products.Products.Items.Select(p => p.Product.Name));
 			Host.Game.Press("ProductDialogContext.SelectPackageProducts");
 			Loop.Run(1f);
 			ProductContext package = Products.Products.Items.Single();
@@ -73,7 +74,7 @@ namespace Game.Tests
 		[Fact]
 		public void GoldIsBoughtWithEmeralds()
 		{
-			OpenTab("Currency");
+			OpenTab("Item");
 			ItemsPlay.Tap(Product("ProductGold").Purchase);
 			Assert.Equal("PurchaseConfirmTitle", AlertTitle);
 			Host.Game.Press("AlertDialogContext.RightButtonPressed");
@@ -111,7 +112,7 @@ namespace Game.Tests
 		{
 			BuyGold();
 			BuyGold();
-			OpenTab("Currency");
+			OpenTab("Item");
 			ItemsPlay.Tap(Product("ProductEnergy").Purchase);
 			Assert.Equal("ProductCantAffordDialogTitle", AlertTitle);
 			Host.Game.Press("AlertDialogContext.RightButtonPressed");
@@ -123,22 +124,47 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ARealMoneyPurchaseIsRefused()
+		public void ARealMoneyPurchaseIsRefusedInLcdMode()
 		{
-			// The store (the LCD stand-in) offers no bundle for the product's sku, so the product has no
-			// price the player can pay and the shop leaves it out.
-			Proto.Product emeralds = _fixture.Server.Content.products.Single(p => p.prices.Any(price => price.type == Proto.Price.Type.IAP));
-			Assert.DoesNotContain(emeralds.name, OpenTab("Currency"));
+			// The program starts again against the server in LCD mode (the enabled flag is read once
+			// a run, from the content).
+			Host.Game.Stop();
+			RestartServer(true);
+			try
+			{
+				ItemsPlay.StartAtHome(_fixture);
+				Assert.True(LCDManager.Instance.IsReady);
+				// The store's bundle prices the real-money product, so the shop lists it.
+				Assert.Equal(new[] { "ProductEmeralds" }, OpenTab("Currency"));
+				Assert.Equal(0, PlayerManager.Instance.LocalPlayer.Balance(Proto.Currency.HARD));
 
-			// Nor does the store take the money, and the server grants nothing unverified.
-			Foundation.Task<bool> paid = LCDManager.Instance.Purchase(new LCD.Bank.VCBundle { sku = emeralds.prices[0].sku });
-			Foundation.Task<Proto.PlayerOrPatch> claim = ServiceManager.Instance.Advertising.PurchasedIap(emeralds.id);
-			Foundation.Task<Proto.PlayerOrPatch> unpaid = ServiceManager.Instance.Item.PurchaseCurrency(emeralds.id, null);
-			ItemsPlay.Until(() => paid.IsCompleted && claim.IsCompleted && unpaid.IsCompleted, "the requests did not complete");
-			Assert.False(paid.IsSuccess && paid.Result);
-			Assert.True(claim.IsFaulted);
-			Assert.True(unpaid.IsFaulted);
-			Assert.Equal(20, ItemsPlay.Balance(Server, Proto.Currency.HARD));
+				// The store takes no money: nothing is granted, and the server refuses what is unverified.
+				ItemsPlay.Tap(Product("ProductEmeralds").Purchase);
+				ItemsPlay.Shows<ProductDialogModel>();
+				Foundation.Task<Proto.PlayerOrPatch> claim = ServiceManager.Instance.Advertising.PurchasedIap(Product("ProductEmeralds").Product.Id);
+				ItemsPlay.Until(() => claim.IsCompleted, "the claim did not complete");
+				Assert.True(claim.IsFaulted);
+				Assert.Equal(0, PlayerManager.Instance.LocalPlayer.Balance(Proto.Currency.HARD));
+				Proto.Player server = Server;
+				Assert.Equal(20, ItemsPlay.Balance(server, Proto.Currency.HARD));
+				Assert.Equal(0, server.products.Single(p => p.productId == Product("ProductEmeralds").Product.Id).stockPurchased);
+			}
+			finally
+			{
+				Host.Game.Stop();
+				RestartServer(false);
+			}
+		}
+
+		/// <summary>The server started again (a new game) with LCD on or off; the client's LCD flag is read again at the next start.</summary>
+		private void RestartServer(bool lcd)
+		{
+			int port = _fixture.Server.Port;
+			_fixture.Server.Stop();
+			_fixture.Server.Lcd = lcd;
+			_fixture.Server.Start(port);
+			typeof(LCDManager).GetField("_enabledInit", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
+			typeof(LCDManager).GetField("_enabled", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, true);
 		}
 
 		private static GachaScreenContext Gacha
@@ -186,7 +212,7 @@ namespace Game.Tests
 			Assert.True(Gacha.Pack.Entries.Items.All(e => !e.Eliminated));
 			Proto.Player server = Server;
 			Assert.Equal(1500 - 200 - 380, ItemsPlay.Balance(server, Proto.Currency.SOFT));
-			Assert.True(server.packs.Single().entries.All(e => !e.eliminated));
+			Assert.True(server.packs.Single(p => p.packId == Gacha.Product.Product.Pack.Id).entries.All(e => !e.eliminated));
 		}
 
 		/// <summary>Arena, then Ranked, then the dialog its button opens.</summary>

@@ -169,7 +169,7 @@ namespace UI
 				return;
 			}
 
-			ShopScreenModel.Instance.SetState(UIShopState.Currency);
+			ShopScreenModel.Instance.SetState(UIShopState.Items);
 		}
 
 		/// <summary>
@@ -414,7 +414,8 @@ namespace UI
 			this.Context.HasCost = hasCost;
 			this.Context.Price = hasCost ? new PriceContext(_cost) : null;
 			this.Context.NeedMoney = hasCost && !this.CanAfford;
-			this.Context.CanSalvage = hasCost && _selected.Count > 0 && this.CanAfford;
+			// CanSalvage ignores money; Salvage checks it and shows the alert.
+			this.Context.CanSalvage = hasCost && _selected.Count > 0;
 		}
 	}
 }

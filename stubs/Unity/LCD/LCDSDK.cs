@@ -1,7 +1,7 @@
 // Stands in for the LCD publisher SDK's entry point (namespace LCD): session start, pause/resume,
-// analytics events and the sandbox flag. This build has no account service: it signs nobody in.
-// Init (and Resume after Init) reports, on the next frame, a session error of type UNHANDLED
-// through EventHandler.OnSessionError; OnSessionUpdate is never called. IsSandbox is false.
+// analytics events and the sandbox flag. This build has no account service behind it: Init (and
+// Resume after Init) signs in, on the next frame, a plain publisher user with no credentials (no
+// access token) through EventHandler.OnSessionUpdate. IsSandbox is false.
 using UnityStubs;
 
 namespace LCD
@@ -27,17 +27,17 @@ namespace LCD
 		public static void Init(EventHandler handler, bool autoLogin)
 		{
 			s_Handler = handler;
-			ReportNoSession();
+			SignIn();
 		}
 
 		public static void Pause()
 		{
 		}
 
-		/// <summary>Tries the session again, which fails again.</summary>
+		/// <summary>Starts the session again: the plain user is signed in again.</summary>
 		public static void Resume()
 		{
-			ReportNoSession();
+			SignIn();
 		}
 
 		/// <summary>Publisher analytics; this build sends nothing.</summary>
@@ -50,13 +50,13 @@ namespace LCD
 			return false;
 		}
 
-		static void ReportNoSession()
+		static void SignIn()
 		{
 			EventHandler handler = s_Handler;
 			if (handler == null) return;
 			Loop.Post(delegate
 			{
-				handler.OnSessionError(new LCDError(LCDError.ErrorType.UNHANDLED, "No account service: not signed in."));
+				handler.OnSessionUpdate(null, new LCD.User.User { userId = 1 });
 			});
 		}
 	}

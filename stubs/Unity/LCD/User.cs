@@ -1,5 +1,5 @@
 // Stands in for the LCD publisher SDK's User (namespace LCD.User): the signed-in publisher account.
-// This build signs nobody in, so no User is ever handed out; account calls fail (UNHANDLED).
+// The plain user that LCDSDK signs in has no account behind it: account calls fail (UNHANDLED).
 using System;
 using UnityStubs;
 

@@ -1,6 +1,6 @@
 // Stands in for the LCD publisher SDK's VCBundle (namespace LCD.Bank): a virtual-currency bundle
-// sold for real money. This build sells nothing: the list is empty and a purchase never goes
-// through (it ends with a HANDLED error and no charge).
+// sold for real money. The list is a small catalogue of the stand-in's own; there is no
+// billing behind it, so a purchase never goes through (it ends with a HANDLED error and no charge).
 using System;
 using System.Collections.Generic;
 using UnityStubs;
@@ -17,10 +17,17 @@ namespace LCD.Bank
 		/// <summary>The amount of virtual currency the bundle gives.</summary>
 		public int value;
 
-		/// <summary>Answers on the next frame with an empty list.</summary>
+		/// <summary>The bundles the stand-in lists.</summary>
+		static readonly VCBundle[] s_Catalogue =
+		{
+			new VCBundle { sku = "emeralds_100", price = 0.99, displayPrice = "$0.99", value = 100 },
+			new VCBundle { sku = "emeralds_550", price = 4.99, displayPrice = "$4.99", value = 550 },
+		};
+
+		/// <summary>Answers on the next frame with the catalogue.</summary>
 		public static void GetAsList(Action<List<VCBundle>, LCDError> callback)
 		{
-			Loop.Post(delegate { callback(new List<VCBundle>(), null); });
+			Loop.Post(delegate { callback(new List<VCBundle>(s_Catalogue), null); });
 		}
 
 		/// <summary>Answers on the next frame: not bought, no wallet.</summary>

@@ -39,6 +39,10 @@ namespace Proto
     [global::ProtoBuf.ProtoEnum(Name=@"TWO_HANDED_WEAPON", Value=9)]
     TWO_HANDED_WEAPON = 9,
     
+    // A potion's: the potion slots take it, so essences and keys (NONE_IST) stay out of them.
+    [global::ProtoBuf.ProtoEnum(Name=@"POTION", Value=10)]
+    POTION = 10,
+    
     // Other spellings the client uses for the same values; they have no wire names of their own.
     Head = HEAD,
     Shoulders = SHOULDERS,

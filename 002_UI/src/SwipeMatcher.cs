@@ -216,6 +216,7 @@ public class SwipeMatcher : Matcher {
 				if (CurrentMatch != null) {
 					CancelMatch(CurrentMatch);
 				}
+				started = false;
 				tcs.SetResult(false);
 				yield break;
 			}

@@ -87,6 +87,17 @@ namespace Host
 			UnityStubs.Assets.Register(path, prefab);
 		}
 
+		/// <summary>The minimap's icons, for the dungeon's minimap and the location info dialog's: each enemy's and loot pack's beside its asset, each element's affinity.</summary>
+		public static void RegisterMinimapIcons(Service.Content content)
+		{
+			foreach (Proto.Character enemy in content.Data.enemies)
+				RegisterOver(Dungeons.DungeonRoomModel.MinimapPath(enemy.assetId), name => SceneBuilder.Prefab(name, "Dungeons.DungeonMinimapEnemy"));
+			foreach (Proto.Pack pack in content.Data.packs)
+				RegisterOver(Dungeons.DungeonRoomModel.MinimapPath(pack.assetId), name => SceneBuilder.Prefab(name, "Dungeons.DungeonMinimapLoot"));
+			foreach (Proto.Element element in Enum.GetValues(typeof(Proto.Element)))
+				RegisterOver(Dungeons.DungeonEnemyModel.AffinityPath + element, name => SceneBuilder.Prefab(name, "Dungeons.DungeonMinimapAffinity"));
+		}
+
 		/// <summary>A prefab named name holding the component kind and what that component needs to work.</summary>
 		public static GameObject Placeholder(string name, Type kind)
 		{

@@ -219,7 +219,7 @@ namespace StandInServer
 				AddArenaResult(opponent, theirs, ranked);
 			}
 			ConsumePotions(state, dungeon, parameters);
-			PlayerDungeonResult result = Result(state, dungeon, new List<PlayerReward>(), 0, allAlive);
+			PlayerDungeonResult result = Result(state, dungeon, new List<PlayerReward>(), allAlive);
 			result.arenaResult = new ArenaDungeonResult { arenaResult = mine, opponentArenaResult = theirs };
 			return result;
 		}
@@ -285,12 +285,13 @@ namespace StandInServer
 			}
 		}
 
-		private static PlayerDungeonResult Result(PlayerState state, DungeonState dungeon, List<PlayerReward> rewards, int xp, bool allAlive = false, bool timeMet = false)
+		/// <summary>The fight's end: xp, newLevel and requiredXp are the player's after it (the victory screen's XP bar ends there).</summary>
+		private static PlayerDungeonResult Result(PlayerState state, DungeonState dungeon, List<PlayerReward> rewards, bool allAlive = false, bool timeMet = false)
 		{
 			state.Player.dungeon = null;
 			PlayerDungeonResult result = new PlayerDungeonResult
 			{
-				xp = xp, newLevel = state.Player.level, requiredXp = state.Player.requiredXP, playerOrPatch = state.Reply(),
+				xp = state.Player.xp, newLevel = state.Player.level, requiredXp = state.Player.requiredXP, playerOrPatch = state.Reply(),
 				dungeon = new PlayerDungeon { locationId = dungeon.locationId, heroesSurvived = allAlive, timeMet = timeMet },
 			};
 			result.rewards.AddRange(rewards);
@@ -335,7 +336,7 @@ namespace StandInServer
 				}
 			}
 
-			PlayerDungeonResult result = Result(state, dungeon, rewards, dungeon.xp + bonusXp, allAlive, timeMet);
+			PlayerDungeonResult result = Result(state, dungeon, rewards, allAlive, timeMet);
 			result.bonusGold = bonusGold;
 			result.bonusXP = bonusXp;
 			return result;
@@ -443,7 +444,7 @@ namespace StandInServer
 				state.Grant(rewards);
 			}
 			ConsumePotions(state, dungeon, parameters);
-			return Result(state, dungeon, rewards, 0);
+			return Result(state, dungeon, rewards);
 		}
 
 		/// <summary>POST campaign//forfeit/{dungeonId}: the run ends with nothing.</summary>
@@ -452,7 +453,7 @@ namespace StandInServer
 			PlayerState state = c.State;
 			DungeonState dungeon = Running(c);
 			ConsumePotions(state, dungeon, c.Body<CompleteDungeonParams>());
-			return Result(state, dungeon, new List<PlayerReward>(), 0);
+			return Result(state, dungeon, new List<PlayerReward>());
 		}
 
 		/// <summary>POST campaign//revive: REVIVE_HARD_CURRENCY_COST brings the party back to full.</summary>

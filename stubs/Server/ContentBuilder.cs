@@ -41,7 +41,7 @@ namespace StandInServer
 
 		public const int LeagueBronze = 1, LeagueSilver = 2, LeagueGold = 3;
 		public const int AchievementFirstVictory = 1, AchievementTenVictories = 2, QuestDailyDungeons = 3;
-		public const int StoryNewHero = 1, StoryIntro = 2, StoryIntroVictory = 3;
+		public const int StoryIntro = 2;
 		public const int RegionPrologue = 3, Prologue = 401;
 	}
 
@@ -129,8 +129,6 @@ namespace StandInServer
 			AddEnemies();
 			AddMapAndDungeons();
 			AddLeaguesAndAchievements();
-			// A story section that brings a new hero: hero creation completes it with the hero the player made.
-			Content.storySections.Add(new StorySection { id = Ids.StoryNewHero, addPlayerCharacters = 1 });
 			AddIntroStory();
 
 			Content.board = new Board
@@ -323,10 +321,10 @@ namespace StandInServer
 			Slot(Ids.SlotFeet, Proto.Slot.Type.FEET, ItemSlotType.FEET);
 			Slot(Ids.SlotRing, Proto.Slot.Type.RING, ItemSlotType.RING);
 			Slot(Ids.SlotNecklace, Proto.Slot.Type.NECKLACE, ItemSlotType.RING);
-			// Potions and spells carry no equipment slot type (NONE_IST).
-			Slot(Ids.SlotPotion1, Proto.Slot.Type.POTION_1, ItemSlotType.NONE_IST);
-			Slot(Ids.SlotPotion2, Proto.Slot.Type.POTION_2, ItemSlotType.NONE_IST);
-			Slot(Ids.SlotPotion3, Proto.Slot.Type.POTION_3, ItemSlotType.NONE_IST);
+			// The potion slots take the potions' type; spells carry no equipment slot type (NONE_IST).
+			Slot(Ids.SlotPotion1, Proto.Slot.Type.POTION_1, ItemSlotType.POTION);
+			Slot(Ids.SlotPotion2, Proto.Slot.Type.POTION_2, ItemSlotType.POTION);
+			Slot(Ids.SlotPotion3, Proto.Slot.Type.POTION_3, ItemSlotType.POTION);
 			Proto.Slot.Type[] skills = { Proto.Slot.Type.SKILL_1, Proto.Slot.Type.SKILL_2, Proto.Slot.Type.SKILL_3, Proto.Slot.Type.SKILL_4, Proto.Slot.Type.SKILL_5 };
 			for (int i = 0; i < skills.Length; i++)
 			{
@@ -389,6 +387,10 @@ namespace StandInServer
 			model.classIds.AddRange(classes);
 			model.baseRating = value;
 			model.tags.Add(type == Proto.Skill.Type.POTION ? "potion" : "spell");
+			if (type == Proto.Skill.Type.POTION)
+			{
+				model.slotType = ItemSlotType.POTION;
+			}
 
 			SkillActionInstant instant = new SkillActionInstant { type = effect };
 			for (int level = 1; level <= 5; level++)
@@ -790,11 +792,6 @@ namespace StandInServer
 				dialog = new StoryStepDialog { style = StoryStepDialog.DialogStyle.INFO, text = "StoryIntroVictory", clearOnComplete = true },
 			});
 			Content.storySections.Add(intro);
-
-			// The intro's victory, a section of its own (no hero in it): its step completes it.
-			StorySection victory = new StorySection { id = Ids.StoryIntroVictory, locationId = Ids.Prologue, autoLoadLocation = true, firstStepId = 1, track = true };
-			victory.steps.Add(new StoryStep { id = 1, completionConditions = { on("DungeonVictory") }, completeSection = true, track = true });
-			Content.storySections.Add(victory);
 		}
 
 		private void AddLeaguesAndAchievements()

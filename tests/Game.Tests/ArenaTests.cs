@@ -149,6 +149,8 @@ namespace Game.Tests
 		[Fact]
 		public void LosingAnUnrankedFightIsReportedAtOnceAndLeadsBackToTheUnrankedScreen()
 		{
+			// The first loss in a row (every second one shows the upgrade hint before going on).
+			new Dungeons.DungeonLosses().ResetConsecutiveLosses();
 			Ally opponent = FightUnranked();
 			// The player plays no more: the opponent's AI fights on until the party is dead.
 			ItemsPlay.Until(() => ItemsPlay.State == UIState.Defeat && Manager.DungeonResult != null, "the party did not fall", 600f);

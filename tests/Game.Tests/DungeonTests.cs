@@ -240,6 +240,9 @@ namespace Game.Tests
 			LevelUpContext levelUp = ItemsPlay.Find<LevelUpViewModel>().Context;
 			Assert.Equal(2, levelUp.Level);
 			Assert.Equal(2, PlayerManager.Instance.LocalPlayer.Data.level);
+			// The level raised the hero's power and vigor: each gain pops up in the hero's list.
+			NotificationController gains = ItemsPlay.Find<LevelUpModel>().Attributes1;
+			ItemsPlay.Until(() => gains.GetComponentsInChildren<Notification>().Count(n => n.Text.EndsWith("AttributeFormatIncrement")) == 2, "the stat gains did not show");
 
 			ItemsPlay.Press("LevelUpContext.Continue");
 			ItemsPlay.Until(() => State == UIState.Spells, "the spells screen did not open");
@@ -311,6 +314,21 @@ namespace Game.Tests
 			Assert.Equal(Hero.Model.Hp, Hero.Health);
 			Assert.True(Manager.Started);
 			Assert.Equal(emeralds - 5, Balance(ItemsPlay.ServerPlayer(_fixture), Currency.HARD));
+		}
+
+		[Fact]
+		public void AutoPlaySwitchedOffMidChainStillLetsThePartyFall()
+		{
+			EnterDungeon();
+			SwipeMatcher matcher = Manager.LeftPlayer.BoardManager.SwipeMatcher;
+			Host.Game.Press("DungeonContext.ToggleAuto");
+			// Auto-play draws a chain link by link; it is switched off with a chain begun.
+			ItemsPlay.Until(() => matcher.IsMatching, "auto-play began no chain");
+			Host.Game.Press("DungeonContext.ToggleAuto");
+			Assert.False(matcher.AutoMode);
+
+			ItemsPlay.Until(() => !matcher.IsMatching, "the cancelled chain held the board");
+			LoseTheFight();
 		}
 
 		[Fact]

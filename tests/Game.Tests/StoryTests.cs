@@ -19,7 +19,7 @@ namespace Game.Tests
 	[Collection("StandInServer")]
 	public class StoryTests : IDisposable
 	{
-		private const int StoryIntro = 2, StoryIntroVictory = 3, Prologue = 401;
+		private const int StoryIntro = 2, Prologue = 401;
 
 		private readonly StandInServerFixture _fixture;
 
@@ -115,7 +115,7 @@ namespace Game.Tests
 			Assert.Equal(Prologue, Dungeon.LocationId);
 			Assert.Equal(Prologue, PlayerManager.Instance.LocalPlayer.GetAutoLoadStoryLocation().id);
 			Proto.Player server = ItemsPlay.ServerPlayer(_fixture);
-			Assert.Equal(new[] { StoryIntro, StoryIntroVictory }, server.storySectionIds);
+			Assert.Equal(new[] { StoryIntro }, server.storySectionIds);
 			Assert.Empty(server.completeSectionIds);
 			Assert.Equal(Prologue, server.dungeon.locationId);
 		}
@@ -204,8 +204,8 @@ namespace Game.Tests
 			ItemsPlay.Until(() => Dungeon.InCombat, "the enemy did not come in", 30f);
 			Host.Game.Press("DungeonContext.ToggleAuto");
 			ItemsPlay.Until(() => UIController.Instance.CurrentState == UIState.Victory, "no victory", 300f);
-			// The victory's step completed its section on the server; the hero's section waits for the hero.
-			Assert.Equal(new[] { StoryIntroVictory }, ItemsPlay.ServerPlayer(_fixture).completeSectionIds);
+			// The intro's section waits for the hero.
+			Assert.Empty(ItemsPlay.ServerPlayer(_fixture).completeSectionIds);
 			Host.Game.Press("VictoryContext.Continue");
 			ItemsPlay.Until(() => UIController.Instance.CurrentState == UIState.Character && Creation.Visible, "hero creation did not show");
 
@@ -229,7 +229,7 @@ namespace Game.Tests
 			Proto.Character hero = server.characters.Last();
 			Assert.Equal(2, server.characters.Count);
 			Assert.Equal(new object[] { 3, Proto.Gender.FEMALE, name }, new object[] { hero.classId, hero.gender, hero.name });
-			Assert.Equal(new[] { StoryIntroVictory, StoryIntro }, server.completeSectionIds);
+			Assert.Equal(new[] { StoryIntro }, server.completeSectionIds);
 			Assert.Empty(server.storySectionIds);
 			Assert.Equal(hero.id, CharacterManager.Instance.Selected.Id);
 			ItemsPlay.Until(() => ItemsPlay.Find<EquipScreenModel>().ViewModel.Context.Character.FirstName == name, "the new hero is not in Equip");

@@ -26,11 +26,12 @@ namespace Host
 			boards.transform.position = BoardOrigin;
 			SceneBuilder.Set(boards, "Board", BoardPrefab());
 
-			// A 7 x 7 board of side 0.5 spans 5.5 x 6.5 units down and right of its origin; this
-			// camera shows 8 x 12 units, the board in its lower half.
+			// An 8 x 8 board of side 0.5 spans 6.25 x 7.4 units down and right of its origin; this
+			// camera shows 8 x 12 units (80 px each on a 640 x 960 screen), the whole board below
+			// y = 600 px, under the line above which a tap tags the heroes.
 			GameObject camera = SceneBuilder.Object("BoardCamera", typeof(Camera), typeof(UICamera));
 			camera.GetComponent<Camera>().orthographicSize = 6f;
-			camera.transform.position = BoardOrigin + new Vector3(2.75f, 2.6f, -10f);
+			camera.transform.position = BoardOrigin + new Vector3(2.75f, -1.5f, -10f);
 		}
 
 		static GameObject BoardPrefab()

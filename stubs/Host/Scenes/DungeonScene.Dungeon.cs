@@ -85,6 +85,9 @@ namespace Host
 
 			GameObject levelUp = SceneBuilder.Screen("LevelUpScreen", "UI.LevelUpModel", "UI.LevelUpViewModel");
 			SceneBuilder.Set(levelUp, "AttributeNotification", NotificationPrefab("AttributeNotification").GetComponent(SceneBuilder.FindType("Notification")));
+			// Each hero's stat gains pop up in its own list in the view.
+			foreach (string list in new[] { "Attributes1", "Attributes2", "Attributes3" })
+				SceneBuilder.Set(levelUp, list, SceneBuilder.Child(levelUp.transform.Find("View").gameObject, list, "NotificationController").GetComponent(SceneBuilder.FindType("NotificationController")));
 
 			GameObject skills = SceneBuilder.Screen("SkillsScreen", "UI.SkillsScreenModel", "UI.SkillsScreenViewModel", "UI.ItemRaritySounds");
 			SceneBuilder.Set(skills, "ItemInfoDialog", HomeScene.ItemInfoDialog());
@@ -164,14 +167,7 @@ namespace Host
 				Register(path, () => CharacterPrefab(path.Substring(path.LastIndexOf('/') + 1)));
 			foreach (Proto.ItemModel model in content.Data.items.Where(m => m.skill != null))
 				Register(content.Path(model.assetId), () => SkillPrefab(model));
-
-			// The minimap's icons: each enemy's and loot pack's beside its asset, each element's affinity.
-			foreach (Proto.Character enemy in content.Data.enemies)
-				Register(Dungeons.DungeonRoomModel.MinimapPath(enemy.assetId), () => Prefab("EnemyMinimap", "Dungeons.DungeonMinimapEnemy"));
-			foreach (Proto.Pack pack in content.Data.packs)
-				Register(Dungeons.DungeonRoomModel.MinimapPath(pack.assetId), () => Prefab("LootMinimap", "Dungeons.DungeonMinimapLoot"));
-			foreach (Proto.Element element in Enum.GetValues(typeof(Proto.Element)))
-				Register(Dungeons.DungeonEnemyModel.AffinityPath + element, () => Prefab("AffinityMinimap", "Dungeons.DungeonMinimapAffinity"));
+			ContentAssets.RegisterMinimapIcons(content);
 		}
 
 		/// <summary>

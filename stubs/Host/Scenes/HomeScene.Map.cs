@@ -76,9 +76,10 @@ namespace Host
 			ContentAssets.RegisterOver(content.Path(content.Data.map.assetId), name => SceneBuilder.Prefab(name, "Maps.Map"));
 			foreach (Proto.MapRegion region in content.Data.map.regions)
 				ContentAssets.RegisterOver(content.Path(region.assetId), name => SceneBuilder.Prefab(name, "Maps.MapRegion"));
-			// The location info dialog shows each dungeon's minimap: a Dungeons.DungeonMinimap, and a
-			// tile per room beside the room's asset (its markers: where it starts, its middle, where
-			// the next room joins, and the open and closed caps of both ends).
+			// The location info dialog shows each dungeon's minimap: a Dungeons.DungeonMinimap, a tile
+			// per room beside the room's asset (its markers: where it starts, its middle, where the
+			// next room joins, and the open and closed caps of both ends), and the minimap's icons.
+			ContentAssets.RegisterMinimapIcons(content);
 			foreach (Proto.Dungeon dungeon in content.Data.dungeons)
 			{
 				ContentAssets.RegisterOver(content.Path(dungeon.mapId), name => SceneBuilder.Prefab(name, "Dungeons.DungeonMinimap"));

@@ -92,15 +92,10 @@ namespace Host
 		/// <summary>The holder (Property, Collection) a widget binds to by the name: the member "&lt;name&gt;Property", else "&lt;name&gt;".</summary>
 		static object Bound(string command, Context context, string name)
 		{
-			foreach (string member in new[] { name + "Property", name })
-			{
-				PropertyInfo p = context.GetType().GetProperty(member, BindingFlags.Public | BindingFlags.Instance);
-				FieldInfo f = context.GetType().GetField(member, BindingFlags.Public | BindingFlags.Instance);
-				object holder = p != null ? p.GetValue(context, null) : f != null ? f.GetValue(context) : null;
-				if (holder != null)
-					return holder;
-			}
-			throw new HostCommandException(command + ": " + context.GetType().Name + " has no bound " + name);
+			object holder = Member(context, name + "Property") ?? Member(context, name);
+			if (holder == null)
+				throw new HostCommandException(command + ": " + context.GetType().Name + " has no bound " + name);
+			return holder;
 		}
 
 		/// <summary>What an NGUI input bound to the target's Class.Property submits: the property takes the text.</summary>

@@ -234,7 +234,7 @@ namespace StandInServer
 					rewards.AddRange(state.OpenEntries(0, message.customReward.entries));
 				}
 				state.Player.messages.Remove(message);
-				state.Player.unseen.RemoveAll(u => u.type == PlayerUnseen.Type.MESSAGE && u.targetId == message.id);
+				state.MarkSeen(PlayerUnseen.Type.MESSAGE, message.id);
 			}
 			return Claimed(state, rewards);
 		}
@@ -283,7 +283,7 @@ namespace StandInServer
 					rewards.Add(paid);
 				}
 				reward.status = LoginReward.Status.CLAIMED;
-				state.Player.unseen.RemoveAll(u => u.type == PlayerUnseen.Type.LOGIN_REWARD && u.targetId == reward.id);
+				state.MarkSeen(PlayerUnseen.Type.LOGIN_REWARD, reward.id);
 			}
 			return Claimed(state, rewards);
 		}

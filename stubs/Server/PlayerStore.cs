@@ -477,6 +477,11 @@ namespace StandInServer
 			Player.unseen.Add(new PlayerUnseen { id = ++Player.unseenAutoIncrement, type = type, targetId = targetId });
 		}
 
+		public void MarkSeen(PlayerUnseen.Type type, string targetId)
+		{
+			Player.unseen.RemoveAll(u => u.type == type && u.targetId == targetId);
+		}
+
 		// Rewards and progress.
 
 		/// <summary>Grants rewards: currencies to the balance, items to the inventory, a shield to

@@ -87,15 +87,44 @@ namespace Host
 			UnityStubs.Assets.Register(path, prefab);
 		}
 
-		/// <summary>The minimap's icons, for the dungeon's minimap and the location info dialog's: each enemy's and loot pack's beside its asset, each element's affinity.</summary>
-		public static void RegisterMinimapIcons(Service.Content content)
+		/// <summary>
+		/// The minimaps, for the dungeon's minimap and the location info dialog's: each dungeon's (a
+		/// Dungeons.DungeonMinimap), a tile per room beside the room's asset (its markers: where it starts,
+		/// its middle, where the next room joins, and the open and closed caps of both ends), and the
+		/// icons: each character's (an enemy or a hero's body, as an arena opponent) and loot pack's
+		/// beside its asset, each element's affinity.
+		/// </summary>
+		public static void RegisterMinimaps(Service.Content content)
 		{
-			foreach (Proto.Character enemy in content.Data.enemies)
-				RegisterOver(Dungeons.DungeonRoomModel.MinimapPath(enemy.assetId), name => SceneBuilder.Prefab(name, "Dungeons.DungeonMinimapEnemy"));
+			foreach (Proto.Dungeon dungeon in content.Data.dungeons)
+			{
+				RegisterOver(content.Path(dungeon.mapId), name => SceneBuilder.Prefab(name, "Dungeons.DungeonMinimap"));
+				foreach (Proto.DungeonRoom room in dungeon.rooms)
+					RegisterOver(Dungeons.DungeonRoomModel.MinimapPath(room.assetId), MinimapRoomPrefab);
+			}
+			foreach (string path in CharacterPaths(content))
+				RegisterOver(path + "Minimap", name => SceneBuilder.Prefab(name, "Dungeons.DungeonMinimapEnemy"));
 			foreach (Proto.Pack pack in content.Data.packs)
 				RegisterOver(Dungeons.DungeonRoomModel.MinimapPath(pack.assetId), name => SceneBuilder.Prefab(name, "Dungeons.DungeonMinimapLoot"));
 			foreach (Proto.Element element in Enum.GetValues(typeof(Proto.Element)))
 				RegisterOver(Dungeons.DungeonEnemyModel.AffinityPath + element, name => SceneBuilder.Prefab(name, "Dungeons.DungeonMinimapAffinity"));
+		}
+
+		/// <summary>A room's minimap tile.</summary>
+		static GameObject MinimapRoomPrefab(string name)
+		{
+			GameObject tile = SceneBuilder.Prefab(name, "Dungeons.DungeonMinimapRoom");
+			GameObject markers = SceneBuilder.Part(tile, "Markers");
+			SceneBuilder.Part(markers, "Start");
+			SceneBuilder.Part(markers, "Center");
+			SceneBuilder.Part(markers, "End").transform.localPosition = new Vector3(0f, 100f, 0f);
+			foreach (string cap in new[] { "Open", "Closed" })
+			{
+				GameObject ends = SceneBuilder.Part(tile, cap);
+				SceneBuilder.Part(ends, "Start");
+				SceneBuilder.Part(ends, "End");
+			}
+			return tile;
 		}
 
 		/// <summary>A prefab named name holding the component kind and what that component needs to work.</summary>

@@ -218,6 +218,7 @@ namespace StandInServer
 			{
 				AddArenaResult(opponent, theirs, ranked);
 			}
+			game.RankLeagues();
 			ConsumePotions(state, dungeon, parameters);
 			PlayerDungeonResult result = Result(state, dungeon, new List<PlayerReward>(), allAlive);
 			result.arenaResult = new ArenaDungeonResult { arenaResult = mine, opponentArenaResult = theirs };

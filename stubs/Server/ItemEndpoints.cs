@@ -260,6 +260,7 @@ namespace StandInServer
 					rewards.AddRange(state.OpenPack(content.rewardPackId));
 				}
 				achievement.claimed = true;
+				state.MarkSeen(PlayerUnseen.Type.ACHIEVEMENT, achievement.achievementId.ToString());
 			}
 			return Claimed(state, rewards);
 		}

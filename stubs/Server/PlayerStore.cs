@@ -42,6 +42,7 @@ namespace StandInServer
 				_standIns.Add(other);
 				_players[other.Player.id] = other;
 			}
+			RankLeagues();
 		}
 
 		public string BaseUrl { get; private set; }
@@ -121,8 +122,29 @@ namespace StandInServer
 			{
 				state = CreatePlayer(id, deviceId, null);
 				_players[id] = state;
+				RankLeagues();
 			}
 			return state;
+		}
+
+		/// <summary>The league's players in the leaderboard's order: by ranking points, then by name.</summary>
+		public List<PlayerState> LeagueOrder(int leagueId)
+		{
+			return _players.Values.Where(p => p.Player.league != null && p.Player.league.leagueId == leagueId)
+				.OrderByDescending(p => p.Player.rankingPoints).ThenBy(p => p.Player.name).ToList();
+		}
+
+		/// <summary>Every player's league rank: their place in their league, from 1, as the leaderboard numbers it.</summary>
+		public void RankLeagues()
+		{
+			foreach (League league in Content.leagues)
+			{
+				List<PlayerState> ranked = LeagueOrder(league.id);
+				for (int i = 0; i < ranked.Count; i++)
+				{
+					ranked[i].Player.league.rank = i + 1;
+				}
+			}
 		}
 
 		/// <summary>Replaces the user's player with a new one (player reset).</summary>
@@ -130,6 +152,7 @@ namespace StandInServer
 		{
 			PlayerState state = CreatePlayer(old.Player.id, old.DeviceId, null);
 			_players[old.Player.id] = state;
+			RankLeagues();
 			return state;
 		}
 
@@ -180,7 +203,7 @@ namespace StandInServer
 			}
 			state.AddItem(GameRules.MakeItem(Data.Model(Ids.MetalEssence), NewId("item"), 1, ItemModelRarity.Type.COMMON, 6), false);
 			state.AddItem(GameRules.MakeItem(Data.Model(Ids.ArcaneDust), NewId("item"), 1, ItemModelRarity.Type.COMMON, 6), false);
-			state.AddItem(GameRules.MakeItem(Data.Model(Ids.BronzeKey), NewId("item"), 1, ItemModelRarity.Type.COMMON, 1), false);
+			state.AddItem(GameRules.MakeItem(Data.Model(Ids.BronzeKey), NewId("item"), 1, ItemModelRarity.Type.COMMON, 2), false);
 			player.equipped.Add(new PlayerItem { item = GameRules.MakeItem(Data.Model(Ids.HealthPotion), NewId("item"), 1, ItemModelRarity.Type.COMMON, 3), slotId = Ids.SlotPotion1 });
 
 			state.ResetCampaign(Ids.Campaign, 1);

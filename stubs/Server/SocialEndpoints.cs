@@ -18,8 +18,7 @@ namespace StandInServer
 				throw ApiException.NotFound("No league " + leagueId);
 			}
 			PlayerState me = c.State;
-			List<PlayerState> ranked = c.Game.AllPlayers.Where(p => p.Player.league != null && p.Player.league.leagueId == leagueId)
-				.OrderByDescending(p => p.Player.rankingPoints).ThenBy(p => p.Player.name).ToList();
+			List<PlayerState> ranked = c.Game.LeagueOrder(leagueId);
 			List<Ally> allies = Numbered(ranked);
 
 			LeagueLeaderboard board = new LeagueLeaderboard { leagueId = leagueId };

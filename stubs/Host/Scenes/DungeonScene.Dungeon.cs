@@ -167,7 +167,7 @@ namespace Host
 				Register(path, () => CharacterPrefab(path.Substring(path.LastIndexOf('/') + 1)));
 			foreach (Proto.ItemModel model in content.Data.items.Where(m => m.skill != null))
 				Register(content.Path(model.assetId), () => SkillPrefab(model));
-			ContentAssets.RegisterMinimapIcons(content);
+			ContentAssets.RegisterMinimaps(content);
 		}
 
 		/// <summary>

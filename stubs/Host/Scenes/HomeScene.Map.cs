@@ -76,33 +76,8 @@ namespace Host
 			ContentAssets.RegisterOver(content.Path(content.Data.map.assetId), name => SceneBuilder.Prefab(name, "Maps.Map"));
 			foreach (Proto.MapRegion region in content.Data.map.regions)
 				ContentAssets.RegisterOver(content.Path(region.assetId), name => SceneBuilder.Prefab(name, "Maps.MapRegion"));
-			// The location info dialog shows each dungeon's minimap: a Dungeons.DungeonMinimap, a tile
-			// per room beside the room's asset (its markers: where it starts, its middle, where the
-			// next room joins, and the open and closed caps of both ends), and the minimap's icons.
-			ContentAssets.RegisterMinimapIcons(content);
-			foreach (Proto.Dungeon dungeon in content.Data.dungeons)
-			{
-				ContentAssets.RegisterOver(content.Path(dungeon.mapId), name => SceneBuilder.Prefab(name, "Dungeons.DungeonMinimap"));
-				foreach (Proto.DungeonRoom room in dungeon.rooms)
-					ContentAssets.RegisterOver(Dungeons.DungeonRoomModel.MinimapPath(room.assetId), MinimapRoomPrefab);
-			}
-		}
-
-		/// <summary>A room's minimap tile.</summary>
-		static GameObject MinimapRoomPrefab(string name)
-		{
-			GameObject tile = SceneBuilder.Prefab(name, "Dungeons.DungeonMinimapRoom");
-			GameObject markers = SceneBuilder.Part(tile, "Markers");
-			SceneBuilder.Part(markers, "Start");
-			SceneBuilder.Part(markers, "Center");
-			SceneBuilder.Part(markers, "End").transform.localPosition = new Vector3(0f, 100f, 0f);
-			foreach (string cap in new[] { "Open", "Closed" })
-			{
-				GameObject ends = SceneBuilder.Part(tile, cap);
-				SceneBuilder.Part(ends, "Start");
-				SceneBuilder.Part(ends, "End");
-			}
-			return tile;
+			// The location info dialog shows each dungeon's minimap.
+			ContentAssets.RegisterMinimaps(content);
 		}
 	}
 }

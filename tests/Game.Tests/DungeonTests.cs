@@ -20,22 +20,13 @@ namespace Game.Tests
 	/// pause, forfeit, victory and defeat, against the stand-in server.
 	/// </summary>
 	[Collection("StandInServer")]
-	public class DungeonTests : IDisposable
+	public class DungeonTests : AtHomeTests
 	{
 		private const int OldCrypt = 101, GoblinCamp = 102, Campaign = 1;
 		private const int FirstRoom = 11, SecondRoom = 12;
 
-		private readonly StandInServerFixture _fixture;
-
-		public DungeonTests(StandInServerFixture fixture)
+		public DungeonTests(StandInServerFixture fixture) : base(fixture)
 		{
-			_fixture = fixture;
-			ItemsPlay.StartAtHome(fixture);
-		}
-
-		public void Dispose()
-		{
-			Host.Game.Stop();
 		}
 
 		private static DungeonManager Manager
@@ -504,25 +495,19 @@ namespace Game.Tests
 	/// start loaded, with the characters' numbers set by hand.
 	/// </summary>
 	[Collection("StandInServer")]
-	public class CombatRulesTests : IDisposable
+	public class CombatRulesTests : AtHomeTests
 	{
 		private const int FrostShard = 5102, Fireball = 5101;
 
 		private readonly Proto.Content _content;
 
-		public CombatRulesTests(StandInServerFixture fixture)
+		public CombatRulesTests(StandInServerFixture fixture) : base(fixture)
 		{
-			ItemsPlay.StartAtHome(fixture);
 			_content = ProtoBuf.Serializer.DeepClone(ContentManager.Instance.Content.Data);
 			// Spells hit for a fixed 40 here.
 			foreach (Proto.ItemModel spell in _content.items.Where(m => m.id == FrostShard || m.id == Fireball))
 				foreach (SkillActionValueLevel level in spell.skill.phases[0].actions[0].instantAction.value)
 					level.value = new Int32Range { min = 40, max = 40 };
-		}
-
-		public void Dispose()
-		{
-			Host.Game.Stop();
 		}
 
 		/// <summary>A fight of heroes against a monster: 50 ticks of 20 ms a second, from a fixed seed.</summary>

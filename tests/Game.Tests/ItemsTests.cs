@@ -34,6 +34,16 @@ namespace Game.Tests
 			return SelectDialog.Items.Items.First(match);
 		}
 
+		/// <summary>Craft, then the Upgrade or Salvage tab, with the item of that model chosen in its select dialog.</summary>
+		private static void ChooseOnCraftTab(string tab, string modelName)
+		{
+			ItemsPlay.Press("NavBarContext.Craft");
+			ItemsPlay.Press("CraftScreenContext.Select" + tab);
+			ItemsPlay.Press(tab + "ScreenContext.SelectItem");
+			ItemsPlay.Tap(Listed(modelName).Click);
+			ItemsPlay.Press(tab + "SelectItemDialogContext.MainButtonPressed");
+		}
+
 		private static Proto.Character ServerHero(Proto.Player player)
 		{
 			return player.characters[0];
@@ -213,11 +223,7 @@ namespace Game.Tests
 		public void AnItemIsUpgradedWithSubstancesAndGold()
 		{
 			UnlockCrafting();
-			ItemsPlay.Press("NavBarContext.Craft");
-			ItemsPlay.Press("CraftScreenContext.SelectUpgrade");
-			ItemsPlay.Press("UpgradeScreenContext.SelectItem");
-			ItemsPlay.Tap(Listed("ItemChainMail").Click);
-			ItemsPlay.Press("UpgradeSelectItemDialogContext.MainButtonPressed");
+			ChooseOnCraftTab("Upgrade", "ItemChainMail");
 			ItemsPlay.Until(() => Upgrade.HasSpec, "no upgrade spec");
 			Assert.True(Upgrade.CanUpgrade);
 			Assert.Equal(2, Upgrade.Result.Item.Level);
@@ -284,11 +290,7 @@ namespace Game.Tests
 				ItemsPlay.Call(ServiceManager.Instance.Craft.Craft(mail.Id), p => p);
 			Assert.Equal(0, ItemsPlay.Balance(ItemsPlay.ServerPlayer(_fixture), Proto.Currency.SOFT));
 
-			ItemsPlay.Press("NavBarContext.Craft");
-			ItemsPlay.Press("CraftScreenContext.SelectSalvage");
-			ItemsPlay.Press("SalvageScreenContext.SelectItem");
-			ItemsPlay.Tap(Listed("ItemCopperRing").Click);
-			ItemsPlay.Press("SalvageSelectItemDialogContext.MainButtonPressed");
+			ChooseOnCraftTab("Salvage", "ItemCopperRing");
 			ItemsPlay.Until(() => Salvage.HasCost, "no salvage cost");
 			Assert.True(Salvage.NeedMoney);
 
@@ -301,11 +303,7 @@ namespace Game.Tests
 		public void AnItemIsSalvagedIntoEssences()
 		{
 			UnlockCrafting();
-			ItemsPlay.Press("NavBarContext.Craft");
-			ItemsPlay.Press("CraftScreenContext.SelectSalvage");
-			ItemsPlay.Press("SalvageScreenContext.SelectItem");
-			ItemsPlay.Tap(Listed("ItemCopperRing").Click);
-			ItemsPlay.Press("SalvageSelectItemDialogContext.MainButtonPressed");
+			ChooseOnCraftTab("Salvage", "ItemCopperRing");
 			ItemsPlay.Until(() => Salvage.HasCost, "no salvage cost");
 
 			ItemsPlay.Press("SalvageScreenContext.Salvage");

@@ -29,7 +29,7 @@ public class AnimationLayerBehavior : Behavior
             targetWeight = 0;
 
             // Complete
-            if (CompleteOnEnd && Weight == targetWeight && targetWeight == 0)
+            if (CompleteOnEnd && currentWeight == targetWeight && targetWeight == 0)
             {
                 Complete();
             }
@@ -43,7 +43,7 @@ public class AnimationLayerBehavior : Behavior
         }
         else if (difference < 0)
         {
-            currentWeight = Mathf.Max(currentWeight - Time.deltaTime * BlendSpeed, 0);
+            currentWeight = Mathf.Max(currentWeight - Time.deltaTime * BlendSpeed, targetWeight);
         }
 
         // Set layer weight

@@ -43,6 +43,7 @@ namespace Assets
             // manager.
             if (string.IsNullOrEmpty(Path))
             {
+                AssetManager.Instance.LoadStarted(this);
                 SetError(new AssetException("No path given for asset."));
             }
             else

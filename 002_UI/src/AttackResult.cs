@@ -200,7 +200,7 @@ public class AttackResult
 			break;
 		case Proto.Element.Water:
 			bonus.Element = Proto.Element.Earth;
-			bonus.Value = character.Stats.FireAffinity;
+			bonus.Value = character.Stats.LightAffinity;
 			break;
 		}
 

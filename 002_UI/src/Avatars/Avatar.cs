@@ -253,13 +253,20 @@ namespace Avatars {
 				// remaps UVs of the mesh BuildSkin made. Effects need _meshParts. Cleanup must
 				// come last because it clears those caches.
 				BuildRig().ContinueWith(t => {
-					BuildAttacks();
-					BuildSkin();
-					BuildAtlas();
-					BuildEffects();
-					BuildCleanup();
-					_building = false;
-					tcs.SetResult(t.Result);
+					try {
+						BuildAttacks();
+						BuildSkin();
+						BuildAtlas();
+						BuildEffects();
+						BuildCleanup();
+						_building = false;
+						tcs.SetResult(t.Result);
+					} catch (System.Exception ex) {
+						Debug.LogError("Error during avatar build: " + ex);
+						BuildCleanup();
+						_building = false;
+						tcs.SetResult(false);
+					}
 				});
 			} catch (System.Exception e) {
 				Debug.LogError("Error during avatar build: " + e);
@@ -625,9 +632,9 @@ namespace Avatars {
 				weight.boneIndex2 = index;
 				weight.boneIndex3 = index;
 				weight.weight0 = 1f;
-				weight.weight1 = 1f;
-				weight.weight2 = 1f;
-				weight.weight3 = 1f;
+				weight.weight1 = 0f;
+				weight.weight2 = 0f;
+				weight.weight3 = 0f;
 				_boneWeights.Add(weight);
 			}
 
@@ -680,7 +687,7 @@ namespace Avatars {
 				return ci;
 			// This is a translation only: it moves the snap point onto the locator and ignores
 			// rotation and scale.
-			Vector3 offset = snap.position - loc.position;
+			Vector3 offset = loc.position - snap.position;
 			Matrix4x4 sub = Matrix4x4.TRS(offset, Quaternion.identity, Vector3.one);
 
 			// Apply offset.
@@ -882,10 +889,12 @@ namespace Avatars {
 			foreach (AvatarPart part in _meshParts) {
 				if (part.TextureSlot == null) {
 					Debug.LogWarning("Part does not have texture slot: " + part.name);
+					uvIndex += part.Mesh.vertexCount;
 					continue;
 				}
 				if (!_textureSlots.ContainsKey(part.TextureSlot)) {
 					Debug.LogWarning("Missing texture slot: " + part.TextureSlot);
+					uvIndex += part.Mesh.vertexCount;
 					continue;
 				}
 				TextureSlot slot = _textureSlots[part.TextureSlot];

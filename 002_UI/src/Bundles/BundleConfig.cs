@@ -27,7 +27,7 @@ namespace Bundles
         {
             var data = JsonMapper.ToObject(json);
             // A null Url keeps the default.
-            if (data["Url"] != null)
+            if (data.ContainsKey("Url") && data["Url"] != null)
             {
                 Url = (string) data["Url"];
             }

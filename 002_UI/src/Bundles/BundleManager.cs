@@ -76,7 +76,15 @@ namespace Bundles
             // ContentManager. Startup waits for Configure.
             ContentManager.Instance.WhenReady()
                 .ContinueWith(t => Configure())
-                .ContinueWith(t => Startup());
+                .ContinueWith(t =>
+                {
+                    if (t.IsFaulted)
+                    {
+                        SetError(t.Exception);
+                        return;
+                    }
+                    Startup();
+                });
         }
 
         private void OnDestroy()

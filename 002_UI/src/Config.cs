@@ -15,7 +15,7 @@ public class Config : JsonSerializable
     public bool LoadSection(string key, JsonSerializable obj)
     {
         // No data
-        if (data == null || data[key] == null)
+        if (data == null || !data.ContainsKey(key) || data[key] == null)
         {
             return(false);
         }

@@ -44,12 +44,19 @@ public class ConfigManager : PersistentSingleton<ConfigManager> {
             }
             else
             {
-                // Save
-                BestHTTP.HTTPResponse response = task.Result;
-                Config = new Config(response.DataAsText);
+                try
+                {
+                    // Save
+                    BestHTTP.HTTPResponse response = task.Result;
+                    Config = new Config(response.DataAsText);
 
-                // Done
-                tcs.SetResult(Config);
+                    // Done
+                    tcs.SetResult(Config);
+                }
+                catch (System.Exception e)
+                {
+                    tcs.SetException(e);
+                }
             }
         });
     }

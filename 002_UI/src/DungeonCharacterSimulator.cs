@@ -317,7 +317,7 @@ public class DungeonCharacterSimulator : Simulator {
 
 	public void BeginSkill(SkillSimulator skill) {
 		// Motion stops so the skill plays from the fighter's current position.
-		if(IsDead || Opponent.IsDead) { return; }
+		if(IsDead || Opponent == null || Opponent.IsDead) { return; }
         if( skill == null ) { return; }
 
 		Motion.Stop();
@@ -517,7 +517,7 @@ public class DungeonCharacterSimulator : Simulator {
 		// skill begins.
 		RemoveSkill(skill);
 		// If the opponent died they will not have processed the queue
-		if( Opponent.IsDead ) {
+		if( Opponent == null || Opponent.IsDead ) {
 			SkillQueue.ClearPending();
 		}
 		if (SkillCompleteEvent != null) {
@@ -554,7 +554,7 @@ public class DungeonCharacterSimulator : Simulator {
 	//-------------------------------------------
 	private void MeleeAttack(int count) {
 		if (Model == null || !Model.HasMelee) { return; }
-		if (IsDead || Opponent.IsDead) { return; }
+		if (IsDead || Opponent == null || Opponent.IsDead) { return; }
 
 		if (count <= 0) {
 			return;

@@ -169,7 +169,7 @@ public class DungeonPlayerSimulator : Simulator, IComparable<DungeonPlayerSimula
         {
             TagCharacter();
         }
-        else if (TagPending && !DeferTagging())
+        else if (TagPending && !ActiveCharacter.IsDead && !DeferTagging())
         {
             TagCharacter();
         }

@@ -259,7 +259,7 @@ namespace Dungeons
 		public void Deactivate()
 		{
 			// Disable the shadow to avoid rendering it in the screen for the next combat.
-			shadow.gameObject.SetActive(false);
+			if (shadow != null) shadow.gameObject.SetActive(false);
 
 			// Set the layer back to default so we can render Avatar's normally in the matchmaker.
 			Avatar.gameObject.layer = LayerMask.NameToLayer("Character");
@@ -507,7 +507,7 @@ namespace Dungeons
 			InitializeLayer();
 
 			// Turn the shadow back on.
-			shadow.gameObject.SetActive(true);
+			if (shadow != null) shadow.gameObject.SetActive(true);
 
 			// Play the revival animation.
 			behavior.Revive();
@@ -561,6 +561,9 @@ namespace Dungeons
 			
 			// Generate references for all of the independent non-avatar components.
 			// We need to make deep copies of these so that different DungeonCharacters don't stomp on each other when changing states.
+			if (behavior != null) Destroy(behavior.gameObject);
+			if (sounds != null) Destroy(sounds.gameObject);
+			if (effects != null) Destroy(effects.gameObject);
 			behavior = ((GameObject) Object.Instantiate(archetype.Behavior.gameObject)).GetComponent<DungeonCharacterBehavior>();
 			sounds = ((GameObject) Object.Instantiate(archetype.Sounds.gameObject)).GetComponent<RandomSoundList>();
 			effects =  ((GameObject) Object.Instantiate(archetype.Effects.gameObject)).GetComponent<DungeonCharacterEffects>();
@@ -664,7 +667,7 @@ namespace Dungeons
 			Avatar.gameObject.layer = layer;
 
 			// Enable the shadow to be rendered in the scene.
-			shadow.SetLayer(layer);
+			if (shadow != null) shadow.SetLayer(layer);
 		}
 
 		private void InitializeBehavior()

@@ -224,8 +224,8 @@ namespace Dungeons {
 
         public void ResumeSimulation() {
             Simulator.ResumeCombat();
-            LeftPlayer.Pause();
-            RightPlayer.Pause();
+            LeftPlayer.Resume();
+            RightPlayer.Resume();
         }
 
         /// <summary>
@@ -1020,7 +1020,7 @@ namespace Dungeons {
             // Any difficulty other than Hard is reported as Normal.
             string difficulty = playerDifficulty == Proto.Player.DifficultyMode.Hard ? "Hard" : "Normal";
 
-            if (Location.arenaType == MapLocation.ArenaType.Default) {
+            if (Location.arenaType == MapLocation.ArenaType.Default && Dungeon != null) {
                 TrackPlayEvent("Play",
                     new AnalyticsParameter {Name = "LocationId", Value = LocationId.ToString(), UnityAnalytics = true},
                     new AnalyticsParameter {Name = "DungeonId", Value = Dungeon.Model.Id.ToString()},

@@ -46,6 +46,7 @@ public class FramerateLagHistory : MonoBehaviour {
 		if (Time.time > lastTotal + Interval * Length) {
 			// The long-run total samples the peak of the rolling windows.
 			total.Add(GetCurrentMaxFramerateLag());
+			lastTotal = Time.time;
 		}
 	}			
 

@@ -42,7 +42,7 @@ public class FramerateTracker : Singleton<FramerateTracker> {
 			timeleft = FramerateUpdateInterval;
 			accum = 0.0f;
 			frames = 0;
-			if (Min > -1 && Min > Current)
+			if (count == 0 || Min > Current)
 				Min = Current;
 			if (Max > -1 && Max < Current)
 				Max = Current;

@@ -25,14 +25,17 @@ namespace LCD.Internal.Web
 		
 		public static void Update()
 		{
+			Queue<System.Action> actions;
 			lock (syncRoot) {
-				// Actions run while the lock is held. One enqueued by an action on this same
-				// thread runs in the same pass.
-				while (pendingActions.Count > 0)
-				{
-					System.Action action = pendingActions.Dequeue();
-					action();
-				}
+				actions = new Queue<System.Action>(pendingActions);
+				pendingActions.Clear();
+			}
+			// Actions run after the lock is released. One enqueued by an action runs on the
+			// next call.
+			while (actions.Count > 0)
+			{
+				System.Action action = actions.Dequeue();
+				action();
 			}
 		}
 	}

@@ -145,12 +145,12 @@ public class LobbyManager : PhotonSingleton<LobbyManager> {
 			roomNames.Add(room.name);
 		}
 		roomNames.Sort();
-		// Walks the sorted names while they match the candidate. Rooms "arena" and "arena0" give
+		// Steps the candidate until it is not in the room list. Rooms "arena" and "arena0" give
 		// "arena1", and "arena" alone gives "arena0".
 		for(int i = 0; i < roomNames.Count; ++i)
 		{
 			var		roomName	= roomNames[i];
-			if (roomName != name)	
+			if (!roomNames.Contains(name))	
 			{
 				Debug.Log(roomName + "!=" + name);
 				break;

@@ -154,13 +154,14 @@ public class MatchUtil
 			AddMatches( rules, matches, match );
 			return;
 		}
+		var baseSlots = match.Slots.ToList();
 		for ( int j = 0; j < possible.Count; j++ )
 		{
 			PossibleMatch nextMatch;
 			if ( j > 0 )
 			{
 				nextMatch = new PossibleMatch();
-				nextMatch.Slots.AddRange( match.Slots );
+				nextMatch.Slots.AddRange( baseSlots );
 			}
 			else
 			{

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Proto;
 using Xunit;
 
@@ -111,6 +112,12 @@ namespace Game.Tests
 
 			var three = Match(board, At(0, 0), At(1, 0), At(2, 0));
 			Assert.True(three.Success);
+
+			// From the middle of five Fire in a column a chain runs both ways, and both are found.
+			board = Create(Layout(5, 5, new[] { At(0, 0), At(1, 0), At(2, 0), At(3, 0), At(4, 0) }));
+			possible = MatchUtil.FindMatches(board.Layout, board.Rules);
+			Assert.Contains(possible, m => m.Slots.SequenceEqual(new[] { Slot(board, 2, 0), Slot(board, 1, 0), Slot(board, 0, 0) }));
+			Assert.Contains(possible, m => m.Slots.SequenceEqual(new[] { Slot(board, 2, 0), Slot(board, 3, 0), Slot(board, 4, 0) }));
 		}
 
 		[Fact]

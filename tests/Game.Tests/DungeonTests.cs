@@ -87,8 +87,9 @@ namespace Game.Tests
 			BoardManager board = Manager.LeftPlayer.BoardManager;
 			List<PossibleMatch> matches = null;
 			ItemsPlay.Until(() => (matches = MatchUtil.FindMatches(board.Layout.Simulator, board.Rules.Simulator)).Count > 0, "the board has no match");
-			// Chains before loops: the finger draws the first three slots of either.
-			matches = matches.OrderBy(m => m.IsLoop).ToList();
+			// Chains before loops, and chains whose third slot is not beside the first before the
+			// others: the finger draws from the first slot to the third and passes the second.
+			matches = matches.OrderBy(m => m.IsLoop).ThenBy(m => m.Slots[0].Neighbours.Contains(m.Slots[2])).ToList();
 			return elements.Select(e => matches.FirstOrDefault(m => m.Slots[0].Piece.Type == e)).FirstOrDefault(m => m != null) ?? matches.First();
 		}
 

@@ -40,7 +40,7 @@ public class MotionSimulator : Simulator
         {
             // Guards the division before the first update sets distance. Otherwise this is the
             // share of the start-to-end span covered so far.
-            return this.distance <= 0 ? 0 : (this.character.DistanceFromOrigin - this.start) / this.distance;
+            return this.distance <= 0 ? 0 : Fixed.Abs(this.character.DistanceFromOrigin - this.start) / this.distance;
         }
     }
 

@@ -104,10 +104,9 @@ public class NetManager : PhotonSingleton<NetManager>
 	{
 		// This is set before disconnecting so that DisconnectComplete does not also exit the
 		// dungeon while a level is loading.
-		loadingNewLevel = true;
-
 		if (Connected)
 		{
+			loadingNewLevel = true;
 			Disconnect();
 		}
 	}
@@ -262,6 +261,7 @@ public class NetManager : PhotonSingleton<NetManager>
 		{
 			SceneManager.Instance.ExitDungeon();
 		}
+		loadingNewLevel = false;
 	}
 
 	private void SelectRegion(ServerRegion region)

@@ -61,7 +61,7 @@ public class NetPlayer : Photon.MonoBehaviour
 		NetManager.Instance.RegisterPlayer(this);
 	}
 
-	private void OnDestory()
+	private void OnDestroy()
 	{
 		NetManager.Instance.UnregisterPlayer(this);
 	}

@@ -75,6 +75,8 @@ public class PieceMover : MonoBehaviour {
 		Slot previousSlot = Moves[Moves.Count - 1];
 		if (slot == previousSlot) {return;}
 		
+		if (slot.Piece == null) { return; }
+		
 		AddMove(slot);
 	}
 	

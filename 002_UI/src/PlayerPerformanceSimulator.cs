@@ -67,6 +67,8 @@ public class PlayerPerformanceSimulator : Simulator
     {
         recording = true;
         matchTime = 0;
+        lastMatchTime = 0;
+        lastSpecialTime = 0;
         NextIteration();
     }
 
@@ -199,6 +201,8 @@ public class PlayerPerformanceSimulator : Simulator
             SetB = PlayerPerformanceSet.CreateEmpty(content);
             Data.iteration = 1;
         }
+
+        CurrentSet = GetCurrentSet();
     }
 
     private void AddMatch(MatchSample.Type type, int length)

@@ -24,9 +24,9 @@ public class PotionState
         if (Quantity <= 0)
             return null;
 
-        // One use empties the potion whatever the quantity was, and the event fires after the
+        // One use takes one from the quantity, and the event fires after the
         // change.
-        Quantity = 0;
+        Quantity -= 1;
 
         if (QuantityChangedEvent != null)
             QuantityChangedEvent(this);

@@ -454,7 +454,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ThePotionHealsTheWoundedHeroAndIsUsedUp()
+		public void ThePotionHealsTheWoundedHeroAndEachDrinkTakesOne()
 		{
 			EnterDungeon();
 			PotionContext potion = Hud.Potions.Items[0];
@@ -463,17 +463,18 @@ namespace Game.Tests
 			ItemsPlay.Until(() => Hero.Health < Hero.Model.Hp, "the enemy did not hurt the hero", 120f);
 			Fixed health = Hero.Health;
 			Host.Game.Press("PotionContext.Click");
-			// The slot is drunk for this run at once.
-			ItemsPlay.Until(() => potion.Quantity == 0, "the potion was not drunk");
+			// Each drink takes one from the slot.
+			ItemsPlay.Until(() => potion.Quantity == 2, "the potion was not drunk");
 			ItemsPlay.Until(() => Hero.Health > health, "the potion did not heal");
 			Assert.Equal(SimulationCommand.Type.CONSUME_ITEM, Manager.Simulator.Turns.GetPlayerCommands(Manager.LeftPlayer.Id).Single().type);
 			Host.Game.Press("PotionContext.Click");
-			Assert.True(potion.UseFailed);
+			Assert.False(potion.UseFailed);
+			ItemsPlay.Until(() => potion.Quantity == 1, "the second potion was not drunk");
 
-			// The rooms' commands go to the server with the victory, and it takes the potion drunk out of the slot.
+			// The rooms' commands go to the server with the victory, and it takes the potions drunk out of the slot.
 			PlayToVictory();
 			int looted = Manager.DungeonResult.rewards.Where(r => r.type == PlayerReward.Type.ITEM && r.item.modelId == potion.Item.Model.id).Sum(r => r.item.quantity);
-			Assert.Equal(3 - 1 + looted, ItemsPlay.ServerPlayer(_fixture).equipped.Single(p => p.item.modelId == potion.Item.Model.id).item.quantity);
+			Assert.Equal(3 - 2 + looted, ItemsPlay.ServerPlayer(_fixture).equipped.Single(p => p.item.modelId == potion.Item.Model.id).item.quantity);
 		}
 
 		[Fact]

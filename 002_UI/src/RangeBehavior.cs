@@ -54,7 +54,10 @@ public class RangeBehavior : TimedBehavior
 	protected override void Complete()
 	{	
 		base.Complete();
-		this.self.transform.position = this.target;
+		if (Vector3.Distance(this.target, this.self.transform.position) > this.Range)
+		{
+			this.self.transform.position = this.target + (this.start - this.target).normalized * this.Range;
+		}
 	}
 	
 	private void InitializeStart()

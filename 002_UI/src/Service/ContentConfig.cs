@@ -21,11 +21,11 @@ namespace Service {
 			// Loaded false.
 			JsonData obj = JsonMapper.ToObject(json);
 
-			if (obj["Url"] != null) {
+			if (obj.ContainsKey("Url") && obj["Url"] != null) {
 				Url = (string) obj["Url"];
 			}
 
-			if (obj["SandboxUrl"] != null) {
+			if (obj.ContainsKey("SandboxUrl") && obj["SandboxUrl"] != null) {
 				SandboxUrl = (string) obj["SandboxUrl"];
 			}
 

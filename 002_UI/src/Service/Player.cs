@@ -898,7 +898,7 @@ namespace Service
                     Logger.LogWarning("Duplicate item with model id: " + item.Model.id);
                 }
 
-                ItemsById.Add(item.Data.id, item);
+                ItemsById[item.Data.id] = item;
             });
 
             // Equipped items join Items, ItemsById and Potions, but not Inventory, Keys,

@@ -19,7 +19,7 @@ public class SkillActionInstantSimulator : SkillActionSimulator
 	
 	public override void Begin(bool ignoreAttackResult = false)
 	{
-		base.Begin();
+		base.Begin(ignoreAttackResult);
         Apply();
 		Complete();
 	}

@@ -154,6 +154,8 @@ public class SkillPhaseSimulator : Simulator
   /// </summary>
   public virtual void Interrupt ()
   {
+    character.Motion.CompleteEvent -= OnMoveComplete;
+
     if (InterruptedEvent != null)
     {
       InterruptedEvent.Invoke (this);

@@ -172,7 +172,7 @@ public class SkillQueueSimulator : Simulator
         {
             return false;
         }
-        if (opponent.IsDead || opponent.IsTagging)
+        if (opponent.IsDead || opponent.IsUsingSkill || opponent.IsTagging)
         {
             return false;
         }

@@ -155,7 +155,7 @@ public class SkillSimulator : Simulator
         bool isStopped = Character.IsDead ||
                          ((Character.IsStunned || Character.Opponent.IsDead) && Model.Data.type != Proto.Skill.Type.Embroglio);
 
-        if (phase == null || isStopped)
+        if ((phase == null || isStopped) && PhasesActive)
         {
             CompletePhases();
             return;

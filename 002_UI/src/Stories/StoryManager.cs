@@ -193,7 +193,7 @@ namespace Stories
         /// <summary>
         /// Order matters: tracking, queued removal, a new completion source and the event all
         /// happen before the server call. The returned task completes only after the player data
-        /// has been updated.
+        /// has been updated, and faults when the server call fails.
         /// </summary>
         public Task<Proto.Void> CompleteStorySection(int sectionId, Proto.CompleteStorySection completeStorySection)
         {
@@ -213,6 +213,10 @@ namespace Stories
             {
                 if (t.IsFaulted)
                 {
+                    tcs.SetException(t.Exception);
+
+                    // Rebuilds the sections, restoring the one queued for removal.
+                    Load();
                     return;
                 }
 
@@ -402,7 +406,8 @@ namespace Stories
 
             var data = ContentManager.Instance.Content.StorySections[id];
 
-            if (!IsSectionInLocation(data))
+            // While a dungeon is still loading, the location is checked when the sections begin.
+            if (!IsSectionInLocation(data) && !(DungeonManager.HasExistingInstance && !DungeonManager.Instance.Loaded))
             {
                 return;
             }

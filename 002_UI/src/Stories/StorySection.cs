@@ -174,6 +174,7 @@ namespace Stories
 
             // Subscribed before Begin, so a completion raised during Begin still reaches
             // OnStepComplete.
+            step.CompleteEvent -= OnStepComplete;
             step.CompleteEvent += OnStepComplete;
             step.Begin();
 
@@ -229,14 +230,14 @@ namespace Stories
 
         private void UpdatePendingSteps()
         {
-            foreach (var step in removeSteps)
-            {
-                activeSteps.Remove(step);
-            }
-
             foreach (var step in addSteps)
             {
                 activeSteps.Add(step);
+            }
+
+            foreach (var step in removeSteps)
+            {
+                activeSteps.Remove(step);
             }
 
             removeSteps.Clear();

@@ -329,6 +329,7 @@ public class SwipeMatcher : Matcher {
 						if (Rules.IsMatch(combinedMatch, intermediateSlot, slot)) {
 							AddMatch(intermediateSlot);
 							autoMatchLink = true;
+							break;
 						}			
 					}
 				}
@@ -397,11 +398,11 @@ public class SwipeMatcher : Matcher {
 		// remapped.
 		yield return StartCoroutine( Coroutines.WaitForRealSeconds( 0.05f));
 
-		ResolveConflicts(data);
+		bool resolved = ResolveConflicts(data);
 
 		// This early exit also clears `processingMatch`; otherwise no later queued chain would
 		// ever be processed.
-		if (!Rules.IsComplete (data.Match) || !Board.Simulator.Enabled) {
+		if (!resolved || !Rules.IsComplete (data.Match) || !Board.Simulator.Enabled) {
 			foreach( PieceConnector connector in data.Connectors )
 			{
 				connector.Destory();

@@ -112,7 +112,7 @@ public class TimeManager : Singleton<TimeManager>
 
 		paused = false;
 
-		Time.timeScale = 1f;
+		ApplyTimeScale(timeScale);
 	}
 
 	public void SetTimeScale(float scale, float duration = 1, bool scaleAudio = true)

@@ -31,7 +31,7 @@ public class TimeSimulator : Simulator
 
     public override void Reset()
     {
-        base.Update();
+        base.Reset();
         InitializeTimeScale();
     }
 

@@ -26,6 +26,7 @@ public class TouchInput : Singleton<TouchInput>
     private bool touchDown;
     private float thresholdTime;
     private bool firstTap;
+    private bool tapDispatched;
 	private Vector2 firstTapPosition;
     private Vector2 firstTapPositionScreen;
     private float doubleTapTime;
@@ -37,7 +38,10 @@ public class TouchInput : Singleton<TouchInput>
 
 	void Update()
 	{
-		UpdateTouchInput();
+		if (Input.touchSupported)
+			UpdateTouchInput();
+		else
+			UpdateMouseInput();
         // A pending first tap expires after DoubleTapTimeout, so a later press starts a new pair.
         if (firstTap)
 			if (Time.time - doubleTapTime > DoubleTapTimeout)
@@ -161,6 +165,7 @@ public class TouchInput : Singleton<TouchInput>
 			if (touch.phase == TouchPhase.Began) {
                 if (!firstTap) {
 					firstTap = true;
+                    tapDispatched = false;
                     firstTapPosition = GetTouchPosition(touch.position);
                     firstTapPositionScreen = touch.position;
 					doubleTapTime = Time.time;
@@ -172,7 +177,8 @@ public class TouchInput : Singleton<TouchInput>
                         DispatchTouchEvent(TouchAction.DoubleTap, touch.position);
 				}
 			}
-        } else if (firstTap) {
+        } else if (firstTap && !tapDispatched) {
+            tapDispatched = true;
             // Fingers lifted while a tap is pending report Tap at the first tap's screen position.
             DispatchTouchEvent(TouchAction.Tap, firstTapPositionScreen); 
         }

@@ -368,8 +368,12 @@ namespace Game.Tests
 			DungeonCharacter second = Manager.LeftPlayer.InactiveCharacter;
 			Assert.True(Hud.HasSecondCharacterLeft);
 
+			int taps = 0;
+			TouchInput.Instance.TouchEvent += (action, position) => taps += action == TouchAction.Tap ? 1 : 0;
 			Host.Game.Execute("touch 320 800");
 			ItemsPlay.Until(() => Manager.LeftPlayer.ActiveCharacter == second, "the other hero was not tagged in");
+			// One tap is told once.
+			Assert.Equal(1, taps);
 			Assert.Same(first, Manager.LeftPlayer.InactiveCharacter);
 			Assert.Equal(second.Model.Data.FirstName, Hud.ActiveCharacterLeft.Name);
 			Assert.Equal(SimulationCommand.Type.TAG, Manager.Simulator.Turns.GetPlayerCommands(Manager.LeftPlayer.Id).Single().type);

@@ -68,6 +68,9 @@ namespace UnityEngine
 		public static bool GetKeyDown(KeyCode key) { return s_Down.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return s_Up.Contains(key); }
 
+		/// <summary>The host plays a touch device, whose first touch the mouse mirrors.</summary>
+		public static bool touchSupported { get { return true; } }
+
 		public static int touchCount { get { return s_Touches.Length; } }
 
 		public static Touch GetTouch(int index) { return s_Touches[index]; }

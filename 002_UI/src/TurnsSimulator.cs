@@ -300,7 +300,7 @@ public class TurnsSimulator : Simulator {
         if (!catchingUp) return false;
         waiting = true;
         // if all player turns are available, the wait will be cancelled on add of the player turn
-        bool ready = CurrentTurn.HasAllPlayerTurns;
+        bool ready = TurnAvailable() && CurrentTurn.HasAllPlayerTurns;
         if (WaitingForTurnEvent != null) {
             WaitingForTurnEvent(currentTurnIndex, ready);
         }
@@ -314,8 +314,9 @@ public class TurnsSimulator : Simulator {
         for (int i = 0; i < count; i++) {
             string playerId = localPlayers[i];
             if (!pendingPlayerTurns.ContainsKey(playerId)) {
-                // Only logged; the lookup below still throws for the missing player.
+                // Logged and skipped; the player gets a pending turn when they are recreated below.
                 Debug.LogError("Not pending player turn for player id: " + playerId);
+                continue;
             }
             PlayerTurn playerTurn = pendingPlayerTurns[playerId];
             // Commands gathered during this turn are scheduled for the next one.

@@ -166,6 +166,7 @@ namespace UI
       Context.Creating = true;
       Singleton<StoryManager>.Instance.CompleteStorySection(StorySection.Data.id, new CompleteStorySection() { character = create }).ContinueWith(t => {
         if (t.IsFaulted) {
+          Context.Creating = false;
           return;
         }
 

@@ -472,6 +472,7 @@ namespace UI
         void PopulatePotions(DungeonPlayer player)
         {
             // Order is fixed: medium, large, mega, three entries per call.
+            Context.Potions.Clear();
             Context.Potions.Add(GetPotionContext(player, Slot.Type.EQUIP_MED_POTION));
             Context.Potions.Add(GetPotionContext(player, Slot.Type.EQUIP_LRG_POTION));
             Context.Potions.Add(GetPotionContext(player, Slot.Type.EQUIP_MEGA_POTION));

@@ -440,7 +440,7 @@ namespace UI
 
             // Dropping the current item makes the most recently added remaining item current, or
             // null if none remain.
-            if (item == _selected) {
+            if (_selected != null && item.Id == _selected.Id) {
                 var count = _selectedItems.Count;
 
                 _selected = count > 0 ? _selectedItems[count - 1] : null;

@@ -296,6 +296,10 @@ namespace Game.Tests
 			ItemsPlay.Until(() => leaders.TopRanked.Count == 5, "the top ranked are not listed");
 			Assert.Equal(new[] { "Orrin", "Tamsin", "Ysolde", "Brannoc" }, leaders.TopRanked.Items.Take(4).Select(a => a.Name));
 			ItemsPlay.Press("LeadersScreenContext.SelectTopRated");
+			// The other tab, chosen while the list is still being revealed, and back.
+			ItemsPlay.Until(() => leaders.TopRated.Count > 0, "the top rated are not listed");
+			ItemsPlay.Press("LeadersScreenContext.SelectTopRanked");
+			ItemsPlay.Press("LeadersScreenContext.SelectTopRated");
 			ItemsPlay.Until(() => leaders.TopRated.Count == 5, "the top rated are not listed");
 		}
 

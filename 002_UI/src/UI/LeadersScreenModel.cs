@@ -32,9 +32,11 @@ namespace UI
 
         List<AllyContext> _topRanked = new List<AllyContext> ();
         private bool _refreshingTopRanked;
+        private bool _topRankedRevealed;
 
         List<AllyContext> _topRated = new List<AllyContext> ();
         private bool _refreshingTopRated;
+        private bool _topRatedRevealed;
 
         private bool IsInTopRankedTab
         {
@@ -220,9 +222,13 @@ namespace UI
             ScrollToTop (TopRankedScrollView);
 
             // A list is only requested once. If a request is in flight or the list is already
-            // loaded, only the scroll reset happens.
+            // loaded, only the scroll reset happens, plus a restart of an unfinished reveal.
             if (_refreshingTopRanked || _topRanked.Count > 0)
             {
+                if (!_refreshingTopRanked && !_topRankedRevealed)
+                {
+                    StartCoroutine("UpdateTopRankedTabRoutine");
+                }
                 return;
             }
 
@@ -275,6 +281,7 @@ namespace UI
         private System.Collections.IEnumerator UpdateTopRankedTabRoutine()
         {
             Context.TopRanked.Clear ();
+            _topRankedRevealed = false;
 
             var wait = new WaitForSeconds(DelayBetweenItems);
             foreach (AllyContext context in _topRanked)
@@ -282,6 +289,7 @@ namespace UI
                 Context.TopRanked.Add (context);
                 yield return wait;
             }
+            _topRankedRevealed = true;
         }
 
         #endregion Top Ranked
@@ -294,6 +302,10 @@ namespace UI
 
             if (_refreshingTopRated || _topRated.Count > 0)
             {
+                if (!_refreshingTopRated && !_topRatedRevealed)
+                {
+                    StartCoroutine("UpdateTopRatedTabRoutine");
+                }
                 return;
             }
 
@@ -336,6 +348,7 @@ namespace UI
         private System.Collections.IEnumerator UpdateTopRatedTabRoutine()
         {
             Context.TopRated.Clear ();
+            _topRatedRevealed = false;
 
             var wait = new WaitForSeconds(DelayBetweenItems);
             foreach (AllyContext context in _topRated)
@@ -343,6 +356,7 @@ namespace UI
                 Context.TopRated.Add (context);
                 yield return wait;
             }
+            _topRatedRevealed = true;
         }
 
         #endregion Top Rated

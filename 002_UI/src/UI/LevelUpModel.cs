@@ -33,6 +33,9 @@ namespace UI
 
 		private int upgradesEarned;
 		private int unlocksEarned;
+
+		private bool shareAlertHandlersAdded;
+		private bool shareAlertShowing;
 		
 		public LevelUpModel() : base()
 		{
@@ -97,10 +100,15 @@ namespace UI
 						PersistentSingleton<FacebookManager>.Instance.Logout();
 						
 						Singleton<DialogManager>.Instance.BringForward();
-						Singleton<DialogManager>.Instance.ButtonClickedEvent +=
-							(button) => OnShareAlertComplete();
-						Singleton<DialogManager>.Instance.CancelledEvent +=
-							OnShareAlertComplete;
+						if (!shareAlertHandlersAdded)
+						{
+							Singleton<DialogManager>.Instance.ButtonClickedEvent +=
+								(button) => OnShareAlertComplete();
+							Singleton<DialogManager>.Instance.CancelledEvent +=
+								OnShareAlertComplete;
+							shareAlertHandlersAdded = true;
+						}
+						shareAlertShowing = true;
 						
 						DialogManager.ShowLocalizedAlert(
 							"LevelUpShareFacebookFailedTitle",
@@ -166,6 +174,11 @@ namespace UI
 
 		private void OnShareAlertComplete()
 		{
+			if (!shareAlertShowing)
+			{
+				return;
+			}
+			shareAlertShowing = false;
 			Singleton<DialogManager>.Instance.SendBack();
 		}
 

@@ -167,6 +167,7 @@ namespace UI
             _okAction = okAction;
             _cancelAction = cancelAction;
             _opponent = opponent;
+            _ally = null;
 
             // Configure context
             Context.Location = locationContext;
@@ -755,6 +756,10 @@ namespace UI
                 {
                     ApplyPutItemResult(item, task.Result);
                 }
+                else
+                {
+                    SetItemEquipping(item, false);
+                }
             });
         }
 
@@ -792,6 +797,10 @@ namespace UI
                 if (task.IsSuccess)
                 {
                     ApplyRemoveItemResult(item, task.Result);
+                }
+                else
+                {
+                    SetItemRemoving(item, false);
                 }
             });
         }

@@ -81,6 +81,7 @@ namespace UI
             _location = locationContext.Location;
             _okAction = okAction;
             _cancelAction = cancelAction;
+            _ally = null;
             Context.Location = locationContext;
             Context.CanUseAlly = locationContext.CanUseAlly;
             // The ally text follows the location here and may be replaced when story characters
@@ -477,11 +478,14 @@ namespace UI
             PlayerService.PutItem(data).ContinueWith(task =>
             {
                 SetBusy(false);
+                // On failure the global busy flag and the item context are both cleared.
                 if (task.IsSuccess)
                 {
-                    // On failure only the global busy flag is cleared; the item context stays
-                    // marked equipping.
                     ApplyPutItemResult(item, task.Result);
+                }
+                else
+                {
+                    SetItemEquipping(item, false);
                 }
             });
         }
@@ -513,6 +517,10 @@ namespace UI
                 if (task.IsSuccess)
                 {
                     ApplyRemoveItemResult(item, task.Result);
+                }
+                else
+                {
+                    SetItemRemoving(item, false);
                 }
             });
         }

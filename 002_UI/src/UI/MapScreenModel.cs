@@ -439,6 +439,8 @@ namespace UI
 				this.Context.LoadingDungeon = false;
 				if (task.IsFaulted)
 				{
+					locationContext.Busy = false;
+					locationContext.Enabled = true;
 					return;
 				}
 				UICamera.onCustomInput = null;

@@ -81,6 +81,8 @@ namespace UI
                     CurrencySprite = Sprites.GetCurrencySprite(price.currency.currency);
                     break;
                 case Price.Type.IAP:
+                    if (LCDManager.Instance.Bundles == null || !LCDManager.Instance.Bundles.ContainsKey(price.sku))
+                        break;
                     VCBundle bundle = LCDManager.Instance.Bundles[price.sku];
                     Cost            = bundle.price;
                     Value           = bundle.displayPrice;

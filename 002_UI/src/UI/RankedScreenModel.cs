@@ -554,6 +554,10 @@ namespace UI
                 PersistentSingleton<ServiceManager>.Instance.League.Leaderboard(local.LeagueId).ContinueWith(t =>
                 {
                     _refreshingLeaderboard = false;
+
+                    if (t.IsFaulted) {
+                        return;
+                    }
                     
                     foreach (AllyContext previous in _leaderboard) {
                         UnregisterLeaderboardContext(previous);

@@ -203,6 +203,7 @@ namespace UI
         private void UpdateEnergyContext()
         {
             var player = PlayerManager.Instance.LocalPlayer;
+            if (player == null) { return; }
 
             var energyCurrency = player.Energy;
             Context.EnergyCurrency = energyCurrency;

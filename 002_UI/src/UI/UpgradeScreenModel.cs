@@ -494,6 +494,16 @@ namespace UI
             // Stops the upgrade sequence and any substance reveal still running.
             this.StopAllCoroutines();
 
+            if (this.Context.Upgrading)
+            {
+                UnityEngine.Time.timeScale = 1;
+            }
+
+            if (_busy)
+            {
+                this.SetBusy(false);
+            }
+
             this.Context.Upgrading = false;
             this.Selected = null;
         }

@@ -41,6 +41,9 @@ public class VisibilityBinding : NguiVisibilityBinding {
 		} else if (Visible) {
 			// Hide GameObject after delay.
 			Foundation.TaskManager.StartRoutine(DelayedHide());
+		} else {
+			// Already hidden, drop any pending delayed show.
+			_scheduledTime = 0f;
 		}
 	}
 	

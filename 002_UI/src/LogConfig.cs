@@ -20,10 +20,10 @@ public class LogConfig : JsonSerializable
     public void FromJson(string json)
     {
         var data = JsonMapper.ToObject(json);
-        if(data["Url"] != null)             { Url = (string)(data["Url"]); }
-        if(data["RemoteEnabled"] != null)   { RemoteEnabled = (bool)(data["RemoteEnabled"]); }
-        if(data["IncludeFilter"] != null)   { IncludeFilter = (string)(data["IncludeFilter"]); }
-        if(data["ExcludeFilter"] != null)   { ExcludeFilter = (string)(data["ExcludeFilter"]); }
+        if(data.ContainsKey("Url") && data["Url"] != null)                       { Url = (string)(data["Url"]); }
+        if(data.ContainsKey("RemoteEnabled") && data["RemoteEnabled"] != null)   { RemoteEnabled = (bool)(data["RemoteEnabled"]); }
+        if(data.ContainsKey("IncludeFilter") && data["IncludeFilter"] != null)   { IncludeFilter = (string)(data["IncludeFilter"]); }
+        if(data.ContainsKey("ExcludeFilter") && data["ExcludeFilter"] != null)   { ExcludeFilter = (string)(data["ExcludeFilter"]); }
 
         Loaded = true;
     }

@@ -32,8 +32,8 @@ public class ServerRegion : JsonSerializable
 		var jsonData = JsonMapper.ToObject(json);
 		// A field is overwritten only when its value is non-null, so null entries keep the current
 		// values.
-		if (jsonData["Name"] != null) Name = (string)jsonData["Name"];
-		if (jsonData["MasterServerAddress"] != null) MasterServerAddress = (string)jsonData["MasterServerAddress"];
-		if (jsonData["Port"] != null) Port = (int)jsonData["Port"];
+		if (jsonData.ContainsKey("Name") && jsonData["Name"] != null) Name = (string)jsonData["Name"];
+		if (jsonData.ContainsKey("MasterServerAddress") && jsonData["MasterServerAddress"] != null) MasterServerAddress = (string)jsonData["MasterServerAddress"];
+		if (jsonData.ContainsKey("Port") && jsonData["Port"] != null) Port = (int)jsonData["Port"];
 	}
 }

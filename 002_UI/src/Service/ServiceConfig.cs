@@ -23,11 +23,11 @@ namespace Service {
     public void FromJson(string json) {
       JsonData data = JsonMapper.ToObject(json);
       
-      if(data["Url"] != null) {
+      if(data.ContainsKey("Url") && data["Url"] != null) {
         Url = (string)data["Url"];
       }
       
-      if(data["SandboxUrl"] != null) {
+      if(data.ContainsKey("SandboxUrl") && data["SandboxUrl"] != null) {
         SandboxUrl = (string)data["SandboxUrl"];
       }
 

@@ -207,7 +207,7 @@ namespace UI
 				// space, then into Backdrop's local space as ZoomTo expects.
 				Vector3 position = UICamera.currentCamera.ViewportToWorldPoint(Vector2.one * 0.5f);
 				Vector3 p = this.Backdrop.transform.InverseTransformPoint(position);
-				this.ZoomTo(p, 0.7f, 0.4f, 0f);
+				this.ZoomTo(p, ZoomOutFromRegionScale, 0.4f, 0f);
 				return;
 			}
 			Singleton<UIController>.Instance.Back();
@@ -370,7 +370,7 @@ namespace UI
 				return;
 			}
 			this._location = location;
-			this.ZoomTo(this._location.Position, 2f, 0.4f, 0f);
+			this.ZoomTo(this._location.Position, ZoomInToDungeonScale, ZoomInToDungeonDuration, 0f);
 			MapLocationContext locationContext = this.Context.Region.GetLocationContext(location);
 			LocationInfoDialogModel.Show(this.LocationInfoDialog, locationContext, new Action<Maps.MapLocationModel>(this.OpenEnterDialog), null);
 			// Each info or enter dialog subscribes this handler; the handler unsubscribes itself
@@ -393,7 +393,7 @@ namespace UI
 		{
 			Singleton<DialogManager>.Instance.Closed += new Action<DialogModel>(this.OnLocationDialogClosed);
 			// Zooms to the _location stored by OpenDungeon, not to the argument.
-			this.ZoomTo(this._location.Position, 2f, 0.4f, 0f);
+			this.ZoomTo(this._location.Position, ZoomInToDungeonScale, ZoomInToDungeonDuration, 0f);
 			MapLocationContext locationContext = this.Context.Region.GetLocationContext(location);
 			// The enter dialog's second action re-enters OpenDungeon, which shows the info dialog
 			// again.
@@ -402,7 +402,7 @@ namespace UI
 
 		private void OnLocationDialogClosed(DialogModel model)
 		{
-			this.ZoomTo(this._location.Position, 0.75f, 0.3f, 0f);
+			this.ZoomTo(this._location.Position, DefaultZoomLevel, ZoomOutFromDungeonDuration, 0f);
 			Singleton<DialogManager>.Instance.Closed -= new Action<DialogModel>(this.OnLocationDialogClosed);
 		}
 
@@ -417,7 +417,7 @@ namespace UI
 			{
 				return;
 			}
-			this.ZoomTo(location.Position, 0.75f, 0.3f, 0f);
+			this.ZoomTo(location.Position, DefaultZoomLevel, ZoomOutFromDungeonDuration, 0f);
 			Player localPlayer = PersistentSingleton<PlayerManager>.Instance.LocalPlayer;
 			if (!localPlayer.CanAfford(location.Cost))
 			{
@@ -481,11 +481,11 @@ namespace UI
 			// and a further 0.4 s cover the region swap.
 			if (from != null)
 			{
-				yield return new WaitForSeconds(0.4f);
+				yield return new WaitForSeconds(ZoomInToRegionDelay);
 			}
 			if (from != null)
 			{
-				this.ZoomTo(from.Position, 3f, 0.4f, 0f);
+				this.ZoomTo(from.Position, ZoomInToRegionScale, ZoomInToRegionDuration, 0f);
 			}
 			Singleton<FlashManager>.Instance.AlphaFlash(Color.black, 0.8f, null);
 			yield return new WaitForSeconds(0.4f);
@@ -513,7 +513,7 @@ namespace UI
 		private IEnumerator RevealLocations()
 		{
 			EZData.Collection<MapLocationContext> locations = this.Context.Region.Locations;
-			WaitForSeconds interval = new WaitForSeconds(0.05f);
+			WaitForSeconds interval = new WaitForSeconds(DelayBetweenItems);
 			// The first pass shows only completed and current locations; the second reveals the
 			// rest one at a time, every 0.05 s.
 			foreach (MapLocationContext next in locations.Items)
@@ -558,7 +558,7 @@ namespace UI
 			this.CenterOn(last);
 			this.Context.Region.Player.Position = last.Position;
 			this.SetBlocked(true);
-			yield return new WaitForSeconds(2f);
+			yield return new WaitForSeconds(MoveToNextDungeonDelay);
 			Maps.MapLocationModel current = region.CurrentLocation;
 			Vector3 target = this.GetScrollPosition(current);
 			// The scroll view springs to the current location while the player marker eases from
@@ -567,7 +567,7 @@ namespace UI
 			Vector3 p = last.Position;
 			Vector3 to = current.Position;
 			Vector3 velocity = Vector3.zero;
-			float end = Time.time + 3f;
+			float end = Time.time + MoveToNextDungeonDuration;
 			while (Time.time < end)
 			{
 				p = Vector3.SmoothDamp(p, to, ref velocity, 1f);
@@ -644,38 +644,36 @@ namespace UI
 				this._pinchLastDistance = 0f;
 				return false;
 			}
-			Touch touch = Input.GetTouch(0);
-			Touch touch2 = Input.GetTouch(1);
-			bool flag = touch.phase == TouchPhase.Moved && touch2.phase == TouchPhase.Moved;
-			Vector2 position = touch.position;
-			Vector2 position2 = touch2.position;
+			Touch firstTouch = Input.GetTouch(0);
+			Touch secondTouch = Input.GetTouch(1);
+			bool bothMoved = firstTouch.phase == TouchPhase.Moved && secondTouch.phase == TouchPhase.Moved;
+			Vector2 firstPosition = firstTouch.position;
+			Vector2 secondPosition = secondTouch.position;
 			// Finger distance is measured as a share of the longer screen side. On a 1080x1920
 			// screen, fingers 540 px apart give 540 / 1920 = 0.28125.
-			float num = (float)Mathf.Max(Screen.width, Screen.height);
-			Vector2 b = position2 - position;
-			float num2 = b.magnitude / num;
-			float num3 = num2 - this._pinchLastDistance;
-			bool flag2 = this._pinchLastDistance <= 0f;
-			Vector2 v = (position + position2) * 0.5f;
-			this._pinchLastDistance = num2;
+			float screenSize = Mathf.Max(Screen.width, Screen.height);
+			float distance = (secondPosition - firstPosition).magnitude / screenSize;
+			float change = distance - this._pinchLastDistance;
+			bool pinchStarts = this._pinchLastDistance <= 0f;
+			Vector2 midpoint = (firstPosition + secondPosition) * 0.5f;
+			this._pinchLastDistance = distance;
 			// On the first frame of a pinch, Root's pivot moves to the midpoint between the
 			// fingers and Backdrop is put back at its world position. Scaling then zooms around
 			// the fingers without the map jumping.
-			if (flag2)
+			if (pinchStarts)
 			{
-				Vector3 position3 = UICamera.currentCamera.ScreenToWorldPoint(v);
-				Vector3 position4 = this.Backdrop.transform.position;
-				this.Root.transform.position = position3;
-				this.Backdrop.transform.position = position4;
+				Vector3 pivot = UICamera.currentCamera.ScreenToWorldPoint(midpoint);
+				Vector3 backdropPosition = this.Backdrop.transform.position;
+				this.Root.transform.position = pivot;
+				this.Backdrop.transform.position = backdropPosition;
 			}
 			// Zoom changes only when both fingers moved and the distance changed by more than
-			// 0.005. The change is added 1:1 to the scale and clamped to ZoomLimits, e.g. 0.75 +
-			// 0.1 = 0.85.
-			if (flag && Mathf.Abs(num3) > 0.005f)
+			// PinchZoomThreshold. The change times PinchZoomScale is added to the scale and
+			// clamped to ZoomLimits, e.g. 0.75 + 0.1 = 0.85.
+			if (bothMoved && Mathf.Abs(change) > PinchZoomThreshold)
 			{
-				float num4 = this.ZoomFactor;
-				num4 = Mathf.Clamp(num4 + num3 * 1f, MapScreenModel.ZoomLimits.x, MapScreenModel.ZoomLimits.y);
-				this.Root.transform.localScale = Vector3.one * num4;
+				float zoom = Mathf.Clamp(this.ZoomFactor + change * PinchZoomScale, MapScreenModel.ZoomLimits.x, MapScreenModel.ZoomLimits.y);
+				this.Root.transform.localScale = Vector3.one * zoom;
 			}
 			this.ScrollView.InvalidateBounds();
 			this.ScrollView.RestrictWithinBounds(true);
@@ -686,10 +684,10 @@ namespace UI
 		{
 			// Same pivot move as in pinch: p is in Backdrop's local space, Root moves onto it and
 			// Backdrop is restored, so the tween scales around p.
-			Vector3 position = this.Backdrop.transform.position;
-			Vector3 position2 = this.Backdrop.transform.TransformPoint(p);
-			this.Root.transform.position = position2;
-			this.Backdrop.transform.position = position;
+			Vector3 backdropPosition = this.Backdrop.transform.position;
+			Vector3 pivot = this.Backdrop.transform.TransformPoint(p);
+			this.Root.transform.position = pivot;
+			this.Backdrop.transform.position = backdropPosition;
 			this._zoomTween = TweenScale.Begin(this.Root, duration, Vector3.one * scale);
 			this._zoomTween.duration = duration;
 			this._zoomTween.delay = delay;
@@ -705,7 +703,7 @@ namespace UI
 			}
 			this.Root.transform.localPosition = Vector3.zero;
 			this.Backdrop.transform.localPosition = Vector3.zero;
-			this.Root.transform.localScale = Vector3.one * 0.75f;
+			this.Root.transform.localScale = Vector3.one * DefaultZoomLevel;
 		}
 	}
 }

@@ -52,23 +52,23 @@ public class DragRotate : MonoBehaviour
 	private void Update()
 	{
 		// Frame length at the target rate, at least 0.01 s; an unset rate of -1 gives 0.01. At 60
-		// fps a 0.033 s frame makes num2 about 2.
-		float num = Mathf.Max(0.01f, 1f / (float)Application.targetFrameRate);
-		float num2 = Time.deltaTime / num;
-		float num3 = _delta.x / (float)Screen.width * num2;
-		float num4 = _delta.y / (float)Screen.height * num2;
-		float num5 = num3 * Scale.x + num4 * Scale.y;
+		// fps a 0.033 s frame makes frames about 2.
+		float frameLength = Mathf.Max(0.01f, 1f / Application.targetFrameRate);
+		float frames = Time.deltaTime / frameLength;
+		float dragX = _delta.x / Screen.width * frames;
+		float dragY = _delta.y / Screen.height * frames;
+		float drag = dragX * Scale.x + dragY * Scale.y;
 		// Caps rotation in degrees per frame. With MaxSpeed 30 at 0.033 s this is about 1 degree.
-		float num6 = MaxSpeed * Time.deltaTime;
-		float angle = Mathf.Clamp(num5, -num6, num6);
+		float maxAngle = MaxSpeed * Time.deltaTime;
+		float angle = Mathf.Clamp(drag, -maxAngle, maxAngle);
 		Target.Rotate(Axis, angle);
 		// Smoothed twice, quickly and then over SmoothTime, so rotation eases in and coasts after
 		// release.
 		_dragDelta = Vector3.SmoothDamp(_dragDelta, _lastDelta, ref _dragVelocity, 0.05f);
 		_delta = Vector3.SmoothDamp(_delta, _dragDelta, ref _velocity, SmoothTime);
 		// Full volume once the angle reaches half the cap.
-		float volume = Mathf.Clamp01(Mathf.Abs(num5 * 2f) / num6);
-		if ((bool)_audioSource)
+		float volume = Mathf.Clamp01(Mathf.Abs(drag * 2f) / maxAngle);
+		if (_audioSource)
 		{
 			UpdateAudio(volume);
 		}

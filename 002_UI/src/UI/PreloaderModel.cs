@@ -65,7 +65,7 @@ namespace UI
 			Context.LoadingMessage = Localization.Get("PreloaderLoadingInitial");
 			Context.LoadingMessage = Localization.Get("PreloaderLoadingContent");
 			Service.ContentManager content = PersistentSingleton<Service.ContentManager>.Instance;
-			float timeout = Time.time + 30f;
+			float timeout = Time.time + ContentLoadTimeout;
 			while (!content.Loaded)
 			{
 				// An outdated client leaves here for the update dialog, which ends in a reload.
@@ -81,7 +81,7 @@ namespace UI
 					yield return StartCoroutine(ErrorRoutine("PreloaderErrorContentTimeoutTitle", "PreloaderErrorContentTimeoutMessage"));
 					yield break;
 				}
-				Context.LoadingFraction = ProgressEstimate(loadStartTime, 5f);
+				Context.LoadingFraction = ProgressEstimate(loadStartTime, LoadingHalfLifeContent);
 				yield return null;
 			}
 			yield return StartCoroutine(DownloadContentRoutine());
@@ -148,7 +148,7 @@ namespace UI
 			BundleManager bundles = PersistentSingleton<BundleManager>.Instance;
 			// The download's own progress message replaces the current one only after 3 seconds,
 			// so short downloads keep the content message.
-			float progressTime = Time.time + 3f;
+			float progressTime = Time.time + ContentLoadProgressDelay;
 			bool checkedStorage = false;
 			while (bundles.Loading)
 			{
@@ -179,7 +179,7 @@ namespace UI
 		{
 			// This only warns. The download continues whatever the answer.
 			ulong free = DeviceStorage.GetFreeSpace();
-			ulong needed = (ulong)Service.ContentManager.GetIntConstant("CONTENT_MIN_DEVICE_STORAGE", 536870912);
+			ulong needed = (ulong)Service.ContentManager.GetIntConstant("CONTENT_MIN_DEVICE_STORAGE", ContentMinDeviceStorage);
 			bool warning = Service.ContentManager.GetBoolConstant("CONTENT_STORAGE_WARNING", true);
 			// A reported free space of zero skips the check entirely, with no log or warning.
 			if (free <= 0)
@@ -214,7 +214,7 @@ namespace UI
 				float start = Time.realtimeSinceStartup;
 				while (!lcdReady.IsCompleted)
 				{
-					Context.LoadingFraction = ProgressEstimate(start, 3f);
+					Context.LoadingFraction = ProgressEstimate(start, LoadingHalfLifeLcd);
 					yield return null;
 				}
 				if (lcdReady.IsSuccess)
@@ -251,7 +251,7 @@ namespace UI
 		private IEnumerator LoadSceneRoutine()
 		{
 			Debug.Log("PreloaderModel.LoadSceneRoutine(): Loading game scene..");
-			float timeout = Time.time + 30f;
+			float timeout = Time.time + ContentSceneTimeout;
 			Context.LoadingMessage = Localization.Get("PreloaderLoadingScene");
 			// Scene choice is left to SceneManager. This only waits up to 30 seconds for the scene
 			// to load.
@@ -316,7 +316,7 @@ namespace UI
 			Debug.Log("PreloaderModel.ClientUpdateRoutine(): Reloading client.");
 			Context.LoadingMessage = Localization.Get("PreloaderRetrying");
 			// Reloads whether or not a URL was opened, so the update check runs again on return.
-			yield return new WaitForSeconds(2f);
+			yield return new WaitForSeconds(UpdateReloadDelay);
 			Retry();
 		}
 		private IEnumerator WarningRoutine(string title, string message, string ok)
@@ -340,7 +340,7 @@ namespace UI
 				yield return null;
 			}
 			Context.LoadingMessage = Localization.Get("PreloaderRetrying");
-			yield return new WaitForSeconds(2f);
+			yield return new WaitForSeconds(ErrorReloadDelay);
 			Retry();
 		}
 		/// <summary>

@@ -361,7 +361,7 @@ namespace UI {
         
         public bool Visible {
             get { return VisibleProperty.GetValue(); }
-            set { VisibleProperty.SetValue((bool)value); }
+            set { VisibleProperty.SetValue(value); }
         }
         #endregion        
                 
@@ -374,7 +374,7 @@ namespace UI {
         
         public string MainButtonLabel {
             get { return MainButtonLabelProperty.GetValue(); }
-            set { MainButtonLabelProperty.SetValue((string)value); }
+            set { MainButtonLabelProperty.SetValue(value); }
         }
         #endregion   
 
@@ -395,7 +395,7 @@ namespace UI {
         
         public bool CharacterSwitchable {
             get { return CharacterSwitchableProperty.GetValue(); }
-            set { CharacterSwitchableProperty.SetValue((bool)value); }
+            set { CharacterSwitchableProperty.SetValue(value); }
         }
         #endregion        
 
@@ -416,7 +416,7 @@ namespace UI {
         
         public bool HasSelected {
             get { return HasSelectedProperty.GetValue(); }
-            set { HasSelectedProperty.SetValue((bool)value); }
+            set { HasSelectedProperty.SetValue(value); }
         }
         #endregion        
 

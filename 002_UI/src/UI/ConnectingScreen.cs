@@ -142,7 +142,7 @@ namespace UI {
         
         public bool Busy {
             get { return BusyProperty.GetValue(); }
-            set { BusyProperty.SetValue((bool)value); }
+            set { BusyProperty.SetValue(value); }
         }
         #endregion        
                 
@@ -155,7 +155,7 @@ namespace UI {
         
         public string Message {
             get { return MessageProperty.GetValue(); }
-            set { MessageProperty.SetValue((string)value); }
+            set { MessageProperty.SetValue(value); }
         }
         #endregion   
     }

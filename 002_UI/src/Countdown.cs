@@ -59,11 +59,11 @@ public class Countdown
 	{
 		if (!Complete)
 		{
-			float num = Time.realtimeSinceStartup - lastTime;
+			float elapsed = Time.realtimeSinceStartup - lastTime;
 			lastTime = Time.realtimeSinceStartup;
 			if (!paused)
 			{
-				currentTime -= num;
+				currentTime -= elapsed;
 			}
 			if (currentTime <= 0f && !Complete && !paused)
 			{

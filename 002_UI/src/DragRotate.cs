@@ -79,8 +79,7 @@ public class DragRotate : MonoBehaviour
 	private void UpdateAudio(float volume)
 	{
 		// Sound plays while the smoothed drag is still moving and stops otherwise.
-		bool flag = _delta.magnitude > 0.01f;
-		if (flag)
+		if (_delta.magnitude > 0.01f)
 		{
 			_audioSource.volume = volume;
 			if (!_audioSource.isPlaying)

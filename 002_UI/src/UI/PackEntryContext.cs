@@ -344,14 +344,14 @@ namespace UI
 		/// </summary>
 		public void Load()
 		{
-			if (!(Icon != null))
+			if (Icon == null)
 			{
 				// The player entry's icon id takes priority over the catalog one. An id of 0 means
 				// no icon, and nothing is requested.
-				int num = ((_playerEntry != null) ? _playerEntry.IconId : _entry.iconId);
-				if (num != 0)
+				int iconId = _playerEntry != null ? _playerEntry.IconId : _entry.iconId;
+				if (iconId != 0)
 				{
-					Assets.AssetManager.LoadIdAs<ItemIcon>(num).ContinueWith(delegate(Foundation.Task<ItemIcon> t)
+					Assets.AssetManager.LoadIdAs<ItemIcon>(iconId).ContinueWith(delegate(Foundation.Task<ItemIcon> t)
 					{
 						if (t.Result != null)
 						{

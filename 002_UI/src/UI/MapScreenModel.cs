@@ -516,15 +516,15 @@ namespace UI
 			WaitForSeconds interval = new WaitForSeconds(DelayBetweenItems);
 			// The first pass shows only completed and current locations; the second reveals the
 			// rest one at a time, every 0.05 s.
-			foreach (MapLocationContext next in locations.Items)
+			foreach (MapLocationContext location in locations.Items)
 			{
-				next.Visible = (next.Completed || next.Current);
+				location.Visible = (location.Completed || location.Current);
 			}
-			foreach (MapLocationContext next2 in locations.Items)
+			foreach (MapLocationContext location in locations.Items)
 			{
-				if (!next2.Visible)
+				if (!location.Visible)
 				{
-					next2.Visible = true;
+					location.Visible = true;
 					yield return interval;
 				}
 			}
@@ -541,9 +541,9 @@ namespace UI
 				if (this.Context.Region != null)
 				{
 					EZData.Collection<MapLocationContext> locations = this.Context.Region.Locations;
-					foreach (MapLocationContext next in locations.Items)
+					foreach (MapLocationContext location in locations.Items)
 					{
-						next.UpdateTimes();
+						location.UpdateTimes();
 					}
 				}
 			}

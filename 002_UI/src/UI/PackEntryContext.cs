@@ -266,21 +266,21 @@ namespace UI
 			RarityColor = Colors.GetRarityColor(entry.Rarity);
 			// This is the same object as _entry. Currency fields come from the proto entry, not
 			// from the player entry's data.
-			Proto.PackEntry entry2 = entry.Entry;
-			HasCurrency = entry2.rewardType == Proto.PackEntry.RewardType.Currency;
+			Proto.PackEntry protoEntry = entry.Entry;
+			HasCurrency = protoEntry.rewardType == Proto.PackEntry.RewardType.Currency;
 			// Min and max share one currency and differ only in quantity bounds. For example, a
 			// quantity of 10..50 shows as two amounts in the same currency.
 			if (HasCurrency)
 			{
 				CurrencyMin = new CurrencyAmountContext(new CurrencyAmount
 				{
-					currency = entry2.currency,
-					value = entry2.quantity.min
+					currency = protoEntry.currency,
+					value = protoEntry.quantity.min
 				});
 				CurrencyMax = new CurrencyAmountContext(new CurrencyAmount
 				{
-					currency = entry2.currency,
-					value = entry2.quantity.max
+					currency = protoEntry.currency,
+					value = protoEntry.quantity.max
 				});
 			}
 		}

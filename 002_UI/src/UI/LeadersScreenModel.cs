@@ -32,11 +32,9 @@ namespace UI
 
         List<AllyContext> _topRanked = new List<AllyContext> ();
         private bool _refreshingTopRanked;
-        private bool _topRankedRevealed;
 
         List<AllyContext> _topRated = new List<AllyContext> ();
         private bool _refreshingTopRated;
-        private bool _topRatedRevealed;
 
         private bool IsInTopRankedTab
         {
@@ -225,7 +223,7 @@ namespace UI
             // loaded, only the scroll reset happens, plus a restart of an unfinished reveal.
             if (_refreshingTopRanked || _topRanked.Count > 0)
             {
-                if (!_refreshingTopRanked && !_topRankedRevealed)
+                if (!_refreshingTopRanked && Context.TopRanked.Count < _topRanked.Count)
                 {
                     StartCoroutine("UpdateTopRankedTabRoutine");
                 }
@@ -281,7 +279,6 @@ namespace UI
         private System.Collections.IEnumerator UpdateTopRankedTabRoutine()
         {
             Context.TopRanked.Clear ();
-            _topRankedRevealed = false;
 
             var wait = new WaitForSeconds(DelayBetweenItems);
             foreach (AllyContext context in _topRanked)
@@ -289,7 +286,6 @@ namespace UI
                 Context.TopRanked.Add (context);
                 yield return wait;
             }
-            _topRankedRevealed = true;
         }
 
         #endregion Top Ranked
@@ -302,7 +298,7 @@ namespace UI
 
             if (_refreshingTopRated || _topRated.Count > 0)
             {
-                if (!_refreshingTopRated && !_topRatedRevealed)
+                if (!_refreshingTopRated && Context.TopRated.Count < _topRated.Count)
                 {
                     StartCoroutine("UpdateTopRatedTabRoutine");
                 }
@@ -348,7 +344,6 @@ namespace UI
         private System.Collections.IEnumerator UpdateTopRatedTabRoutine()
         {
             Context.TopRated.Clear ();
-            _topRatedRevealed = false;
 
             var wait = new WaitForSeconds(DelayBetweenItems);
             foreach (AllyContext context in _topRated)
@@ -356,7 +351,6 @@ namespace UI
                 Context.TopRated.Add (context);
                 yield return wait;
             }
-            _topRatedRevealed = true;
         }
 
         #endregion Top Rated

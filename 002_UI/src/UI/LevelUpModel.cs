@@ -33,9 +33,6 @@ namespace UI
 
 		private int upgradesEarned;
 		private int unlocksEarned;
-
-		private bool shareAlertHandlersAdded;
-		private bool shareAlertShowing;
 		
 		public LevelUpModel() : base()
 		{
@@ -100,15 +97,10 @@ namespace UI
 						PersistentSingleton<FacebookManager>.Instance.Logout();
 						
 						Singleton<DialogManager>.Instance.BringForward();
-						if (!shareAlertHandlersAdded)
-						{
-							Singleton<DialogManager>.Instance.ButtonClickedEvent +=
-								(button) => OnShareAlertComplete();
-							Singleton<DialogManager>.Instance.CancelledEvent +=
-								OnShareAlertComplete;
-							shareAlertHandlersAdded = true;
-						}
-						shareAlertShowing = true;
+						Singleton<DialogManager>.Instance.ButtonClickedEvent +=
+							OnShareAlertClicked;
+						Singleton<DialogManager>.Instance.CancelledEvent +=
+							OnShareAlertComplete;
 						
 						DialogManager.ShowLocalizedAlert(
 							"LevelUpShareFacebookFailedTitle",
@@ -172,13 +164,16 @@ namespace UI
 			}
 		}
 
+		private void OnShareAlertClicked(string button)
+		{
+			OnShareAlertComplete();
+		}
+
 		private void OnShareAlertComplete()
 		{
-			if (!shareAlertShowing)
-			{
-				return;
-			}
-			shareAlertShowing = false;
+			// Both handlers are removed, so one answer to the alert sends the dialogs back once.
+			Singleton<DialogManager>.Instance.ButtonClickedEvent -= OnShareAlertClicked;
+			Singleton<DialogManager>.Instance.CancelledEvent -= OnShareAlertComplete;
 			Singleton<DialogManager>.Instance.SendBack();
 		}
 

@@ -472,13 +472,19 @@ namespace Game.Tests
 			ItemsPlay.Until(() => Hero.Health > health, "the potion did not heal");
 			Assert.Equal(SimulationCommand.Type.CONSUME_ITEM, Manager.Simulator.Turns.GetPlayerCommands(Manager.LeftPlayer.Id).Single().type);
 			Host.Game.Press("PotionContext.Click");
-			Assert.False(potion.UseFailed);
 			ItemsPlay.Until(() => potion.Quantity == 1, "the second potion was not drunk");
+			Host.Game.Press("PotionContext.Click");
+			ItemsPlay.Until(() => potion.Quantity == 0, "the last potion was not drunk");
+			Assert.False(potion.UseFailed);
+			Host.Game.Press("PotionContext.Click");
+			Assert.True(potion.UseFailed);
 
 			// The rooms' commands go to the server with the victory, and it takes the potions drunk out of the slot.
 			PlayToVictory();
 			int looted = Manager.DungeonResult.rewards.Where(r => r.type == PlayerReward.Type.ITEM && r.item.modelId == potion.Item.Model.id).Sum(r => r.item.quantity);
-			Assert.Equal(3 - 2 + looted, ItemsPlay.ServerPlayer(_fixture).equipped.Single(p => p.item.modelId == potion.Item.Model.id).item.quantity);
+			Proto.Player server = ItemsPlay.ServerPlayer(_fixture);
+			Assert.DoesNotContain(server.equipped, p => p.item.modelId == potion.Item.Model.id);
+			Assert.Equal(looted, server.inventory.Where(i => i.modelId == potion.Item.Model.id).Sum(i => i.quantity));
 		}
 
 		[Fact]

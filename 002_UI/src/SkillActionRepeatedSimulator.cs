@@ -67,6 +67,8 @@ public class SkillActionRepeatedSimulator : SkillActionSimulator
 				ApplyDamage(); break;
 			case Proto.SkillActionRepeated.Type.Heal:
 				ApplyHeal(); break;
+			case Proto.SkillActionRepeated.Type.HealPerInterval:
+				ApplyHealPercent(); break;
             case Proto.SkillActionRepeated.Type.DefensePerInterval:
 				ApplyDefense(); break;
 		}
@@ -89,6 +91,13 @@ public class SkillActionRepeatedSimulator : SkillActionSimulator
 		var heal = RepeatedModel.Value.Sample(random);
         heal *= Phase.Skill.PowerMultiplier;
 		target.Heal(heal);
+	}
+	
+	private void ApplyHealPercent()
+	{
+		var healPercent = RepeatedModel.Value.Sample(random);
+		// Percent of the target's base Hp, as for the instant kind.
+		target.Heal((healPercent / 100) * target.Model.Hp);
 	}
 	
 	private void ApplyDefense()

@@ -172,6 +172,7 @@ namespace Game.Tests
 		public void ClearingARoomWalksOnToTheNextWithTheRoomsLoot()
 		{
 			EnterDungeon();
+			int rightPlayerHandlers = Handlers(Manager, "RightPlayerChangedEvent");
 			FightRoom();
 			ItemsPlay.Until(() => Manager.Dungeon.Room.Model.Id == SecondRoom, "the party did not walk on", 30f);
 
@@ -181,6 +182,8 @@ namespace Game.Tests
 			ItemsPlay.Until(() => Hud.Rewards.Gold == gold && Hud.Rewards.Items.Count == loot.loot.Count(r => r.type == PlayerReward.Type.ITEM), "the room's loot was not shown");
 			WaitForCombat();
 			Assert.Equal("skeleton", Enemy.Model.Data.Data.id);
+			// The last room's enemy's spell slots no longer listen for the next enemy.
+			Assert.Equal(rightPlayerHandlers, Handlers(Manager, "RightPlayerChangedEvent"));
 		}
 
 		/// <summary>Auto-play (turned on, if it is off) to the victory screen.</summary>
@@ -264,9 +267,18 @@ namespace Game.Tests
 			ItemsPlay.Until(() => Manager.Simulator.TimeSeconds > time, "the fight did not go on");
 		}
 
+		/// <summary>How many handlers the object's event holds.</summary>
+		private static int Handlers(object source, string eventName)
+		{
+			Delegate handlers = (Delegate)source.GetType().GetField(eventName, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(source);
+			return handlers == null ? 0 : handlers.GetInvocationList().Length;
+		}
+
 		[Fact]
 		public void ExitingFromThePauseForfeitsTheRunAndGoesHome()
 		{
+			int unseenHandlers = Handlers(PlayerManager.Instance, "PlayerUnseenChangeEvent");
+			int characterHandlers = Handlers(CharacterManager.Instance, "Changed");
 			EnterDungeon();
 			Host.Game.Press("DungeonContext.Pause");
 			Host.Game.Press("PausedDialogContext.Exit");
@@ -277,6 +289,9 @@ namespace Game.Tests
 			Assert.Equal(1f, Time.timeScale);
 			Assert.Null(ItemsPlay.ServerPlayer(_fixture).dungeon);
 			Assert.Null(PlayerManager.Instance.LocalPlayer.Data.dungeon);
+			// The screens of the scenes left behind no longer listen to the player's managers.
+			Assert.Equal(unseenHandlers, Handlers(PlayerManager.Instance, "PlayerUnseenChangeEvent"));
+			Assert.Equal(characterHandlers, Handlers(CharacterManager.Instance, "Changed"));
 		}
 
 		private static int Balance(Proto.Player player, Currency currency)
@@ -693,6 +708,31 @@ namespace Game.Tests
 			Assert.True(fight.Monster.IsStunned);
 			fight.Run(1.5f);
 			Assert.False(fight.Monster.IsStunned);
+		}
+
+		[Fact]
+		public void ARepeatedPercentHealHealsItsTargetAShareOfItsHpEachInterval()
+		{
+			// The spell also heals its caster 10% of its Hp (300) every second for three seconds.
+			_content.items.First(m => m.id == FrostShard).skill.phases[0].actions.Add(new Proto.SkillAction
+			{
+				id = 3, name = "Mend", type = Proto.SkillAction.Type.REPEATED, target = Proto.SkillAction.Target.SELF,
+				activation = Proto.SkillAction.Activation.IMMEDIATE, startPercent = 50,
+				repeatedAction = new SkillActionRepeated
+				{
+					type = SkillActionRepeated.Type.HEAL_PERCENT,
+					value = { new SkillActionValueLevel { level = 1, value = new Int32Range { min = 10, max = 10 } } },
+					interval = { new SkillActionValueLevel { level = 1, value = new Int32Range { min = 1, max = 1 } } },
+					duration = { new SkillActionValueLevel { level = 1, value = new Int32Range { min = 3, max = 3 } } },
+				},
+			});
+			Fight fight = Against(0, 0, Hero(Element.NONE, FrostShard));
+			fight.Hero.ApplyDamage(new DamageResult(200, Element.NONE));
+			Fixed wounded = fight.Hero.Health;
+
+			fight.Cast(FrostShard);
+			fight.Run(4f);
+			Assert.Equal(wounded.FloatValue + 3 * 30, fight.Hero.Health.FloatValue, 1);
 		}
 
 		[Fact]

@@ -553,6 +553,10 @@ namespace UI {
             View.SetContext(Context);
             Model.ViewModel = this;
         }
+
+        void OnDestroy() {
+            Context.Slots.ForEach(slot => slot.OnDestroy());
+        }
         
         protected virtual void CreateContext() {
             Context = new CharacterSelectDialogContext(Model);

@@ -257,6 +257,10 @@ namespace UI
       {
         character.Simulator.AI.TimeUntilSkillUseChangedEvent -= OnTimeUntilSkillUseChanged;
       }
+      foreach (SkillContainerContext skill in SkillContainers.Items)
+      {
+        skill.CleanUp();
+      }
     }
 
     /// <summary>

@@ -29,5 +29,10 @@ namespace UI
 			View.SetContext(context);
 			Model.ViewModel = this;
 		}
+
+		private void OnDestroy()
+		{
+			Context.Slots.ForEach(slot => slot.OnDestroy());
+		}
 	}
 }

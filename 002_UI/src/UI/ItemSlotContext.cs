@@ -135,13 +135,14 @@ namespace UI
 
             // Update counter
             PersistentSingleton<Service.PlayerManager>.Instance.PlayerUnseenChangeEvent += OnPlayerUnseenChanged;
-            // Both subscriptions are removed in OnDestroy.
+            // Both subscriptions are removed in OnDestroy, which the view that made this context
+            // calls when it is destroyed.
             PersistentSingleton<CharacterManager>.Instance.Changed += OnCharacterChanged;
         }
 
         // Custom
 
-        void OnDestroy ()
+        public void OnDestroy ()
         {
             // HasExistingInstance is checked before Instance so teardown does not reach for a
             // manager that is already gone.

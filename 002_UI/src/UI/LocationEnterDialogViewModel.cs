@@ -462,6 +462,10 @@ namespace UI {
 			Model.ViewModel = this;
 		}
 
+		void OnDestroy () {
+			Context.Slots.ForEach(slot => slot.OnDestroy());
+		}
+
 		/// <summary>
 		/// This is virtual so a subclass can supply a derived context before binding happens.
 		/// </summary>

@@ -21,6 +21,11 @@ namespace UI
             Model.ViewModel = this;
         }
 
+        void OnDestroy()
+        {
+            Context.Slots.ForEach(slot => slot.OnDestroy());
+        }
+
         protected virtual void CreateContext()
         {
             Context = new MapLocationEnterDialogContext(Model);

@@ -333,6 +333,27 @@ namespace UI
 			}
 		}
 		
+		/// <summary>
+		/// Unhooks what the constructor hooked; the character context calls it when it is dropped.
+		/// </summary>
+		public void CleanUp()
+		{
+			if (skillContainer == null) return;
+
+			skillContainer.State.LevelChangedEvent -= OnSkillLevelChanged;
+			skillContainer.State.ActiveChangedEvent -= OnActiveChanged;
+			skillContainer.State.EnabledChangedEvent -= OnEnabledChanged;
+			skillContainer.State.QueueIndexChangedEvent -= OnQueueIndexChanged;
+			skillContainer.PointsAddedEvent -= OnPointsAdded;
+			skillContainer.UseFailedEvent -= OnUseFailed;
+
+			Singleton<DungeonManager>.Instance.RightPlayerChangedEvent -= OnRightPlayerChanged;
+			if (Singleton<DungeonManager>.Instance.RightPlayer != null)
+			{
+				Singleton<DungeonManager>.Instance.RightPlayer.CharacterTaggedEvent -= OnRightCharacterTagged;
+			}
+		}
+
 		public void Select()
 		{
 			if (skillContainer == null) return;
